@@ -1,0 +1,7 @@
+public class MaledictionHideLifebar : EventSpecialEffect
+{
+	public override bool IsBenediction()
+	{
+		return false;
+	}
+}

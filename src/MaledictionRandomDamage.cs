@@ -1,0 +1,7 @@
+public class MaledictionRandomDamage : EventSpecialEffect
+{
+	public override bool IsBenediction()
+	{
+		return false;
+	}
+}

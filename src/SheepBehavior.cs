@@ -1,0 +1,8 @@
+using UnityEngine;
+
+/// <summary>
+/// Sheep keeps every default from BaseClassBehavior.
+/// </summary>
+class SheepBehavior : BaseClassBehavior
+{
+}
