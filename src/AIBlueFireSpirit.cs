@@ -2,7 +2,6 @@ using System.Collections;
 using System.Collections.Generic;
 using UnityEngine;
 
-using Sequence_vs_Gameplay;
 
 public class AIBlueFireSpirit : BaseAI
 {

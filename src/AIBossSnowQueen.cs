@@ -1,4 +1,3 @@
-using Calrano.Enum;
 using System.Collections;
 using System.Collections.Generic;
 using UnityEngine;

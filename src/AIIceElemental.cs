@@ -1,7 +1,6 @@
 using UnityEngine;
 using System.Collections;
 using System.Collections.Generic;
-using Spine.Unity;
 
 /// <summary>
 /// Enemy that freezes a row with wind and sprays 20 falling bullets; fieldDatas[0] and [1] supply

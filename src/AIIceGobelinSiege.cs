@@ -1,7 +1,6 @@
 using UnityEngine;
 using System.Collections;
 using System.Collections.Generic;
-using Spine.Unity;
 
 /// <summary>
 /// Enemy that freezes rows like the ice elemental and can push hero groups along rows, stunning

@@ -3,7 +3,6 @@ using System.Collections;
 using UnityEngine;
 using UnityEngine.UI;
 using TMPro;
-using ValnoVio;
 
 /// <summary>
 /// Row showing one adventure goal: description, progress bar, reward and the completion star

@@ -1,5 +1,4 @@
-using com.pelnerix.dts.GlobalSave.Types;
-using com.pelnerix.dts.MapDescription;
+using static com.pelnerix.dts.GlobalSave.Types;
 using System.Collections.Generic;
 using UnityEngine;
 

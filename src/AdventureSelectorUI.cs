@@ -1,6 +1,5 @@
 using UnityEngine;
 using UnityEngine.UI;
-using ValnoVio;
 using System;
 using TMPro;
 
@@ -100,8 +99,8 @@ public class AdventureSelectorUI : MonoBehaviour {
             int achievementFinished = 0;
 
             foreach (var item in adventureState.Achievements) {
-                if (item.CompletionState == global::com.pelnerix.dts.GlobalSave.Types.AchievementState.Types.AchievementCompletionState.Cjustfinished || item.CompletionState ==
-                    global::com.pelnerix.dts.GlobalSave.Types.AchievementState.Types.AchievementCompletionState.Cfinished) {
+                if (item.CompletionState == (int)AchievementCompletion.JustDone || item.CompletionState ==
+                    (int)AchievementCompletion.Done) {
                     achievementFinished += 1;
                 }
             }

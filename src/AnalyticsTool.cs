@@ -1,9 +1,7 @@
 using System.Collections.Generic;
 using Assets.Scripts.GameEvent;
-using Lean;
 using UnityEngine;
 using UnityEngine.Analytics;
-using UnityEngine.Serialization;
 using Analytics = UnityEngine.Analytics.Analytics;
 
 /// <summary>

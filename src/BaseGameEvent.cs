@@ -2,7 +2,6 @@ using System;
 using System.Collections;
 using System.Collections.Generic;
 using Assets.Scripts.GameEvent;
-using cakeslice;
 using TMPro;
 using UnityEngine;
 

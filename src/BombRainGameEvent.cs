@@ -22,7 +22,7 @@ class BombRainGameEvent : BaseGameEvent
         CanvasEvent chest = DisplayEvent(m_eventInfos, null);
 
         // Polls once per frame until the player picks an option on the event canvas.
-        while (chest.State == ChoiceState.NoChoiceMade)
+        while (chest.State == CanvasEvent.MessageState.Waiting)
         {
             yield return new WaitForEndOfFrame();
         }
@@ -59,7 +59,7 @@ class BombRainGameEvent : BaseGameEvent
 
     private IEnumerator BombDrop(BoardCase boardCase)
     {
-        var target = ResourcesManager.Instance.Instantiate(Assets.Scripts.Resources.ResourcesCollection.Fight, Assets.Scripts.Resources.ResourcesFight.TargetAnimation);
+        var target = ResourcesManager.Instance.Instantiate(ResourcesCollection.Fight, ResourcesFight.TargetAnimation);
 
         target.transform.position = boardCase.transform.position;
 
@@ -73,7 +73,7 @@ class BombRainGameEvent : BaseGameEvent
         // case's item.
         BaseBoardItem currentItem = boardCase.CurrentItemOnTile;
         
-        var moveable = ResourcesManager.Instance.Instantiate<MoveableBomb>(Assets.Scripts.Resources.ResourcesCollection.Fight, Assets.Scripts.Resources.ResourcesFight.MoveableBomb);
+        var moveable = ResourcesManager.Instance.Instantiate<MoveableBomb>(ResourcesCollection.Fight, ResourcesFight.MoveableBomb);
         moveable.transform.position = boardCase.transform.position + new Vector3(0, 1, 0);
         moveable.Initialize(boardCase);
         moveable.OnDestroy += OnDestroy;
@@ -105,7 +105,7 @@ class BombRainGameEvent : BaseGameEvent
         if (obj == null)
             return;
 
-        var instance = ResourcesManager.Instance.Instantiate<CoinBoardItem>(Assets.Scripts.Resources.ResourcesCollection.Fight, Assets.Scripts.Resources.ResourcesFight.Coin);
+        var instance = ResourcesManager.Instance.Instantiate<CoinBoardItem>(ResourcesCollection.Fight, ResourcesFight.Coin);
         instance.transform.position = obj.CurrentCase.transform.position;
         instance.Gold = 3;
         instance.Initialize(obj.CurrentCase);

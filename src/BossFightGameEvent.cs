@@ -1,6 +1,5 @@
 using System.Collections;
 using UnityEngine;
-using Assets.Scripts.Resources;
 
 /// <summary>
 /// Boss fight: warning, boss timer for achievements, optional tutorial message, fight, then rewards

@@ -1,4 +1,4 @@
-using com.pelnerix.dts.GlobalSave.Types;
+using static com.pelnerix.dts.GlobalSave.Types;
 using UnityEngine;
 using UnityEngine.UI;
 

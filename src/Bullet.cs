@@ -1,5 +1,4 @@
 using UnityEngine;
-using GameArchitect;
 
 /// <summary>
 /// Straight-flying projectile that damages the first living hero it touches and dies on anything

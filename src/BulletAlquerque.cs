@@ -1,4 +1,3 @@
-using GameArchitect;
 using UnityEngine;
 
 /// <summary>

@@ -1,5 +1,4 @@
 using UnityEngine;
-using GameArchitect;
 
 /// <summary>
 /// Projectile that flies to a point and hits every player unit within 0.2 units of it on arrival.

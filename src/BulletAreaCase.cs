@@ -1,5 +1,4 @@
 using UnityEngine;
-using GameArchitect;
 
 /// <summary>
 /// Lobbed projectile that lands on a board case and damages every unit of the group standing there

@@ -1,5 +1,4 @@
 using System.Collections.Generic;
-using GameArchitect;
 using UnityEngine;
 
 /// <summary>

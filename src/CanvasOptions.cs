@@ -5,9 +5,6 @@ using TMPro;
 using UnityEngine.SceneManagement;
 using UnityEngine.UI;
 using UnityEngine.Events;
-using Stores;
-using Gameplay;
-using gm;
 using UnityEngine.Purchasing;
 
 public class CanvasOptions : MonoBehaviour {

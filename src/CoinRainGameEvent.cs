@@ -21,7 +21,7 @@ class CoinRainGameEvent : BaseGameEvent
 	{
 		CanvasEvent chest = DisplayEvent(m_infos, null);
 
-		while (chest.State == ChoiceState.NoChoiceMade)
+		while (chest.State == CanvasEvent.MessageState.Waiting)
 			yield return new WaitForEndOfFrame();
 
 		// Only the first consequence decides between healing and the coin shower.
@@ -73,7 +73,7 @@ class CoinRainGameEvent : BaseGameEvent
 		// Read before the coin registers on the case.
 		BaseBoardItem currentItem = boardCase.CurrentItemOnTile;
 
-		var coinInstance = ResourcesManager.Instance.Instantiate<CoinBoardItem>(Assets.Scripts.Resources.ResourcesCollection.Fight, Assets.Scripts.Resources.ResourcesFight.Coin);
+		var coinInstance = ResourcesManager.Instance.Instantiate<CoinBoardItem>(ResourcesCollection.Fight, ResourcesFight.Coin);
 
 		coinInstance.transform.localPosition = boardCase.transform.position;
 		coinInstance.Spriterenderer.transform.localPosition = new Vector3(0, 1, 0);
@@ -106,8 +106,8 @@ class CoinRainGameEvent : BaseGameEvent
 			return;
 
 		BaseBoardItem instance = ResourcesManager.Instance.Instantiate<BaseBoardItem>(
-            Assets.Scripts.Resources.ResourcesCollection.Fight, 
-            Assets.Scripts.Resources.ResourcesFight.Coin);
+            ResourcesCollection.Fight, 
+            ResourcesFight.Coin);
 		instance.transform.position = obj.CurrentCase.transform.position;
 		instance.Initialize(obj.CurrentCase);
 	}

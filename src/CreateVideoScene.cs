@@ -2,7 +2,6 @@ using System.Collections;
 using System.Collections.Generic;
 using UnityEngine;
 using UnityEngine.SceneManagement;
-using DG.Tweening;
 
 /// <summary>
 /// Test scene that spawns the heroes from a fixed StatsData and lays them out in a column, waiting

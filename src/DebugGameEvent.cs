@@ -1,4 +1,3 @@
-using Assets.Scripts.Debug;
 using Assets.Scripts.GameEvent;
 using System.Collections;
 using System.Collections.Generic;

@@ -57,7 +57,7 @@ class DontKillMonsterGameEvent : BaseFightGameEvent
 
 		//Affiche la boite evennement
 		CanvasEvent canvas = DisplayEvent(m_eventInfo, null);
-		while(canvas.State == CanvasEvent.EventState.Active)
+		while(canvas.State == CanvasEvent.MessageState.Waiting)
 			yield return new WaitForEndOfFrame();
 
 		foreach (var group in MainGameplay.Instance.PlayerGroups)
@@ -97,7 +97,7 @@ class DontKillMonsterGameEvent : BaseFightGameEvent
 			string message = TranslationBase.Instance.GetTranslationFor("EVENT_SPECIALEFFECT_BENEDICTION") + "\n";
 			message += TranslationBase.Instance.GetTranslationFor("EVENT_SPECIALEFFECT_" + (int)eventSpecial.Type);
 			CanvasEvent event3 = GameplayTools.DisplayMessageOK(message, GameEventIcon.HolySword);
-			while(event3.State == CanvasEvent.EventState.Active)
+			while(event3.State == CanvasEvent.MessageState.Waiting)
 				yield return new WaitForEndOfFrame();
 		}
 

@@ -22,7 +22,7 @@ class EasyBombRainGameEvent : BaseGameEvent
 	{
 		CanvasEvent canvas = DisplayEvent(m_eventInfos, null);
 		//Wait until select OK or other
-		while(canvas.State == CanvasEvent.EventState.Active)
+		while(canvas.State == CanvasEvent.MessageState.Waiting)
 			yield return new WaitForEndOfFrame();
 
 		// Only the first consequence is checked. None skips the rain and goes straight to the next

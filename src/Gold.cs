@@ -1,5 +1,4 @@
 using UnityEngine;
-using DG.Tweening;
 
 /// <summary>
 /// Gold pickup that bounces while it moves toward Destination and disappears once it comes within

@@ -1006,7 +1006,7 @@ public class MainGameplay : MonoBehaviour
 
         if (AdventureManager.Instance.CurrentAdventure != null)
         {
-            if (AdventureManager.Instance.CurrentAdventure.TutorialType != AdventureTutorialType.None)
+            if (AdventureManager.Instance.CurrentAdventure.TutorialType != TutorialManager.TutorialType.None)
             {
                 TutorialManager.Instance.Initialize(AdventureManager.Instance.CurrentAdventure.TutorialType);
             }

@@ -1,9 +1,4 @@
-using Assets.Scripts.Game.Tools;
 using Assets.Scripts.GameEvent;
-using Assets.Scripts.InventoryAndMarket;
-using Assets.Scripts.Managers;
-using Assets.Scripts.UI;
-using Doozy.Engine.UI;
 using System;
 using System.Collections;
 using System.Collections.Generic;

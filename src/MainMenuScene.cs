@@ -7,10 +7,9 @@ using UnityEngine.SceneManagement;
 using UnityEngine.Events;
 using System;
 using UnityEngine.EventSystems;
-using DG.Tweening;
 using System.Linq;
 using UnityEngine.Purchasing;
-using com.pelnerix.dts.GlobalSave.Types;
+using static com.pelnerix.dts.GlobalSave.Types;
 
 /// <summary>
 /// Main menu controller. Only one is expected per scene: Awake overwrites the static Instance, so

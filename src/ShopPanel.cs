@@ -1,6 +1,5 @@
 using UnityEngine;
 using TMPro;
-using DG.Tweening;
 
     public class ShopPanel : MonoBehaviour
     {

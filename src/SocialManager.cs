@@ -5,8 +5,6 @@ using UnityEngine;
 using UnityEngine.SocialPlatforms;
 using GooglePlayGames;
 using GooglePlayGames.BasicApi;
-using GooglePlayGames.BasicApi.Nearby;
-using UnityEngine.SocialPlatforms.GameCenter;
 using com.pelnerix.dts;
 
 /// <summary>

@@ -51,7 +51,7 @@ internal class TwoFightInARow : BaseFightGameEvent
 		}
 		// Only the first consequence of the chosen option is checked; a CANCEL ends the stop here
 		// with no record and no reward.
-		if (canvasEvent.Choice.Consequences[0].ConsequenceType == Consequence.Type.CANCEL)
+		if (canvasEvent.Choice.Consequences[0].ConsequenceType == GameEventConsequenceType.None)
 		{
 			HideLifeBars();
 			CleanFight();

@@ -1,5 +1,4 @@
 using UnityEngine;
-using DG.Tweening;
 
 /// <summary>
 /// XP pickup with the same motion as Gold, removed within 0.25 units of a player group.

@@ -334,7 +334,7 @@ namespace Assets.Scripts.GameEvent
             m_simpleEvent = simpleEventInfo;
             CanvasEvent canvasEvent = DisplayEvent(simpleEventInfo, this);
 
-            while (canvasEvent.State == CanvasEventState.Start)
+            while (canvasEvent.State == CanvasEvent.MessageState.Waiting)
             {
                 yield return new WaitForEndOfFrame();
             }
@@ -351,7 +351,7 @@ namespace Assets.Scripts.GameEvent
             m_simpleEvent = simpleEventInfo;
             CanvasEvent canvasEvent = DisplayEvent(simpleEventInfo, this);
 
-            while (canvasEvent.State == CanvasEventState.Start)
+            while (canvasEvent.State == CanvasEvent.MessageState.Waiting)
             {
                 yield return new WaitForEndOfFrame();
             }

@@ -1,14 +1,5 @@
-using Assets.Scripts.Actors.AI;
-using Assets.Scripts.Common.Managers;
-using Assets.Scripts.Events;
 using Assets.Scripts.Gameplay.Adventure;
-using Assets.Scripts.Gameplay.Event;
-using Assets.Scripts.Gameplay.UI;
-using Assets.Scripts.Map;
 using Assets.Scripts.Tools;
-using Assets.Scripts.UI.Screens;
-using DG.Tweening;
-using MoreMountains.NiceVibrations;
 using System;
 using System.Collections;
 using System.Collections.Generic;
