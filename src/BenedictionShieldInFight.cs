@@ -34,7 +34,7 @@ public class BenedictionShieldInFight : EventSpecialEffect
 			var instance = GameObject.Instantiate(particle);
 			instance.transform.position = boardCase.transform.position;
 			var shield = instance.GetComponent<ShieldSpell>();
-			shield.GetComponent<ActorViewLite>().PlayAction("Spawn");
+			shield.GetComponent<ActorViewStandAlone>().PlayAction("Spawn");
 			shield.DamageCount = MainGameplay.Instance.Datas.WarriorSpellShieldValuePerUnit;
 
 			boardCase.SetShield(shield);

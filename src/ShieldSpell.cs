@@ -3,7 +3,7 @@ using UnityEngine;
 
 public class ShieldSpell : MonoBehaviour
 {
-    public ActorViewLite View;
+    public ActorViewStandAlone View;
     public float DamageCount = 10f;
     public float Duration = 10f;
     public float AnimTimeBlink = 0.48f;

@@ -1,0 +1,8 @@
+/// <summary>
+/// What a WinRewardCollectable gives when it reaches its target.
+/// </summary>
+public enum RewardType
+{
+	GOLD,
+	XP
+}
