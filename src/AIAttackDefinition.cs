@@ -13,4 +13,9 @@ public class AIAttackDefinition
     public int Damage = 1;
 
     public float BulletSpeed = 1f;
+
+    /// <summary>
+    /// Extra seconds a bullet takes on top of its flight time.
+    /// </summary>
+    public float BulletTime;
 }

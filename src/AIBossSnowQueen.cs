@@ -74,7 +74,7 @@ public class AIBossSnowQueen : BaseAI
             yield return new WaitForSeconds(0.05f);
         }
 
-        Destroy(blizzard);
+        Object.Destroy(blizzard);
         Debug.Log("end");
     }
 
@@ -187,7 +187,7 @@ public class AIBossSnowQueen : BaseAI
 
         if (board.CurrentItemOnTile != null)
         {
-            Destroy(board.CurrentItemOnTile.gameObject);
+            Object.Destroy(board.CurrentItemOnTile.gameObject);
         }
 
         blockable.GetComponent<BlockableBoardItem>().Initialize(MainGameplay.Instance.Board.Cases[4], false);
@@ -218,7 +218,7 @@ public class AIBossSnowQueen : BaseAI
 
         if (board.CurrentItemOnTile != null)
         {
-            Destroy(board.CurrentItemOnTile.gameObject);
+            Object.Destroy(board.CurrentItemOnTile.gameObject);
         }
 
         Vector3 position = GameplayTools.GetPositionInBoard(index);

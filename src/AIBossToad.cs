@@ -153,7 +153,7 @@ public class AIBossToad : BaseAI
 			Collider2D enemyCollider = m_enemy.GetComponentInChildren<Collider2D>(true);
 			bubble.transform.position = enemyCollider.bounds.center;
 
-			List<HeroGroupView> heroes = MainGameplay.Instance.Heroes.GetAllHeroGroupViews();
+			List<HeroGroupView> heroes = MainGameplay.Instance.PlayerGroups;
 			foreach (BoardCase boardCase in MainGameplay.Instance.Board.Cases)
 			{
 				if (boardCase.CurrentItemOnTile == null)
@@ -174,8 +174,8 @@ public class AIBossToad : BaseAI
 					continue;
 				}
 
-				BaseBoardItem item = null;
-				if (heroGroup.BoardCase == boardCase)
+				Component item = null;
+				if (heroGroup.GetCase() == boardCase)
 				{
 					item = heroGroup;
 				}
@@ -231,18 +231,13 @@ public class AIBossToad : BaseAI
 
 					yield return new WaitForSeconds(timeToHit);
 
-					HitType hitType = BubbleDamage.HitValue;
-					// A bubble type with no hit of its own falls back to the board's hit type.
-					if (hitType == HitType.NoHit || hitType == HitType.NoHitAtAll)
-					{
-						hitType = MainGameplay.Instance.Board.HitType;
-					}
+					HitType hitType = HitType.FightNormal;
 
 					// heroGroup cannot be null at this point, so the area-damage branch is the one
 					// taken.
 					if (heroGroup != null)
 					{
-						heroGroup.AreaDamage(GetDamage(BubbleDamage), BubbleDamage.NonKillable, true, hitType);
+						heroGroup.AreaDamage(GetDamage(BubbleDamage), false, true);
 					}
 					else if (item != null)
 					{
@@ -348,13 +343,14 @@ public class AIBossToad : BaseAI
 
 		foreach (Bullet bullet in bullets)
 		{
-			// CurrentTarget is set before GetDirection, which is read while the bullet is still at
-			// its spawn position, not the boss's position.
-			MainGameplay.Instance.Characters.CurrentTarget = MainGameplay.Instance.Characters.GetCloseHero(bullet.transform.position);
-			Vector3 direction = bullet.GetDirection();
+			// The nearest hero and the direction are read while the bullet is still at its spawn
+			// position, not the boss's position.
+			BoardCase targetCase = MainGameplay.Instance.Board.GetNearestCaseOutWithGroup(bullet.transform.position, float.MaxValue);
+			Vector3 direction = (targetCase.transform.position - bullet.transform.position).normalized;
 
 			bullet.transform.position = m_enemy.transform.position;
-			bullet.Initialize(m_enemy, direction);
+			bullet.Direction = direction;
+			bullet.Damage = GetDamage(Attack.AttackValue);
 
 			SoundsManager.PlaySound(SFX.F_Enemy_Boss_Toad_W_LaunchBomb);
 		}

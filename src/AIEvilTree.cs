@@ -69,7 +69,7 @@ public class AIEvilTree : BaseAI
             bullet.GetComponent<Rigidbody2D>().gravityScale = 1.5f;
             // Switching to a dynamic body hands motion to physics: each bullet jumps up at 5.4 and
             // drifts 1.5 to 2.5 towards the hero's side.
-            bullet.GetComponent<Rigidbody2D>().velocity = new Vector2((Mathf.Sign(target1.x - bullet.transform.position.x)) * RandomHelper.Range(1.5f, 2.5f), 5.4f);
+            bullet.GetComponent<Rigidbody2D>().velocity = new Vector2((Mathf.Sign(target1.x - bullet.transform.position.x)) * Random.Range(1.5f, 2.5f), 5.4f);
         }
 
         yield return new WaitForSeconds(60f / 140f * 1);

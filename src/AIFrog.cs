@@ -33,7 +33,7 @@ public class AIFrog : BaseAI
 			bullet.Speed = Attack.BulletSpeed;
 			bullet.Damage = GetDamage(Attack.AttackValue);
 			bullet.transform.position = m_enemy.transform.position;
-			bullet.Target = (target1.transform.position);
+			bullet.Direction = (target1.transform.position - bullet.transform.position).normalized;
 			AddGameplayGameObject(bullet.gameObject);
 			bullets.Add(bullet);
 
@@ -46,15 +46,18 @@ public class AIFrog : BaseAI
 		Vector3 pos = Vector3.zero;
 		foreach (Bullet bullet in bullets)
 		{
+			// A bullet that already hit a hero is gone and is not sent on.
+			if (bullet == null)
+				continue;
 			GameObject target1 = ResourcesManager.Instance.Instantiate(ResourcesCollection.Fight, ResourcesFight.TargetQuadTimed);
-			BoardCase mostFarCase = MainGameplay.Instance.Board.GetFarrestCase(bullet.Target);
+			BoardCase mostFarCase = MainGameplay.Instance.Board.GetFarrestCase(bullet.transform.position);
 
 
 			target1.transform.position = mostFarCase.transform.position;
 			AddGameplayGameObject(target1);
 
-			Vector3 previousTarget = bullet.Target;
-			bullet.Target = (target1.transform.position);
+			Vector3 previousTarget = bullet.transform.position;
+			bullet.Direction = (target1.transform.position - previousTarget).normalized;
 
 			// Squared length is enough here, since it is only compared and tested against zero.
 			float distance = (target1.transform.position - previousTarget).sqrMagnitude;

@@ -78,7 +78,7 @@ public class AIGobelinAssassin : BaseAI
 	/// </summary>
 	protected override IEnumerator AttackAround(int index)
 	{
-		m_bushes[index].GetComponent<ActorView>().PlayAction("Jitter", wait: false);
+		m_bushes[index].GetComponent<ActorView>().PlayAction("Jitter");
 		CreateLeaves(m_bushes[index].transform.position);
 		SoundsManager.PlaySound("event:/SFX/Enemy/gobelinNinja/SFX_GobelinAssassin_attack_slash_01");
 		yield return new WaitForSeconds(1.8f);
@@ -137,7 +137,7 @@ public class AIGobelinAssassin : BaseAI
 				// when its "Fall" action ends.
 				actorViewStandAlone.transform.position = UnityEngine.Random.insideUnitCircle * 0.05f;
 				actorViewStandAlone.transform.position += pos;
-				actorViewStandAlone.PlayAction("Fall" + i, wait: false);
+				actorViewStandAlone.PlayAction("Fall" + i);
 				UnityEngine.Object.Destroy(actorViewStandAlone.gameObject, actorViewStandAlone.GetActionDuration("Fall" + i));
 			}
 		}
@@ -153,7 +153,7 @@ public class AIGobelinAssassin : BaseAI
 		{
 			m_enemy.Attackable = !m_enemy.Attackable;
 			m_enemy.SetState("Hidden");
-			m_enemy.PlayAction("Hide", wait: false);
+			m_enemy.PlayAction("Hide");
 			m_enemy.SpriteRendererShadow.enabled = false;
 			yield return new WaitForSeconds(0.2f);
 			GameObject beDestroy = ResourcesManager.Instance.Instantiate(ResourcesCollection.Fight, ResourcesFight.FX_BlackSmoke);

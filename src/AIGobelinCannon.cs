@@ -42,14 +42,14 @@ public class AIGobelinCannon : BaseAI
 		// Mirrors the body toward whichever cannon fires this turn; the flag flips at the end so
 		// the next shot uses the other cannon.
 		m_enemyVisual.transform.localScale = new Vector3(m_baseScaleX * ((!m_isRightCannon) ? 1f : (-1f)), m_enemyVisual.transform.localScale.y, m_enemyVisual.transform.localScale.z);
-		m_enemy.PlayAction("AttackStart", wait: false);
+		m_enemy.PlayAction("AttackStart");
 		if (m_isRightCannon)
 		{
-			m_rightCannon.PlayAction("Attack", wait: false);
+			m_rightCannon.PlayAction("Attack");
 		}
 		else
 		{
-			m_leftCannon.PlayAction("Attack", wait: false);
+			m_leftCannon.PlayAction("Attack");
 		}
 		Camera.main.GetComponent<CameraTools>().Shake(0.25f, 20f, 0.25f, Vector2.zero, 0.1f);
 		yield return new WaitForSeconds(0.1f);

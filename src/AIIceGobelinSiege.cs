@@ -188,18 +188,18 @@ public class AIIceGobelinSiege : BaseAI
 
         // Stuns are released and damage applied only while the player is alive; otherwise the list
         // is kept and idle is not played.
-        if (HeroPlayer.HP > 0)
+        if (!MainGameplay.Instance.IsGameOver)
         {
             yield return new WaitForSeconds(0.25f);
 
             // One damage hit per stored entry; a group added twice is hit twice.
             for (int i = 0; i < m_groupsToDamage.Count; i++)
             {
-                m_groupsToDamage[i].StopStun(false);
+                m_groupsToDamage[i].StopStun();
 
-                if (HeroPlayer.HP > 0)
+                if (!MainGameplay.Instance.IsGameOver)
                 {
-                    GetDamage(this.Attack.AttackValue);
+                    m_groupsToDamage[i].AreaDamage(GetDamage(this.Attack.AttackValue));
                 }
 
                 yield return new WaitForSeconds(0.25f);
@@ -207,7 +207,7 @@ public class AIIceGobelinSiege : BaseAI
 
             m_groupsToDamage.Clear();
 
-            this.PlayIdleAnimation();
+            m_enemy.SetState("Idle");
         }
     }
 

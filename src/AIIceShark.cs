@@ -63,10 +63,10 @@ public class AIIceShark : BaseAI
 		this.m_enemy.Attackable = false;
 		this.m_enemy.SetState("Hided");
 		this.m_snowTrail.SetState("Hided");
-		yield return new WaitForSeconds(this.m_enemy.ActorView.GetClipByName("Hide").length);
+		yield return new WaitForSeconds(this.m_enemy.ActorView.GetActionDuration("Hide"));
 		this.m_targetPosition = MainGameplay.Instance.Board.Get4CasePoint(this.m_index);
 		this.CreateTarget(this.m_targetPosition, ResourcesFight.TargetSharkArea, 1f);
-		yield return new WaitForSeconds(this.m_enemy.ActorView.GetClipByName("Appear").length);
+		yield return new WaitForSeconds(this.m_enemy.ActorView.GetActionDuration("Appear"));
 		yield break;
 	}
 
@@ -85,7 +85,7 @@ public class AIIceShark : BaseAI
 		yield return new WaitForSeconds(1f);
 		this.ResetBoardCases();
 		// Waits out the rest of the Idle clip; 0.24 + 1 seconds were already spent above.
-		yield return new WaitForSeconds(this.m_enemy.ActorView.GetClipByName("Idle").length - (0.24f + 1f));
+		yield return new WaitForSeconds(this.m_enemy.ActorView.GetActionDuration("Idle") - (0.24f + 1f));
 		yield break;
 	}
 

@@ -84,7 +84,7 @@ public class AIPhoenix : BaseAI
     {
         foreach (var item in listActions)
         {
-            if (item.SequenceType == AISequenceActions.AISequenceType.Phase1 ||
+            if (item.SequenceType == AISequenceActions.AISequenceType.RandomPhase1 ||
                 item.SequenceType == AISequenceActions.AISequenceType.RandomPhase1_2)
             {
                 m_actionsPhase1.Add(item);
@@ -96,7 +96,7 @@ public class AIPhoenix : BaseAI
         }
 
         if (m_actionsStartPhase1 != null)
-            yield return PlayActionInternal(m_actionsStartPhase1);
+            yield return PlayAction(m_actionsStartPhase1);
 
         // Computed once from the phase list; the list is filled only before this point, so the
         // total stays valid.
@@ -149,7 +149,7 @@ public class AIPhoenix : BaseAI
             m_target = GetTarget();
 
             var action = GetWeightedRandomSequenceInternal(m_actionsPhase1, totalWeight);
-            yield return PlayActionInternal(action);
+            yield return PlayAction(action);
 
             yield return new WaitForSeconds(m_enemy.Informations.WaveDelay + MainGameplay.Instance.EnemyWaveDelayBonus);
 
@@ -184,34 +184,6 @@ public class AIPhoenix : BaseAI
             weight += action.Weight;
         }
         return weight;
-    }
-
-    public IEnumerator PlayActionInternal(AISequenceActions actions)
-    {
-        foreach (var action in actions.Actions)
-        {
-            if (!action.CanPlay())
-                continue;
-
-            switch (action.ActionType)
-            {
-                case AISequenceAction.AISequenceActionType.AttackSpecial1:
-                    yield return AttackSpecial1();
-                    break;
-                case AISequenceAction.AISequenceActionType.AttackSpecial2:
-                    yield return AttackSpecial2();
-                    break;
-                case AISequenceAction.AISequenceActionType.ForceRest:
-                    m_enemy.PauseAI();
-                    m_enemy.RequestForcedRest = true;
-                    // Ends the whole sequence here, so any actions listed after ForceRest are not
-                    // played.
-                    yield break;
-                default:
-                    yield return action.PlayActions(m_enemy, m_target);
-                    break;
-            }
-        }
     }
 
     private IEnumerator RebirthDelay()

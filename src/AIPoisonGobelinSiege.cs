@@ -33,14 +33,14 @@ public class AIPoisonGobelinSiege : BaseAI
     /// </summary>
     protected override IEnumerator AttackAround(int index)
     {
-        ShakeCameraLittle();
+        BaseGameEvent.ShakeCameraLittle();
 
         CreateTarget(MainGameplay.Instance.Board.Cases[index].transform.position, ResourcesFight.TargetAnimation, 2);
         yield return new WaitForSeconds(2);
 
         Vector3 start = MainGameplay.Instance.Board.Cases[index].transform.position - new Vector3(0.2f, 0, 0);
 
-        GameObject go = ResourcesManager.Instance.Instantiate(ResourcesCollection.Fight, ResourcesFight.BombPoisonDrop, false) as GameObject;
+        GameObject go = ResourcesManager.Instance.Instantiate(ResourcesCollection.Fight, ResourcesFight.BombPoisonDrop) as GameObject;
         go.transform.position = start;
         LeanTween.moveX(go, MainGameplay.Instance.Board.Cases[index + 1].transform.position.x - 2, 1);
         LeanTween.moveY(go, go.transform.position.y + 1, 0.5f).setLoopPingPong(1);

@@ -41,7 +41,7 @@ public class AISandElemental : BaseAI
         {
             if (i != 4)
             {
-                BoardItem t = MainGameplay.Instance.Board.Cases[i].CurrentGroup;
+                BaseBoardItem t = MainGameplay.Instance.Board.Cases[i].CurrentItemOnTile;
 
                 if (t != null)
                 {
@@ -65,7 +65,7 @@ public class AISandElemental : BaseAI
         // Rocks found on the board are destroyed before the new targets are marked.
         foreach (BoardCase b in last_rock_boardcase)
         {
-            RockBoardItem t = b.CurrentGroup as RockBoardItem;
+            RockBoardItem t = b.CurrentItemOnTile as RockBoardItem;
             if (t != null)
             {
                 t.DestroyRock();
@@ -77,9 +77,9 @@ public class AISandElemental : BaseAI
         {
             CreateTarget(i.transform.position, ResourcesFight.TargetAnimation, 1.75f);
 
-            // The second marker is omitted on cases holding a player panel; damage still applies
+            // The second marker is omitted on cases holding a hero group; damage still applies
             // there.
-            if (i.CurrentGroup == null || !(i.CurrentGroup is PlayerPanelBoardItem))
+            if (i.CurrentGroup == null)
             {
                 CreateTarget(i.transform.position, ResourcesFight.TargetNaval, 2f);
             }

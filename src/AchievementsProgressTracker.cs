@@ -347,7 +347,7 @@ public class AchievementsProgressTracker
         SetAchievementProgress(AchievementType.HealXHealthSeveralRun, m_healValueSeveralRun);
     }
 
-    public void AddHardFight(int value)
+    public void AddHardFight(int value = 1)
     {
         m_hardFightCount += value;
         m_hardFightCountSeveralRun += value;

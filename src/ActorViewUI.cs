@@ -57,7 +57,7 @@ public class ActorViewUI : MonoBehaviour, IActorView, IEntityView {
     private void Awake() {
         // The entity, its ActorComponent and the runtime action and state lists are built here, so
         // every other member assumes Awake has run.
-        m_entity = new Entity(0);
+        m_entity = new Entity(0, 0);
         m_entity.View = this;
 
         var actorComponent = new ActorComponent(m_entity);

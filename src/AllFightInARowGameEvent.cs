@@ -3,8 +3,8 @@ using System.Collections;
 using System.Collections.Generic;
 
 /// <summary>
-/// Debug event that goes through every bestiary enemy and fights it once for each hero sequence
-/// action that has not been played yet, with actions grouped by GetSequenceID.
+/// Debug event that goes through every bestiary enemy and fights it once for each of its sequence
+/// actions that has not been played yet, with actions grouped by GetSequenceID.
 /// </summary>
 class AllFightInARowGameEvent : BaseFightGameEvent
 {
@@ -13,6 +13,8 @@ class AllFightInARowGameEvent : BaseFightGameEvent
     List<AISequenceAction> m_sequencesPlayed = new List<AISequenceAction>();
 
     List<EnemyType> m_enemiesPlayed = new List<EnemyType>();
+
+    EnemyType enemySpawnType;
 
     public AllFightInARowGameEvent() : base(EnemyType.None)
     {
@@ -25,7 +27,7 @@ class AllFightInARowGameEvent : BaseFightGameEvent
 
     public override IEnumerator Start(GameHistoryManager manager)
     {
-        List<UnitData> unitDatas = StatsManager.Instance.EnemiesStats.UnitsList;
+        List<UnitData> unitDatas = EnemyInformations.Instance.Datas.UnitsList;
         // Entries that are not EnemyData, or are not in the bestiary, are skipped.
         foreach (UnitData unitData in unitDatas)
         {
@@ -37,7 +39,7 @@ class AllFightInARowGameEvent : BaseFightGameEvent
             if (enemyData.InBestiary == false)
                 continue;
 
-            ActorAction action = ActorAction.SpecialSpellShoutStart;
+            ActorAction action = null;
             // Enemies with no actor action are skipped after logging. The action found here is not
             // used afterwards.
             if (ActorsEnemyControls.GetActorAction(enemyType, out action) == false)
@@ -47,20 +49,17 @@ class AllFightInARowGameEvent : BaseFightGameEvent
             }
             Debug.Log("Start allInarowEvent");
             m_stopFight = false;
-            yield return DebugStartFight(manager.EnemyView, 666f);
+            enemySpawnType = enemyType;
 
-            // This is the player AI's own list, not a copy, so AddRange and the removals below
-            // change it.
-            List<AISequenceAction> sequenceActions = manager.PlayerView.PlayerBaseAI.AiSequenceActions.SequenceActions;
-            if(HeroGroupView.AllAlive != null)
+            // Every action of the enemy's sequences, whichever AIParams entry holds them.
+            List<AISequenceAction> sequenceActions = new List<AISequenceAction>();
+            foreach (FieldData field in enemyData.AIParams)
             {
-                foreach(var heroView in HeroGroupView.AllAlive)
+                if (field.ListSequenceActions == null)
+                    continue;
+                foreach (AISequenceActions sequences in field.ListSequenceActions)
                 {
-                    if(heroView.ActorView != null && heroView.ActorView.BaseAi != null)
-                    {
-                        sequenceActions.AddRange(heroView.ActorView.BaseAi.AiSequenceActions.SequenceActions);
-                        Debug.Log(heroView.name + heroView.ActorView.BaseAi.AiSequenceActions.SequenceActions.Count);
-                    }
+                    sequenceActions.AddRange(sequences.List);
                 }
             }
 
@@ -80,66 +79,25 @@ class AllFightInARowGameEvent : BaseFightGameEvent
                 }
             }
 
+            // One fight per new action: the enemy is spawned anew and plays only that action until
+            // the heroes kill it.
             foreach (AISequenceAction sequenceAction in sequenceActions)
             {
-                List<AISequenceAction> sequence = new List<AISequenceAction>();
-                sequence.Add(sequenceAction);
-                foreach (HeroGroupView hero in HeroGroupView.AllAlive)
-                {
-                    // Every alive hero gets a one-action sequence, so the fight exercises just
-                    // this action.
-                    hero.ActorView.BaseAi.AiSequenceActions.SequenceActions = sequence;
-                    hero.ActorView.BaseAi.AiSequenceActions.ForceJumpTo = false;
-                }
-
-                bool hasSomethingNew = false;
-                // Index 5 of AIParams is taken to hold this enemy's sequence lists, and the code
-                // throws if there are fewer than six entries. When none of its actions is new, the
-                // rest of this enemy's actions are skipped.
-                foreach (AISequenceActions sequences in enemyData.AIParams[5].ListSequenceActions)
-                {
-                    foreach (AISequenceAction action2 in sequences.List)
-                    {
-                        if (!IsAlreadyPlayed(action2))
-                        {
-                            hasSomethingNew = true;
-                            Debug.Log("new item " + action2);
-                        }
-                    }
-                }
-
-                if (hasSomethingNew == false)
-                {
-                    break;
-                }
                 m_stopFight = false;
 
                 Debug.Log("Next Sequence" + sequenceAction + " for " + enemySpawnType);
-                yield return GlobalFightManager.Instance.StartFight(manager.EnemyView);
-                while (GlobalFightManager.Instance.IsFightHappening())
-                {
-                    yield return null;
-                }
+                m_enemy = CreateEnemy(1, enemyType);
+                m_enemy.InitializeScene();
+                yield return DebugStartFight(m_enemy, sequenceAction);
+                yield return MainGameplay.Instance.StartCoroutine(WaitEnemyAlive());
+                StopFight();
+                CleanFight();
 
-                // After each fight the heroes are walked back toward the enemy at 4 units per
-                // second until the first one is within 0.3. The loop also stops if every hero
-                // reaches the exact enemy position.
-                while ((HeroGroupView.AllAlive[0].transform.position - manager.EnemyView.transform.position).magnitude > 0.3f)
+                // Groups are fully healed and set back to idle so the next fight starts fresh.
+                foreach (HeroGroupView group in MainGameplay.Instance.PlayerGroups)
                 {
-                    Vector3 dir = (manager.EnemyView.transform.position - HeroGroupView.AllAlive[0].transform.position).normalized;
-
-                    dir *= 4 * Time.deltaTime;
-                    float save = 0;
-                    for (int i = 0; i < HeroGroupView.AllAlive.Count; i++)
-                    {
-                        HeroGroupView.AllAlive[i].transform.position += dir;
-                        save += (manager.EnemyView.transform.position - HeroGroupView.AllAlive[i].transform.position).magnitude;
-                    }
-                    if (save < 0.0001f)
-                    {
-                        break;
-                    }
-                    yield return null;
+                    group.Heal(999f);
+                    group.SetState("Idle");
                 }
             }
         }
@@ -147,61 +105,35 @@ class AllFightInARowGameEvent : BaseFightGameEvent
 
     /// <summary>
     /// Shows the timer, hides the normal panel, waits one second, starts the fight and then hands
-    /// the enemy the scripted debug AI. The timer argument is not used.
+    /// the enemy the scripted debug AI that plays the given action.
     /// </summary>
-    protected IEnumerator DebugStartFight(EnemyView enemy, float timer)
+    protected IEnumerator DebugStartFight(EnemyView enemy, AISequenceAction action)
     {
         MainGameplayUI.Instance.TextTimer.enabled = true;
         MainGameplayUI.Instance.PanelNormal.SetActive(false);
         yield return new WaitForSeconds(1.0f);
         yield return StartFight(666);
 
-        enemy.StartFightDebug(AIScript(enemy));
+        enemy.StartFightDebug(AIScript(enemy, action));
     }
 
-    private IEnumerator AIScript(EnemyView enemy)
+    private IEnumerator AIScript(EnemyView enemy, AISequenceAction action)
     {
-        // The cast returns null for any enemy that is not a StepDamageEnemy, and the next line
-        // then throws.
-        StepDamageEnemy e = enemy as StepDamageEnemy;
-        BaseAI ai = e.EnemyAI;
-        ai.Attack(ai.AiFields.GetCurrentAction((uint)ai.AiFields.Step));
-        for (int index = 0; (index < ai.AiFields.AIParams[5].ListSequenceActions.Count); index++)
+        BaseAI ai = enemy.GetAI();
+        AISequenceActions sequence = new AISequenceActions();
+        sequence.List.Add(action);
+        if (enemySpawnType == EnemyType.Boss_Wijayaba_BOSS)
         {
-            List<AISequenceAction> sequenceActions = ai.AiFields.AIParams[5].ListSequenceActions[index].List;
-            if (sequenceActions.Count > 0 && enemySpawnType == EnemyType.Boss_Wijayaba_BOSS)
-            {
-                ai.StartPosition = enemy.transform.position;
-            }
+            ai.StartPosition = enemy.transform.position;
+        }
+        yield return new WaitForSeconds(0.5f);
+
+        // The one action is played again and again, half a second apart, until the enemy dies.
+        while (enemy.IsAlive)
+        {
+            Debug.Log("SEQUENCE" + action);
+            yield return ai.PlayAction(sequence);
             yield return new WaitForSeconds(0.5f);
-
-            foreach (AISequenceAction sequenceAction in sequenceActions)
-            {
-                // The sequence cap is raised so each scripted action can run.
-                ai.AiFields.MaxSequenceAction = 100;
-                Debug.Log("SEQUENCE" + sequenceAction);
-                ai.AiFields.SequenceAction = sequenceAction;
-                ai.InvokeActionSequence();
-
-                // UpdateActionSequence is called twice, half a second apart, before the update
-                // loop starts.
-                ai.AiFields.UpdateActionSequence(); // 1er
-                ai.SaveRunCaseMode = 0;
-                yield return new WaitForSeconds(0.5f);
-                ai.AiFields.UpdateActionSequence(); // 2eme
-                // UpdateAI runs every frame until MaxTries reaches 0. It is then reset to 120 for
-                // the next action.
-                while (true)
-                {
-                    ai.UpdateAI();
-                    if (ai.AiFields.MaxTries <= 0)
-                    {
-                        ai.AiFields.MaxTries = 120;
-                        break;
-                    }
-                    yield return null;
-                }
-            }
         }
     }
 

@@ -59,6 +59,12 @@ public class BaseAI
         }
     }
 
+    public Vector3 StartPosition
+    {
+        get { return m_startPosition; }
+        set { m_startPosition = value; }
+    }
+
     public BaseAI(EnemyView enemy)
     {
         m_enemy = enemy;
@@ -263,11 +269,11 @@ public class BaseAI
 
     protected IEnumerator DefaultAIBehavior(List<AISequenceActions> listActions)
     {
-        // Only Overall and RandomPhase1_2 sequences join the random pool. Start1 is kept apart and
+        // Only RandomPhase1 and RandomPhase1_2 sequences join the random pool. Start1 is kept apart and
         // played once before the loop starts.
         foreach (var action in listActions)
         {
-            if (action.SequenceType == AISequenceActions.AISequenceType.Overall ||
+            if (action.SequenceType == AISequenceActions.AISequenceType.RandomPhase1 ||
                  action.SequenceType == AISequenceActions.AISequenceType.RandomPhase1_2)
             {
                 m_actionsPhase1.Add(action);
@@ -325,14 +331,14 @@ public class BaseAI
     }
 
     /// <summary>
-    /// This is the two-phase variant. RandomPhase1_2 sequences join both pools, Overall only phase
+    /// This is the two-phase variant. RandomPhase1_2 sequences join both pools, RandomPhase1 only phase
     /// 1, and RandomPhase2 only phase 2.
     /// </summary>
     protected IEnumerator PhaseAIBehavior(List<AISequenceActions> listActions, int pct = 50, bool boss = false)
     {
         foreach (var action in listActions)
         {
-            if (action.SequenceType == AISequenceActions.AISequenceType.Overall ||
+            if (action.SequenceType == AISequenceActions.AISequenceType.RandomPhase1 ||
                 action.SequenceType == AISequenceActions.AISequenceType.RandomPhase1_2)
             {
                 m_actionsPhase1.Add(action);
@@ -468,7 +474,7 @@ public class BaseAI
 
     public IEnumerator PlayAction(AISequenceActions actions)
     {
-        foreach (AISequenceAction action in actions.Actions)
+        foreach (AISequenceAction action in actions.List)
         {
             if (action == AISequenceAction.Wait1)
             {
@@ -1024,6 +1030,18 @@ public class BaseAI
         bullet.transform.position = m_enemy.transform.position + new Vector3(0, offsetY, 0);
 
         return bullet;
+    }
+
+    /// <summary>
+    /// Knocks the enemy's sprite a step along the direction and brings it back.
+    /// </summary>
+    protected IEnumerator ShakeEnemy(Vector3 direction)
+    {
+        GameObject sprite = m_enemy.SpriteRenderer.gameObject;
+        Vector3 start = sprite.transform.localPosition;
+        LeanTween.moveLocal(sprite, start + direction * 0.1f, 0.1f);
+        yield return new WaitForSeconds(0.1f);
+        LeanTween.moveLocal(sprite, start, 0.1f);
     }
 
     protected IEnumerator JumpToXTarget(float jumpDuration = 0.25f)

@@ -74,9 +74,9 @@ public class BaseGameEvent
     {
         GameObject go = null;
 
-        // Simple and OK share the same simple canvas prefab; the button setup below is what tells
+        // YesNo and OK share the same simple canvas prefab; the button setup below is what tells
         // them apart.
-        if (type == CanvasMessage.MessageType.Simple)
+        if (type == CanvasMessage.MessageType.YesNo)
         {
             go = ResourcesManager.Instance.Instantiate(ResourcesCollection.UI, ResourcesUI.CanvasMessageSimple);
         }
@@ -98,7 +98,7 @@ public class BaseGameEvent
             cm.TextTitle.text = title;
         }
 
-        if (type == CanvasMessage.MessageType.Simple)
+        if (type == CanvasMessage.MessageType.YesNo)
         {
             cm.ButtonClose.SetActive(false);
         }

@@ -620,7 +620,7 @@ public class CanvasEvent : MonoBehaviour
 			// left (first) consequence.
 			int percentChoice = m_simpleEventHandler.ChooseConsequence(Choice);
 			Buttons[index].ShowPercentResult(0.4f);
-			Buttons[index].ShowResult(show: false);
+			Buttons[index].ShowResult(false);
 			if (percentChoice == 0)
 			{
 				Buttons[index].ChoiceElementPercentRight.gameObject.SetActive(false);
@@ -722,7 +722,7 @@ public class CanvasEvent : MonoBehaviour
 	{
 		switch (power)
 		{
-		case ItemDescription.ItemPower.None:
+		case ItemDescription.ItemPower.Power1:
 			return 22;
 		case ItemDescription.ItemPower.Power2:
 			return 23;

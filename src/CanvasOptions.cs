@@ -80,7 +80,7 @@ public class CanvasOptions : MonoBehaviour {
     }
 
     public void QuitGame() {
-        gmTerminator.gm.gmst_sendMsgToAndroid( "u3dToJava_exit" );
+        gmTerminator.gm.gmst_sendMsgToAndroid( "u3dToJava_exit", null );
         Application.Quit();
     }
 

@@ -20,17 +20,17 @@ public class CreateVideoScene : MonoBehaviour {
        
         FightManager.Instance.Phase = new StartPhase(null);
 
-        foreach(UnitData data in Datas.HeroDatas) {
-            PlayerGameplay.Instance.Heroes.Add(data);
+        foreach(UnitData data in Datas.UnitsList) {
+            PlayerGameplay.Instance.Heroes.Add(new HeroInformation((ClassData)data));
         }
         PlayerGameplay.Instance.Heroes.Count.Log();
         MainGameplay.Instance.InitializeHeroes();
         yield return new WaitForSeconds(1);
 
-        for(int i = 0; i < MainGameplay.Instance.Hero.Units.Count; i++) {
+        for(int i = 0; i < MainGameplay.Instance.PlayerUnits.Count; i++) {
             // Units are placed 0.2 units apart going down from x 1.455, e.g. unit 2 sits at y
             // -0.4.
-            MainGameplay.Instance.Hero.Units[i].transform.localPosition = new Vector3(1.455f, -i * 0.2f);
+            MainGameplay.Instance.PlayerUnits[i].transform.localPosition = new Vector3(1.455f, -i * 0.2f);
 
             yield return new WaitForSeconds(0.2f);
         }

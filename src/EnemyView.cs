@@ -73,6 +73,27 @@ public class EnemyView : UnitView
         return m_ai;
     }
 
+    /// <summary>
+    /// count different case indices of the board, drawn at random (fewer if the board is smaller).
+    /// </summary>
+    public List<int> ReturnRandomCase(int count)
+    {
+        List<int> indices = new List<int>();
+        for (int i = 0; i < MainGameplay.Instance.Board.Cases.Count; i++)
+        {
+            indices.Add(i);
+        }
+
+        List<int> cases = new List<int>();
+        while (cases.Count < count && indices.Count > 0)
+        {
+            int index = UnityEngine.Random.Range(0, indices.Count);
+            cases.Add(indices[index]);
+            indices.RemoveAt(index);
+        }
+        return cases;
+    }
+
     public EnemyVisual Visual
     {
         get { return m_visual; }

@@ -168,6 +168,34 @@ public class GameBoard : MonoBehaviour
 		return nearestCase;
 	}
 
+	/// <summary>
+	/// The tile whose centre is farthest from the position.
+	/// </summary>
+	public BoardCase GetFarrestCase(Vector3 position)
+	{
+		float distanceMax = -1f;
+		BoardCase farrestCase = null;
+
+		foreach (var boardCase in Cases)
+		{
+			var distance = (position - boardCase.transform.position).sqrMagnitude;
+			if (distance > distanceMax)
+			{
+				farrestCase = boardCase;
+				distanceMax = distance;
+			}
+		}
+		return farrestCase;
+	}
+
+	/// <summary>
+	/// Centre of the middle tile of the left column (X == 0).
+	/// </summary>
+	public Vector3 LeftPosition
+	{
+		get { return GetCaseAt(0, BoardCountY / 2).transform.position; }
+	}
+
 	public BoardCase GetFreeCase()
 	{
 		var finalCase = new List<int>();

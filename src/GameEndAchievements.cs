@@ -54,7 +54,7 @@ public class GameEndAchievements : MonoBehaviour
 		int index = 0;
 		foreach(AchievementDescriptionUI achievement in Achievements)
 		{
-			SoundsManager.PlaySound(SoundsManager.TypeSound.Event, "SFX_UI_Result_Challenges_disparition_01");
+			SoundsManager.PlaySound("event:/SFX/UI/SFX_UI_Result_Challenges_disparition_01");
 			if (achievement.JustComplete)
 			{
 				achievement.StartAnimWhite();

@@ -9,7 +9,7 @@ public static class GameEventFactory
     public static BaseGameEvent GetGameEvent(LocationNode.NodeType type, params int[] parameters)
     {
         BaseGameEvent gameEvent = null;
-        if (type == LocationNode.NodeType.Fight)
+        if (type == LocationNode.NodeType.NormalFight)
         {
             // A normal fight with no parameters falls back to enemy type 0.
             if (parameters.Length == 0)

@@ -1027,7 +1027,7 @@ public class GameHistoryGenerator
 
         // The first and last columns always hold one node each: the start and the boss.
         m_firstNode = new GeneratedLocationNode(1, 0);
-        m_firstNode.Node = MainGameplay.Instance.GameHistoryData.CreateNode(0, LocationNode.NodeType.Nothing, null, new int[] { });
+        m_firstNode.Node = MainGameplay.Instance.GameHistoryData.CreateNode(0, LocationNode.NodeType.Nothing, (LocationNode)null, new int[] { });
         var firstList = new List<GeneratedLocationNode>();
         firstList.Add(m_firstNode);
         m_nodes.Add(0, firstList);
@@ -1040,7 +1040,7 @@ public class GameHistoryGenerator
         }
 
         m_lastNode = new GeneratedLocationNode(1, locationCount - 1);
-        m_lastNode.Node = MainGameplay.Instance.GameHistoryData.CreateNode(locationCount - 1, LocationNode.NodeType.BossFight, null, new int[] { (int)boss });
+        m_lastNode.Node = MainGameplay.Instance.GameHistoryData.CreateNode(locationCount - 1, LocationNode.NodeType.BossFight, (LocationNode)null, new int[] { (int)boss });
         var lastList = new List<GeneratedLocationNode>();
         lastList.Add(m_lastNode);
         m_nodes.Add(locationCount - 1, lastList);
@@ -1091,7 +1091,7 @@ public class GameHistoryGenerator
             for (int j = 0; j < lastCount; j++)
             {
                 var node = new GeneratedLocationNode(j, i);
-                node.Node = MainGameplay.Instance.GameHistoryData.CreateNode(i, LocationNode.NodeType.NormalFight, null, new int[] { });
+                node.Node = MainGameplay.Instance.GameHistoryData.CreateNode(i, LocationNode.NodeType.NormalFight, (LocationNode)null, new int[] { });
                 list.Add(node);
             }
         }

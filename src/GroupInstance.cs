@@ -153,7 +153,7 @@ public class GroupInstance
     /// bonuses, then item percents on the pre-item total. Example: base 100, +20 flat, +10% gives
     /// 132; an item +10 and item +50% then add 10 and 66 for 208.
     /// </summary>
-    public int GetLifeMax(bool withItems)
+    public int GetLifeMax(bool withItems = false)
     {
         if (!HeroInformations.Instance.Heroes.ContainsKey(HeroClass))
         {
@@ -222,7 +222,7 @@ public class GroupInstance
     /// <summary>
     /// Mirrors GetLifeMax step for step, with damage capacities in place of life ones.
     /// </summary>
-    public int GetAttack(bool withItems)
+    public int GetAttack(bool withItems = false)
     {
         if (!HeroInformations.Instance.Heroes.ContainsKey(HeroClass))
         {

@@ -71,6 +71,11 @@ public class HeroInformations : MonoBehaviour
     public StatsData               Datas;
 	
 	public Dictionary<HeroClass, ClassData> Heroes = new Dictionary<HeroClass, ClassData>();
+
+    /// <summary>
+    /// The character skins, each kept in its own scene that the start scene loads and pools.
+    /// </summary>
+    public List<CharacterSkin> Skins = new List<CharacterSkin>();
     
     public static HeroInformations Instance;
 

@@ -10,6 +10,10 @@ public class HeroView : UnitView
     [HideInInspector] public Transform       BulletStart;
     
     public LeaderFlagView LeaderFlag;
+    /// <summary>
+    /// Seconds from the start of the "Attack" action to its hit frame (set on the hero prefab).
+    /// </summary>
+    public float TimeBeforeAttack;
 
 	private float                m_damageCoolDown;
 	private HeroGroupView        m_group;

@@ -205,18 +205,22 @@ public class MainGameplay : MonoBehaviour
             return m_groups;
         }
     }
-    public IEnumerable<HeroView> PlayerUnits
+    public List<HeroView> PlayerUnits
     {
         get
         {
+            List<HeroView> units = new List<HeroView>();
             foreach (HeroGroupView group in m_groups)
             {
-                foreach (HeroView unit in group.Units)
-                {
-                    yield return unit;
-                }
+                units.AddRange(group.Units);
             }
+            return units;
         }
+    }
+
+    public HeroView GetHero(int index)
+    {
+        return PlayerUnits[index];
     }
 
     public List<EnemyView> Enemies
@@ -766,7 +770,7 @@ public class MainGameplay : MonoBehaviour
 
     private void CreateDebugMap(GameHistoryData gameHistoryData)
     {
-        LocationNode worldNode = gameHistoryData.CreateNode(0, LocationNode.NodeType.Nothing, null);
+        LocationNode worldNode = gameHistoryData.CreateNode(0, LocationNode.NodeType.Nothing);
         LocationNode locationNode = null;
         if (NodeType == LocationNode.NodeType.NormalEvent)
         {
@@ -875,7 +879,7 @@ public class MainGameplay : MonoBehaviour
             hv.SpriteRenderer.transform.localPosition += new Vector3(0, 2, 0);
 
             LeanTween.moveLocal(hv.SpriteRenderer.gameObject, hv.SpriteRenderer.transform.localPosition - new Vector3(0, 2, 0), 0.1f);
-            Camera.main.GetComponent<CameraTools>().Shake(0.2f);
+            BaseGameEvent.ShakeCameraLittle(0.2f);
         }
 
         if (Input.GetKeyDown(KeyCode.F6))
@@ -1109,6 +1113,8 @@ public class MainGameplay : MonoBehaviour
 
     private void Update()
     {
+        DebugUpdate();
+
         AchievementsManager.Instance.ProgressTracker.UpdateAchievementTimers();
 
         if (m_isInFight)
@@ -1227,6 +1233,17 @@ public class MainGameplay : MonoBehaviour
         }
 
         return AddHero(infos);
+    }
+
+    /// <summary>
+    /// Puts every hero the player holds (PlayerGameplay.Heroes) on the board.
+    /// </summary>
+    public void InitializeHeroes()
+    {
+        foreach (HeroInformation infos in PlayerGameplay.Instance.Heroes)
+        {
+            AddHero(infos);
+        }
     }
 
     public HeroView AddHero(HeroInformation infos)

@@ -172,8 +172,12 @@ public class MainGameplayUI : MonoBehaviour
         CloseInventory();
     }
 
+    /// <summary>
+    /// Shows the player's real gold, as FakeUpdateGold does once its coin animations are done.
+    /// </summary>
     public void UpdateGold()
     {
+        TextGold.text = PlayerGameplay.Instance.Gold.ToString();
     }
 
     /// <summary>

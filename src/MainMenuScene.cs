@@ -280,7 +280,7 @@ public class MainMenuScene : MonoBehaviour
     /// When isChoice is true the panel shows yes and no buttons. Otherwise it shows a single OK
     /// button that runs actionYes.
     /// </summary>
-    public static CanvasConfirmation ShowConfirmationPanel(string description, bool isChoice, UnityAction actionYes = null, UnityAction actionNo = null)
+    public static CanvasConfirmation ShowConfirmationPanel(string description, bool isChoice = false, UnityAction actionYes = null, UnityAction actionNo = null)
     {
         var confirmation = ResourcesManager.Instance.Instantiate<CanvasConfirmation>(ResourcesCollection.UI, ResourcesUI.CanvasConfirmation);
         if (isChoice)

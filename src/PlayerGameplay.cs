@@ -182,6 +182,11 @@ public class PlayerGameplay
     }
     public int Seed => GameHistoryData.Generator.Seed;
 
+    /// <summary>
+    /// Gameplay while a run save is loaded, so the start scene resumes the run; MainMenu otherwise.
+    /// </summary>
+    public GameState CurrentState => SaveManager.Instance != null && SaveManager.Instance.CurrentRunSave != null ? GameState.Gameplay : GameState.MainMenu;
+
     public PlayerGameplay()
     {
         // Until a save is loaded, the starter pack window ends three days after this object is

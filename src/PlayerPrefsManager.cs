@@ -1,3 +1,4 @@
+using System;
 using UnityEngine;
 
 namespace Com.Pelnerix.Stores
@@ -12,6 +13,15 @@ namespace Com.Pelnerix.Stores
 		public static int GetLoadTimeTimestamp()
 		{
 			return PlayerPrefs.GetInt(LoadTimeTimestampKey, 0);
+		}
+
+		/// <summary>
+		/// Stores now as the load time, once the save is loaded, so later starts are not first starts.
+		/// </summary>
+		public static void SetLoadTimeTimestamp()
+		{
+			PlayerPrefs.SetInt(LoadTimeTimestampKey, (int)DateTimeOffset.UtcNow.ToUnixTimeSeconds());
+			PlayerPrefs.Save();
 		}
 	}
 }

@@ -17,10 +17,25 @@ class SanctuaryGameEvent : BaseGameEvent
         }
     }
     
+    /// <summary>
+    /// Shows the relic offer, applies the chosen choice's consequences in order, then offers the
+    /// next location.
+    /// </summary>
     public override IEnumerator Start(GameHistoryManager manager)
     {
-        
-        yield break;
+        CanvasEvent canvasEvent = DisplayMessage("EVENT_SPECIAL_SANCTUARY_DESC");
+
+        while (canvasEvent.State == CanvasEvent.MessageState.Waiting)
+        {
+            yield return new WaitForEndOfFrame();
+        }
+
+        foreach (SimpleQuestConsequence consequence in canvasEvent.Choice.Consequences)
+        {
+            yield return m_gameEvent.ApplyConsequence(consequence, manager);
+        }
+
+        manager.ShowNextLocation();
     }
 
     /// <summary>

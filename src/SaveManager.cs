@@ -1,4 +1,5 @@
 using com.pelnerix.dts;
+using Com.Pelnerix.Stores;
 using Google.Protobuf;
 using System;
 using System.IO;
@@ -52,6 +53,32 @@ public class SaveManager : MonoBehaviour
         {
             Directory.CreateDirectory(SaveManager.SavePath);
         }
+    }
+
+    /// <summary>
+    /// The boot: the boot scene's SaveManager carries the ManagerChecker the start scene waits for.
+    /// It loads the global save into PlayerGameplay, then the run save, if any, into
+    /// CurrentRunSave, reporting each step. An empty or unreadable global save ends in a new
+    /// player, an unreadable run save in no run.
+    /// </summary>
+    private void Start()
+    {
+        ManagerChecker checker = GetComponent<ManagerChecker>();
+        if (checker == null)
+            return;
+        if (this.LoadGlobal() == null)
+            PlayerGameplay.Instance = null;
+        checker.LoadChanged(1, 2);
+        try
+        {
+            this.LoadRun();
+        }
+        catch (Exception ex)
+        {
+            Debug.LogError(ex.ToString());
+        }
+        PlayerPrefsManager.SetLoadTimeTimestamp();
+        checker.LoadChanged(2, 2);
     }
 
     private void OnApplicationQuit()

@@ -10,6 +10,8 @@ public class SequentialRoot {
   public bool Done;
   public bool Paused;
 
+  public bool IsAlive { get { return !Done; } }
+
   /// <summary>
   /// The loop re-reads Count on every pass, so commands added while running still play in order.
   /// While Paused, it yields without advancing the step.

@@ -44,14 +44,24 @@ class ShopGameEvent : BaseGameEvent
         MainGameplay.Instance.StartCoroutine(ShowItems());
     }
 
+    /// <summary>
+    /// Hands the items bought during this visit over one at a time through the item found canvas,
+    /// as fight rewards are. The shop canvas's own continue button then leads on, as the tavern's
+    /// does.
+    /// </summary>
     private IEnumerator ShowItems()
     {
-        List<HeroItem> items = new List<HeroItem>(5);
+        // Copied because ReOpen clears the shop's list for the next visit.
+        List<HeroItem> items = new List<HeroItem>(m_canvasShop.ItemsBought);
 
-        int itemCount = PlayerGameplay.Instance.Datas.GetValueAsInt("SHOP_ITEM_COUNT");
-        float price = PlayerGameplay.Instance.Datas.GetValueAsFloat("SHOP_ITEM_PRICE");
-
-        yield return null;
+        foreach (HeroItem item in items)
+        {
+            m_manager.ShowItemWon(item);
+            while (MainGameplayUI.Instance.CanvasItemFoundVisible())
+            {
+                yield return new WaitForEndOfFrame();
+            }
+        }
     }
 
     /// <summary>

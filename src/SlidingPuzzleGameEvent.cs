@@ -38,6 +38,20 @@ internal class SlidingPuzzleGameEvent : BaseGameEvent
             }
         }
 
+        // The puzzle has no goal to check, so the way on is offered at once, as the base event
+        // does.
+        manager.ShowNextLocation();
         yield break;
+    }
+
+    /// <summary>
+    /// Shows again the groups Start hid.
+    /// </summary>
+    public override void OnExit()
+    {
+        foreach (HeroGroupView view in MainGameplay.Instance.PlayerGroups)
+        {
+            view.ShowRenderer();
+        }
     }
 }

@@ -105,20 +105,20 @@ public class StartScene : MonoBehaviour
         switch (currentScene)
         {
             case 0:
-                currentScene = SceneManager.GetSceneByName("FirstStart").buildIndex;
+                currentScene = SceneUtility.GetBuildIndexByScenePath("FirstStart");
                 break;
             case 3:
-                currentScene = SceneManager.GetSceneByName(sceneName).buildIndex;
+                currentScene = SceneUtility.GetBuildIndexByScenePath(sceneName);
                 break;
             case 2:
-                currentScene = SceneManager.GetSceneByName("MainMenu").buildIndex;
+                currentScene = SceneUtility.GetBuildIndexByScenePath("MainMenu");
                 break;
             case 7:
                 // Build index 7 loads the scene just before TeamBuilding in the build order.
-                currentScene = SceneManager.GetSceneByName("TeamBuilding").buildIndex - 1;
+                currentScene = SceneUtility.GetBuildIndexByScenePath("TeamBuilding") - 1;
                 break;
             case 9:
-                currentScene = SceneManager.GetSceneByName("TeamBuilding").buildIndex;
+                currentScene = SceneUtility.GetBuildIndexByScenePath("TeamBuilding");
                 break;
             default:
                 currentScene += 1;

@@ -112,7 +112,7 @@ public class SummonRoomCanvas : MonoBehaviour
             StartCoroutine(CreateGem());
             if (i == 0)
             {
-                BaseGameEvent.ShakeItemSmallLong(Root, this);
+                BaseGameEvent.ShakeItemSmallLong(Root, this, 0.5f, 1.5f);
             }
             yield return new WaitForSeconds(DelayGems);
         }

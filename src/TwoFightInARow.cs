@@ -40,16 +40,16 @@ internal class TwoFightInARow : BaseFightGameEvent
 		MainGameplay.Instance.PauseFight();
 		foreach (HeroGroupView view in MainGameplay.Instance.PlayerGroups)
 		{
-			view.SetInvincibility(vulnerable: true);
+			view.SetInvincibility(true);
 		}
 		yield return new WaitForSeconds(0.1f);
-		CanvasEvent canvasEvent = DisplayEvent(m_eventInfos);
+		CanvasEvent canvasEvent = DisplayEvent(m_eventInfos, null);
 		// State stays 0 until the player picks an option.
 		while (canvasEvent.State == 0)
 		{
 			yield return new WaitForEndOfFrame();
 		}
-		// Only the first consequence of the chosen option is checked; a CANCEL ends the stop here
+		// Only the first consequence of the chosen option is checked; None (withdraw) ends the stop here
 		// with no record and no reward.
 		if (canvasEvent.Choice.Consequences[0].ConsequenceType == GameEventConsequenceType.None)
 		{
@@ -60,7 +60,7 @@ internal class TwoFightInARow : BaseFightGameEvent
 		}
 		foreach (HeroGroupView view2 in MainGameplay.Instance.PlayerGroups)
 		{
-			view2.SetInvincibility(vulnerable: false);
+			view2.SetInvincibility(false);
 		}
 		MainGameplay.Instance.ResumeFight();
 		CleanFight();

@@ -14,9 +14,15 @@ namespace UnityEngine
 	{
 		private static readonly JsonSerializerSettings s_settings = new JsonSerializerSettings { ContractResolver = new FieldsOnly() };
 
+		private static readonly JsonSerializerSettings s_overwriteSettings = new JsonSerializerSettings { ContractResolver = new FieldsOnly(), ObjectCreationHandling = ObjectCreationHandling.Replace };
+
 		public static string ToJson(object obj) => obj == null ? "" : JsonConvert.SerializeObject(obj, s_settings);
 
 		public static T FromJson<T>(string json) => JsonConvert.DeserializeObject<T>(json, s_settings);
+
+		/// <summary>Sets the object's fields named in the JSON (a script's or an asset's too), as the engine fills a
+		/// scene's objects; lists and nested objects named are replaced, the other fields keep their values.</summary>
+		public static void FromJsonOverwrite(string json, object objectToOverwrite) => JsonConvert.PopulateObject(json, objectToOverwrite, s_overwriteSettings);
 
 		private sealed class FieldsOnly : DefaultContractResolver
 		{

@@ -1,8 +1,9 @@
-// Stand-in for the Unity engine (UnityEngine.SceneManagement: Scene, SceneManager, LoadSceneMode). Scenes
+// Stand-in for the Unity engine (UnityEngine.SceneManagement: Scene, SceneManager, SceneUtility, LoadSceneMode). Scenes
 // are names in the build list; their objects come from EngineLoop.SceneContents, built when the scene
 // loads at the end of a frame. A Single load destroys every object not kept by DontDestroyOnLoad.
 using System;
 using System.Collections.Generic;
+using System.IO;
 using UnityEngine.Events;
 
 namespace UnityEngine.SceneManagement
@@ -48,6 +49,13 @@ namespace UnityEngine.SceneManagement
 			}
 			return roots.ToArray();
 		}
+	}
+
+	public static class SceneUtility
+	{
+		/// <summary>The build index of a scene of the build list, from its path or name; -1 when it is not in the
+		/// build. Unlike SceneManager.GetSceneByName, the scene need not be loaded.</summary>
+		public static int GetBuildIndexByScenePath(string scenePath) => SceneManager.BuildIndexOf(Path.GetFileNameWithoutExtension(scenePath));
 	}
 
 	public static class SceneManager
@@ -251,6 +259,8 @@ namespace UnityEngine.SceneManagement
 				s_activeHandle = s_loaded.Count > 0 ? s_loaded[0].Handle : 0;
 			}
 		}
+
+		internal static int BuildIndexOf(string sceneName) => s_buildScenes.IndexOf(sceneName);
 
 		internal static void SetBuildScenes(string[] names)
 		{

@@ -285,7 +285,7 @@ public class GameHistoryManager
         }
 
         //Update title
-        TranslationBase.SetTextAlreadyTranslated(MainGameplayUI.Instance.TextCurrentLevel, (SaveManager.Instance.CurrentRunSave.WorldIndex + 1) + " - " + (gameHistoryData.CurrentNode.Depth + 1));
+        TranslationBase.SetTextAlreadyTranslated((TMPro.TextMeshProUGUI)MainGameplayUI.Instance.TextCurrentLevel, (SaveManager.Instance.CurrentRunSave.WorldIndex + 1) + " - " + (gameHistoryData.CurrentNode.Depth + 1));
 
         MainGameplayUI.Instance.SetIsMenu(true);
 
