@@ -1,0 +1,92 @@
+using System;
+using System.Collections.Generic;
+using System.IO;
+using System.Reflection;
+using Com.Pelnerix.Stores;
+using UnityEngine;
+using UnityEngine.SceneManagement;
+using Xunit;
+
+/// <summary>
+/// The boot through the player loop: scene 0 holds the boot scene's objects as UnityPlayer.BuildBootScene stands
+/// them up (StartScene waiting on the save manager's checker, the persistent and data managers), on a fresh data
+/// folder; StartScene loads the next scene once every manager is ready.
+/// </summary>
+public class BootTests
+{
+    private readonly string m_dataPath = Path.Combine(Path.GetTempPath(), "BootTests-" + Guid.NewGuid().ToString("N"));
+    private readonly List<string> m_exceptions = new List<string>();
+
+    public BootTests()
+    {
+        Application.logMessageReceived += (condition, stackTrace, type) =>
+        {
+            if (type == LogType.Exception)
+                m_exceptions.Add(condition);
+        };
+        NewProcess();
+    }
+
+    /// <summary>
+    /// What a new start of the app has: a fresh engine on the same data folder, and the game's statics unset.
+    /// </summary>
+    private void NewProcess()
+    {
+        EngineLoop.Reset();
+        Application.persistentDataPath = m_dataPath;
+        PlayerGameplay.Instance = null;
+        typeof(StartScene).GetField("s_alreadyLoaded", BindingFlags.NonPublic | BindingFlags.Static).SetValue(null, false);
+        EngineLoop.SetBuildScenes(UnityPlayer.BuildScenes);
+        EngineLoop.SceneContents[UnityPlayer.BuildScenes[0]] = UnityPlayer.BuildBootScene;
+        SceneManager.LoadScene(0);
+    }
+
+    private static bool BootLoadsItsNextScene(int maxFrames = UnityPlayer.FrameLimit)
+    {
+        return EngineLoop.RunUntil(() => SceneManager.GetActiveScene().buildIndex > 0, maxFrames);
+    }
+
+    [Fact]
+    public void SecondStartWaitsForTheManagersAndGoesOnWithTheSavedPlayer()
+    {
+        // First start: a new player; the game's save points write the global save.
+        Assert.True(BootLoadsItsNextScene());
+        PlayerGameplay.Instance.AddGems(250);
+        PlayerGameplay.Instance.SetTutorialStep(3);
+        // As the settings screen saves a language: the language, then the global save.
+        TranslationBase.Instance.ChangeLangage("FR");
+        SaveManager.Instance.SaveGlobal();
+
+        // Second start, with one more manager (a checker stood up by the test) still loading.
+        NewProcess();
+        EngineLoop.Step();
+        ManagerChecker stillLoading = new GameObject("StillLoading").AddComponent<ManagerChecker>();
+        UnityEngine.Object.FindObjectOfType<StartScene>().ManagersToLoad.Add(stillLoading);
+        Assert.False(BootLoadsItsNextScene(30));
+
+        stillLoading.LoadChanged(1, 1);
+        Assert.True(BootLoadsItsNextScene(10));
+        Assert.Equal("FirstStart", SceneManager.GetActiveScene().name);
+        Assert.Equal(250, (int)PlayerGameplay.Instance.Gems);
+        Assert.Equal(3, PlayerGameplay.Instance.TutorialStep);
+        Assert.Equal("FR", TranslationBase.Instance.current.Langage);
+        Assert.Empty(m_exceptions);
+    }
+
+    [Fact]
+    public void EmptyGlobalSaveAndUnreadableRunSaveEndInANewPlayer()
+    {
+        // A global save cut short to nothing, and a run save of bytes that aren't a save.
+        string slot = Path.Combine(m_dataPath, "save", "slot0");
+        Directory.CreateDirectory(slot);
+        File.WriteAllBytes(Path.Combine(slot, "globalSave.dat"), new byte[0]);
+        File.WriteAllBytes(Path.Combine(slot, "runSave.dat"), new byte[] { 0xFF, 0xFF, 0xFF });
+
+        Assert.True(BootLoadsItsNextScene());
+        Assert.Equal("FirstStart", SceneManager.GetActiveScene().name);
+        // A new player's slot count: the empty save's 0 isn't kept.
+        Assert.Equal(5, PlayerGameplay.Instance.LeaderSlots);
+        Assert.Null(SaveManager.Instance.CurrentRunSave);
+        Assert.Empty(m_exceptions);
+    }
+}
