@@ -36,10 +36,10 @@ public class CanvasOptions : MonoBehaviour {
     /// replaced so handlers don't pile up.
     /// </summary>
     public void OnEnable() {
-        TextTitle.SetText( "OPTIONS_TITLE" );
-        TextSettings.SetText( "SETTINGS_TITLE" );
-        TextCredits.SetText( "CREDITS_TITLE" );
-        TextReturn.SetText( "RETURN" );
+        TranslationBase.SetText( TextTitle, "OPTIONS_TITLE" );
+        TranslationBase.SetText( TextSettings, "SETTINGS_TITLE" );
+        TranslationBase.SetText( TextCredits, "CREDITS_TITLE" );
+        TranslationBase.SetText( TextReturn, "RETURN" );
 
         foreach ( GameObject cheat in CheatButtons ) {
             cheat.SetActive( false );
@@ -56,7 +56,7 @@ public class CanvasOptions : MonoBehaviour {
             SocialManager.Instance.Authenticate();
             StartCoroutine( RefreshGpgButton( button ) );
         } );
-        TextConnectGpg.SetText( "CONNECT_GPG" );
+        TranslationBase.SetText( TextConnectGpg, "CONNECT_GPG" );
     }
 
     /// <summary>

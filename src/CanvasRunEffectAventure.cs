@@ -28,8 +28,8 @@ public class CanvasRunEffectAventure : MonoBehaviour
 
         int l_index = 0;
 
-        // Existing entries are reused in order and new ones are created only when the list is too
-        // short. Entries are never destroyed, only deactivated.
+        // Existing entries are reused in order (shown again) and new ones are created only when the
+        // list is too short. Entries are never destroyed, only deactivated.
         foreach (RunEffectType itemData in adventure.RunEffects)
         {
             if (l_index >= m_effectDisplay.Count)
@@ -41,6 +41,7 @@ public class CanvasRunEffectAventure : MonoBehaviour
             }
             else
             {
+                m_effectDisplay[l_index].gameObject.SetActive(true);
                 m_effectDisplay[l_index].Initialize(RunEffectManager.Instance.GetRunEffectDescription(itemData));
             }
 
@@ -62,8 +63,8 @@ public class CanvasRunEffectAventure : MonoBehaviour
     private void UpdateRunEffectModifier()
     {
         // The multiplier shows as a rounded percentage; 1.25 becomes "125%". Above 100 uses the
-        // good colour, below uses the bad one.
-        double multiplier = System.Math.Round(CanvasGameOver.CalculateRunEffectModifier(m_effectDisplay) * 100);
+        // good colour, below uses the bad one. Only the shown entries count.
+        double multiplier = System.Math.Round(CanvasGameOver.CalculateRunEffectModifier(m_effectDisplay.FindAll(e => e.gameObject.activeSelf)) * 100);
         if (multiplier > 100)
         {
             MultiplierText.color = CanvasGameOver.ColorGoodModifier;

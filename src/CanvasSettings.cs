@@ -74,9 +74,9 @@ public class CanvasSettings : MonoBehaviour {
     }
 
     public void UpdateTextLanguage( bool setLabel = false ) {
-        TextTitle.SetText( "SETTINGS_TITLE" );
-        TextSave.SetText( "SETTINGS_SAVE" );
-        TextUndo.SetText( "RETURN" );
+        TranslationBase.SetText( TextTitle, "SETTINGS_TITLE" );
+        TranslationBase.SetText( TextSave, "SETTINGS_SAVE" );
+        TranslationBase.SetText( TextUndo, "RETURN" );
 
         if ( setLabel ) {
             SetValueByString( TranslationBase.Instance.current.Langage );

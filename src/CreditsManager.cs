@@ -143,7 +143,7 @@ public class CreditsManager : MonoBehaviour
 
         // Waits until the last spawned line has passed LimitTop. If CreditsDescription is empty,
         // ligne stays null and this throws.
-        while (ligne.transform.position.y >= LimitTop.position.y)
+        while (ligne.transform.position.y < LimitTop.position.y)
         {
             yield return new WaitForEndOfFrame();
         }

@@ -199,9 +199,9 @@ public class LeaderLootCanvas : MonoBehaviour
 		int xp = 0;
 
 		LeaderData leaderData = LeaderInformations.Instance.GetLeaderFromType (leader.LeaderType);
-		// Uses the rarity of the leader's type data. Any rarity without a branch here, including
-		// Rarity1, gives 0 XP.
-		if (leaderData.Rarity == LeaderRarity.Rarity0)
+		// Uses the rarity of the leader's type data, with the same amounts as
+		// ShopCanvas.DuplicateBehavior.
+		if (leaderData.Rarity == LeaderRarity.Rarity1)
 			xp += MainMenuScene.Instance.Datas.LeaderRemovedXPGivenBronze;
 		else if (leaderData.Rarity == LeaderRarity.Rarity2)
 			xp += MainMenuScene.Instance.Datas.LeaderRemovedXPGivenSilver;

@@ -991,6 +991,8 @@ public class MainGameplay : MonoBehaviour
         {
             EventSpecialEffect tmp = EventSpecialEffectFactory.GetEventSpecialEffect((EventSpecialEffectType)SaveManager.Instance.CurrentRunSave.CurrentBenediction);
             Instance.StartSpecialEffect(tmp, SaveManager.Instance.CurrentRunSave.CurrentBenedictionTurnRemaining);
+            // The saved count already holds the bonus fights a blessing got when it started.
+            tmp.RemainingFight = SaveManager.Instance.CurrentRunSave.CurrentBenedictionTurnRemaining;
         }
 
         m_gameHistory.ShowNextLocation();

@@ -477,7 +477,7 @@ public class MainGameplayUI : MonoBehaviour
         {
             if(BackbtnManager.Instance.IsBackEmpty)
             {
-
+                OnPressBackAndroid();
             }
         }
     }

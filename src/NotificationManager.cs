@@ -86,7 +86,7 @@ public class NotificationManager {
     _currentIdTmp = 0;
     if (PushAllowed) {
       DailyReward(
-        (long)(DateTime.Now - DailyRewardManager.Instance.TargetDate).TotalSeconds
+        (long)(DailyRewardManager.Instance.TargetDate - DateTime.Now).TotalSeconds
       );
 
       // Midnight tonight minus 7 hours is 17:00 today: called at 10:00 this gives 25200 s.

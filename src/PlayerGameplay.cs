@@ -205,9 +205,10 @@ public class PlayerGameplay
                                              set => m_nextDailyChallengeDate = value; }
 
     /// <summary>
-    /// True once the current time has reached the next challenge date.
+    /// True once the current time, on the challenge's UTC-7 clock, has reached the next challenge
+    /// date.
     /// </summary>
-    public bool IsNewDay => (m_nextDailyChallengeDate.Subtract(DateTime.Now)).TotalHours <= 0;
+    public bool IsNewDay => (m_nextDailyChallengeDate.Subtract(GetUTC7Date())).TotalHours <= 0;
 
     public float MusicVolume
     {
@@ -623,7 +624,7 @@ public class PlayerGameplay
         m_dailyHeroType = globalSave.DailyHeroType;
 
         // A missing date falls back to now, so IsNewDay is true right after loading.
-        m_nextDailyChallengeDate = !string.IsNullOrEmpty(globalSave.NextDailyChallengeDate) ? DateTime.Parse(globalSave.NextDailyChallengeDate) : DateTime.Now;
+        m_nextDailyChallengeDate = !string.IsNullOrEmpty(globalSave.NextDailyChallengeDate) ? DateTime.Parse(globalSave.NextDailyChallengeDate) : GetUTC7Date();
         // A stored starter pack end equal to DateTime.MinValue restarts the three-day window and
         // saves it at once.
         if (m_timeStarterPackEnd == DateTime.MinValue)

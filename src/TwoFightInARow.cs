@@ -49,18 +49,19 @@ internal class TwoFightInARow : BaseFightGameEvent
 		{
 			yield return new WaitForEndOfFrame();
 		}
+		foreach (HeroGroupView view2 in MainGameplay.Instance.PlayerGroups)
+		{
+			view2.SetInvincibility(false);
+		}
 		// Only the first consequence of the chosen option is checked; None (withdraw) ends the stop here
 		// with no record and no reward.
 		if (canvasEvent.Choice.Consequences[0].ConsequenceType == GameEventConsequenceType.None)
 		{
 			HideLifeBars();
+			StopFight();
 			CleanFight();
 			manager.ShowNextLocation();
 			yield break;
-		}
-		foreach (HeroGroupView view2 in MainGameplay.Instance.PlayerGroups)
-		{
-			view2.SetInvincibility(false);
 		}
 		MainGameplay.Instance.ResumeFight();
 		CleanFight();

@@ -424,6 +424,29 @@ internal static class FightScene
 		new GameObject("Shaker").AddComponent<UnitShaker>().transform.SetParent(enemy.transform, false);
 	}
 
+	/// <summary>
+	/// The gameplay scene's game over screen for a defeat, hidden, with the button path its Awake
+	/// looks up; MainGameplayUI shows it when the run ends.
+	/// </summary>
+	public static CanvasGameOver GameOverScreen()
+	{
+		CanvasGameOver gameOver = RunScene.Build<CanvasGameOver>("CanvasGameOver", canvas =>
+		{
+			// The win shine is not shown on a defeat; its animation is not built here.
+			canvas.ImageWinShine.gameObject.SetActive(false);
+			Transform parent = canvas.transform;
+			foreach (string name in "SafeArea/GameOver/Root/ParentAchievement/Next_Button/Text_Next".Split('/'))
+			{
+				Transform child = new GameObject(name).transform;
+				child.SetParent(parent, false);
+				parent = child;
+			}
+		});
+		gameOver.gameObject.SetActive(false);
+		MainGameplayUI.Instance.CanvasGameOver = gameOver;
+		return gameOver;
+	}
+
 	/// <summary>A group of one hero of the class, standing on the case.</summary>
 	public static HeroGroupView Group(HeroClass heroClass, int caseIndex)
 	{

@@ -118,18 +118,42 @@ namespace Assets.Scripts.GameEvent
         #region Public Methods
 
         /// <summary>
-        /// Consequences run one after another, each waiting for its own popups or fight. A
-        /// FightMultipleMob ends the choice, so anything listed after it is never applied.
+        /// Shows the event and waits for the player's choice. Its consequences then run one after
+        /// another, each waiting for its own popups or fight; a percent choice runs only the
+        /// consequence ChooseConsequence picked. A FightMultipleMob ends the choice, so anything
+        /// listed after it is never applied. A fight leads on through its rewards; otherwise the
+        /// next location is offered at the end.
         /// </summary>
         public override IEnumerator Start(GameHistoryManager manager)
         {
-            foreach (var consequence in m_simpleEvent.Choices[m_consequenceChoice].Consequences)
+            if (m_simpleEvent == null)
+            {
+                m_simpleEvent = MainGameplay.Instance.EventDatas.GetEvent(m_eventIndex);
+            }
+            CanvasEvent canvasEvent = DisplayEvent(m_simpleEvent, this);
+
+            while (canvasEvent.State == CanvasEvent.MessageState.Waiting)
+            {
+                yield return new WaitForEndOfFrame();
+            }
+
+            List<SimpleQuestConsequence> consequences = canvasEvent.Choice.Consequences;
+            if (canvasEvent.Choice.IsPercentChoice)
+            {
+                consequences = new List<SimpleQuestConsequence> { consequences[m_consequenceChoice] };
+            }
+            foreach (var consequence in consequences)
             {
                 yield return ApplyConsequence(consequence, manager);
                 if(consequence.ConsequenceType == GameEventConsequenceType.FightMultipleMob)
                 {
                     yield break;
                 }
+            }
+
+            if (!consequences.Exists(c => c.ConsequenceType == GameEventConsequenceType.Fight))
+            {
+                manager.ShowNextLocation();
             }
         }
 

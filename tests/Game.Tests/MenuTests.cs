@@ -1,0 +1,490 @@
+using System.Collections.Generic;
+using System.Linq;
+using com.pelnerix.dts;
+using UnityEngine;
+using UnityEngine.SceneManagement;
+using UnityEngine.UI;
+using Xunit;
+using Object = UnityEngine.Object;
+
+/// <summary>
+/// The main menu: its start and buttons, the intro and the tutorial's first start, the tutorial's
+/// menu steps, and the daily challenge.
+/// </summary>
+public class MenuTests
+{
+	private readonly AdventureInformation m_firstAdventure;
+
+	public MenuTests()
+	{
+		// The first adventure: world 1, a warrior composition.
+		m_firstAdventure = MenuScenes.Adventure(1, 1, 1);
+		m_firstAdventure.WorldDifficulty = 2;
+		m_firstAdventure.ItemsPowerPool = 1;
+		MenuScenes.Fresh(new List<AdventureInformation> { m_firstAdventure }, new CompositionInformation(new[] { HeroClass.Warrior }) { ID = 1 });
+	}
+
+	/// <summary>
+	/// The MainMenu scene's objects: the loading fade, the back button and daily reward managers,
+	/// the intro (GameStartScreen, see Intro), the tutorial hand, message, highlight and
+	/// confirmation prefabs, and MainMenuScene with its buttons, panels, tutorial, hero display,
+	/// main canvas root, cross-promotion splash (hidden) and options canvas (closed) beside the
+	/// sign-in button.
+	/// </summary>
+	private static MainMenuScene MainMenu()
+	{
+		RunScene.Build<CanvasLoading>("CanvasLoading");
+		RunScene.Build<BackbtnManager>("BackbtnManager");
+		RunScene.Build<DailyRewardManager>("DailyRewardManager");
+		Intro();
+		RunScene.Prefab<RectTransform>(ResourcesCollection.UI, ResourcesUI.TutoHandUI);
+		RunScene.Prefab<CanvasConfirmation>(ResourcesCollection.UI, ResourcesUI.CanvasConfirmation);
+		RunScene.Prefab<CanvasTutoMessage>(ResourcesCollection.UI, ResourcesUI.CanvasTutoMessage);
+		RunScene.Prefab<Highlight>(ResourcesCollection.UI, ResourcesUI.HighlightWide, h =>
+		{
+			h.gameObject.AddComponent<RectTransform>();
+			h.gameObject.AddComponent<CanvasGroup>();
+		});
+		return RunScene.Build<MainMenuScene>("MainMenuScene", menu =>
+		{
+			menu.ButtonDaily.image = menu.ButtonDaily.gameObject.AddComponent<Image>();
+			menu.OptionMenu.gameObject.SetActive(false);
+			menu.OptionMenu.ConnectGpgButton.AddComponent<Button>();
+			menu.CanvasOptions = menu.OptionMenu.gameObject;
+			menu.CrossPromoSplashScreen.SetActive(false);
+			new GameObject("Root").transform.SetParent(menu.MainCanvas.transform, false);
+			new GameObject("ButtonGooglePlay").transform.SetParent(menu.OptionMenu.transform.parent, false);
+		});
+	}
+
+	/// <summary>
+	/// The intro in the MainMenu scene: GameStartScreen with its cinematic phases (three blank
+	/// frames each), title and menu panels and the king; beside it, the tutorial canvas with the
+	/// scroll king, the warrior, the zoomed scroll and its click area, which outlive the intro.
+	/// </summary>
+	private static GameStartScreen Intro()
+	{
+		return RunScene.Build<GameStartScreen>("GameStartScreen", intro =>
+		{
+			foreach (ActorView actor in new ActorView[] { intro.KingView, intro.KingScrollView, intro.WarriorView })
+			{
+				Actor(actor);
+			}
+			intro.KingScrollZoom.AddComponent<SpriteRenderer>();
+			intro.TutoCanvas.transform.SetParent(null, false);
+			foreach (Component part in new Component[] { intro.KingScrollView, intro.WarriorView, intro.KingScrollZoom.transform, intro.TutoClick })
+			{
+				part.transform.SetParent(intro.TutoCanvas.transform, false);
+			}
+		});
+	}
+
+	/// <summary>An actor's states and actions, one blank frame each.</summary>
+	private static void Actor(ActorView actor)
+	{
+		Sprite blank = Sprite.Create(new Texture2D(1, 1, TextureFormat.ARGB32, false), new Rect(0, 0, 1, 1), Vector2.zero);
+		SpriteAnimationView Frames() => new SpriteAnimationView { Sprites = new List<Sprite> { blank } };
+		actor.SpriteRenderer = actor.gameObject.AddComponent<SpriteRenderer>();
+		actor.States = new List<ActorStateView>();
+		foreach (string state in new[] { "Idle", "WalkCycle", "IdleFull" })
+		{
+			actor.States.Add(new ActorStateView { Name = state, Animation = Frames() });
+		}
+		actor.Actions = new List<ActorActionView>();
+		foreach (string action in new[] { "Jump", "OpenScroll", "Ulti" })
+		{
+			actor.Actions.Add(new ActorActionView { Name = action, Animation = Frames(), Duration = 0.5f, Sounds = new List<ActorSoundEvent>() });
+		}
+	}
+
+	[Fact]
+	public void MainMenuStartShowsGemsAndLocksDropsTheRunAndShowsCrossPromoAfterTheIntro()
+	{
+		// A returning player whose tutorial is over; the intro has played this session.
+		PlayerGameplay.Instance.AddGems(300);
+		PlayerGameplay.Instance.ClassicModeUnlocked = true;
+		PlayerGameplay.Instance.IsHardCore = true;
+		PlayerGameplay.Instance.ShowIntro = false;
+		PlayerGameplay.Instance.SetTutorialStep(int.MaxValue);
+		SaveManager.Instance.CurrentRunSave = new RunSave();
+		MainMenuScene menu = MainMenu();
+
+		EngineLoop.RunFrames(3);
+
+		Assert.Equal("300", menu.TextGem.text);
+		Assert.False(menu.ClassicModeLockPanel.activeSelf);
+		Assert.True(menu.HardcoreModeLockPanel.activeSelf);
+		Assert.Null(SaveManager.Instance.CurrentRunSave);
+		Assert.False(PlayerGameplay.Instance.IsHardCore);
+		Assert.True(menu.CrossPromoSplashScreen.activeSelf);
+		MenuScenes.AssertNoExceptions();
+	}
+
+	[Fact]
+	public void ClassicModeIsUnlockedFor1000GemsAndSaved()
+	{
+		PlayerGameplay.Instance.AddGems(1500);
+		MainMenuScene menu = MainMenu();
+		EngineLoop.Step();
+
+		menu.OnClickClassicNormal();
+
+		Assert.True(PlayerGameplay.Instance.ClassicModeUnlocked);
+		Assert.False(menu.ClassicModeLockPanel.activeSelf);
+		Assert.Equal("500", menu.TextGem.text);
+		GlobalSave saved = SaveManager.Instance.LoadGlobal();
+		Assert.True(saved.ClassicModeUnlocked);
+		Assert.Equal(500, saved.Gems);
+		MenuScenes.AssertNoExceptions();
+	}
+
+	[Fact]
+	public void ClassicModeIsRefusedWhenGemsAreShort()
+	{
+		PlayerGameplay.Instance.AddGems(500);
+		MainMenuScene menu = MainMenu();
+		EngineLoop.Step();
+
+		menu.OnClickClassicNormal();
+		EngineLoop.RunSeconds(1f);
+
+		Assert.False(PlayerGameplay.Instance.ClassicModeUnlocked);
+		Assert.True(menu.ClassicModeLockPanel.activeSelf);
+		Assert.Equal(500, (int)PlayerGameplay.Instance.Gems);
+		MenuScenes.AssertNoExceptions();
+	}
+
+	[Fact]
+	public void AdventuresButtonOpensTheAdventureChoice()
+	{
+		MainMenuScene menu = MainMenu();
+		EngineLoop.Step();
+		PlayerGameplay.Instance.IsHardCore = true;
+
+		menu.ClickAdventure();
+		EngineLoop.RunSeconds(0.5f);
+
+		Assert.Equal("ChooseAdventure", MenuScenes.ActiveScene);
+		Assert.False(PlayerGameplay.Instance.IsHardCore);
+		MenuScenes.AssertNoExceptions();
+	}
+
+	[Fact]
+	public void UnlockedHardcoreStartsAHardcoreRunInTeamBuilding()
+	{
+		PlayerGameplay.Instance.HardcoreModeUnlocked = true;
+		MainMenuScene menu = MainMenu();
+		EngineLoop.Step();
+		AdventureManager.Instance.CurrentAdventure = m_firstAdventure;
+
+		menu.OnClickClassicHardCore();
+		EngineLoop.RunSeconds(0.5f);
+
+		Assert.Equal("TeamBuilding", MenuScenes.ActiveScene);
+		Assert.True(PlayerGameplay.Instance.IsHardCore);
+		Assert.Null(AdventureManager.Instance.CurrentAdventure);
+		MenuScenes.AssertNoExceptions();
+	}
+
+	[Fact]
+	public void OptionsOpenHideTheSignInButtonAndCloseOnBack()
+	{
+		MainMenuScene menu = MainMenu();
+		EngineLoop.Step();
+		GameObject googlePlay = GameObject.Find("ButtonGooglePlay");
+
+		menu.ClickOptions();
+		Assert.True(menu.CanvasOptions.activeSelf);
+		Assert.False(googlePlay.activeSelf);
+
+		TestInput.PressKey(KeyCode.Escape);
+		EngineLoop.Step();
+
+		Assert.False(menu.CanvasOptions.activeSelf);
+		Assert.True(BackbtnManager.Instance.IsBackEmpty);
+		MenuScenes.AssertNoExceptions();
+	}
+
+	[Fact]
+	public void CheatGivesAThousandGemsAndACrown()
+	{
+		MainMenuScene menu = MainMenu();
+		EngineLoop.Step();
+
+		menu.ClickCheat();
+
+		Assert.Equal("1000", menu.TextGem.text);
+		Assert.Equal(1, PlayerGameplay.Instance.Crowns);
+		MenuScenes.AssertNoExceptions();
+	}
+
+	[Fact]
+	public void BackWithNothingOpenAsksToQuitAndQuitsOnYes()
+	{
+		MainMenu();
+		EngineLoop.Step();
+
+		TestInput.PressKey(KeyCode.Escape);
+		EngineLoop.Step();
+		CanvasConfirmation ask = Object.FindObjectOfType<CanvasConfirmation>();
+		ask.YesButton.onClick.Invoke();
+
+		Assert.True(EngineLoop.HasQuit);
+		MenuScenes.AssertNoExceptions();
+	}
+
+	[Fact]
+	public void IntroThenTheTutorialScrollStartsTheFirstAdventureInMainGameplay()
+	{
+		// First launch: the intro shows and the tutorial is at step 0.
+		MainMenu();
+		GameStartScreen intro = GameStartScreen.Instance;
+		// The cinematic phases play, then the title waits for a tap.
+		EngineLoop.RunSeconds(2f);
+		intro.NextPhase();
+		// The king walks in and the scroll opens.
+		Assert.True(EngineLoop.RunUntil(() => !intro.gameObject.activeSelf, 600));
+		Assert.True(intro.TutoClick.interactable);
+
+		intro.OnClickStartTuto();
+		EngineLoop.RunSeconds(2f);
+
+		Assert.Equal("MainGameplay", MenuScenes.ActiveScene);
+		RunSave run = SaveManager.Instance.CurrentRunSave;
+		Assert.Equal(0, run.WorldIndex);
+		Assert.Equal(2, run.WorldDifficulty);
+		Assert.Equal(1, run.ItemsPowerPool);
+		Assert.Equal((int)HeroClass.Warrior, Assert.Single(run.Groups).HeroClass);
+		Assert.Equal(1, SaveManager.Instance.LoadGlobal().CurrentAdventure);
+		MenuScenes.AssertNoExceptions();
+	}
+
+	[Fact]
+	public void ReturningPlayerSkipsTheIntroWithASecondTapAndGetsTheMenu()
+	{
+		PlayerGameplay.Instance.SetTutorialStep(3);
+		MainMenu();
+		GameStartScreen intro = GameStartScreen.Instance;
+		EngineLoop.RunSeconds(0.1f);
+
+		// The first tap only shows the hint; the second skips.
+		intro.NextPhase();
+		EngineLoop.Step();
+		Assert.True(intro.gameObject.activeSelf);
+		intro.NextPhase();
+		EngineLoop.RunSeconds(1.5f);
+
+		Assert.False(intro.gameObject.activeSelf);
+		Assert.True(intro.MenuPanel.interactable);
+		Assert.False(intro.TutoCanvas.activeSelf);
+		Assert.True(SoundsManager.CanChangeMusic);
+		MenuScenes.AssertNoExceptions();
+	}
+
+	[Fact]
+	public void TutorialStepZeroLeavesOnlyTheAdventuresButtonOpen()
+	{
+		PlayerGameplay.Instance.ShowIntro = false;
+		MainMenuScene menu = MainMenu();
+
+		EngineLoop.Step();
+
+		Assert.True(menu.ButtonAdventures.interactable);
+		foreach (Button locked in new[] { menu.ButtonClassic, menu.ButtonDaily, menu.ButtonShop, menu.ButtonHeroes, menu.ButtonTeams })
+		{
+			Assert.False(locked.interactable);
+		}
+		Assert.NotNull(menu.ButtonAdventures.transform.parent.Find("TutoHandUI(Clone)"));
+		MenuScenes.AssertNoExceptions();
+	}
+
+	[Fact]
+	public void TutorialStepTwoOpensAdventuresAndSavesStepThree()
+	{
+		PlayerGameplay.Instance.ShowIntro = false;
+		PlayerGameplay.Instance.SetTutorialStep(2);
+		MainMenuScene menu = MainMenu();
+
+		EngineLoop.Step();
+
+		Assert.Equal(3, PlayerGameplay.Instance.TutorialStep);
+		Assert.Equal(3, SaveManager.Instance.LoadGlobal().TutorialStep);
+		Assert.True(menu.ButtonAdventures.interactable);
+		Assert.False(menu.ButtonClassic.interactable);
+		MenuScenes.AssertNoExceptions();
+	}
+
+	[Fact]
+	public void TutorialStepFiveShowsTheClosingMessagesThenEndsTheTutorial()
+	{
+		PlayerGameplay.Instance.ShowIntro = false;
+		PlayerGameplay.Instance.SetTutorialStep(5);
+		MainMenuScene menu = MainMenu();
+		List<string> shown = new List<string>();
+
+		// The player taps each message once it is fully shown.
+		bool ended = EngineLoop.RunUntil(() =>
+		{
+			CanvasTutoMessage message = Object.FindObjectOfType<CanvasTutoMessage>();
+			if (message != null && message.TextDisplayed() && !message.Clicked)
+			{
+				shown.Add(message.Text.text);
+				message.OnClick();
+			}
+			return PlayerGameplay.Instance.TutorialStep == int.MaxValue;
+		}, 1200);
+
+		Assert.True(ended);
+		Assert.Equal(new[] { "TUTO_END_00", "TUTO_MODE_ADVENTURE", "TUTO_MODE_CLASSIC", "TUTO_GOAL_00", "TUTO_GOAL_01" }, shown);
+		Assert.False(menu.BigScroll.gameObject.activeSelf);
+		Assert.Equal(int.MaxValue, SaveManager.Instance.LoadGlobal().TutorialStep);
+		MenuScenes.AssertNoExceptions();
+	}
+
+	[Fact]
+	public void SkippingTheTutorialInOptionsEndsItAndReloadsTheMenu()
+	{
+		MainMenuScene menu = MainMenu();
+		EngineLoop.Step();
+
+		menu.OptionMenu.SkipTutorial();
+		EngineLoop.Step();
+
+		Assert.Equal("MainMenu", MenuScenes.ActiveScene);
+		Assert.Equal(int.MaxValue, SaveManager.Instance.LoadGlobal().TutorialStep);
+		MenuScenes.AssertNoExceptions();
+	}
+
+	/// <summary>Three worlds with their fights and bosses, as WorldsDefinitions holds them.</summary>
+	private static void Worlds()
+	{
+		List<WorldDefinition> worlds = WorldsDefinitions.Instance.WorldsAvailable;
+		worlds.Clear();
+		EnemyType[][] fights = { new[] { EnemyType.Gobelin, EnemyType.TargetTuto }, new[] { EnemyType.Gobelin }, new[] { EnemyType.TargetTuto } };
+		EnemyType[] bosses = { EnemyType.BossToad, EnemyType.BossSnowQueen, EnemyType.BossWorm };
+		for (int i = 0; i < 3; i++)
+		{
+			WorldDefinition world = new WorldDefinition { Index = i, Boss = bosses[i] };
+			foreach (EnemyType enemy in fights[i])
+			{
+				world.Fights.Add(new FightProbabilityDefinition { Enemy = enemy });
+			}
+			worlds.Add(world);
+		}
+	}
+
+	[Fact]
+	public void DailyChallengeIsDrawnFromTheWorldsTheSameAllDay()
+	{
+		Worlds();
+		AdventureInformation daily = AdventureManager.Instance.DailyChallengeAdventure;
+		daily.RunEffectRate = 1f;
+
+		PlayerGameplay.Instance = new PlayerGameplay();
+		string first = Describe(daily);
+		PlayerGameplay.Instance = new PlayerGameplay();
+
+		Assert.Equal(first, Describe(daily));
+		WorldDefinition world = WorldsDefinitions.Instance.WorldsAvailable[Assert.Single(daily.Worlds) - 1];
+		Assert.True(daily.Boss == world.Boss || world.Fights.Exists(f => f.Enemy == daily.Boss));
+		Assert.NotEqual(RunEffectType.None, Assert.Single(daily.RunEffects));
+		Assert.Equal(-1, daily.Seed);
+		Assert.Equal(new[] { 75, 150, 250 }, new[] { daily.Achievement1.Reward, daily.Achievement2.Reward, daily.Achievement3.Reward });
+		Assert.Equal(3, new HashSet<AchievementType> { daily.Achievement1.Type, daily.Achievement2.Type, daily.Achievement3.Type }.Count);
+	}
+
+	private static string Describe(AdventureInformation daily)
+	{
+		return string.Join(",", daily.Worlds) + " " + daily.Boss + " " + string.Join(",", daily.RunEffects) + " "
+			+ string.Join(",", new[] { daily.Achievement1, daily.Achievement2, daily.Achievement3 }.Select(a => a.Type + ":" + a.Value));
+	}
+
+	[Fact]
+	public void DailyChallengeOnANewDayClearsItsGoalsAndGoesToTeamBuilding()
+	{
+		MainMenuScene menu = MainMenu();
+		EngineLoop.Step();
+		AdventureInformation daily = AdventureManager.Instance.DailyChallengeAdventure;
+		AchievementsManager.Instance.GetAdventureState(daily.LevelIndex).Achievements[0].CompletionState = (int)AchievementCompletion.Done;
+
+		menu.OnClickClassicDaily();
+		EngineLoop.RunSeconds(0.5f);
+
+		Assert.Equal("TeamBuilding", MenuScenes.ActiveScene);
+		Assert.Equal(0, AchievementsManager.Instance.GetAdventureState(daily.LevelIndex).Achievements[0].CompletionState);
+		Assert.Equal(PlayerGameplay.GetUTC7Date().Date.AddDays(1), PlayerGameplay.Instance.NextDailyChallengeDate);
+		Assert.False(PlayerGameplay.Instance.IsNewDay);
+		Assert.Same(daily, AdventureManager.Instance.CurrentAdventure);
+		Assert.Equal(0, SaveManager.Instance.CurrentRunSave.WorldIndex);
+		MenuScenes.AssertNoExceptions();
+	}
+
+	[Fact]
+	public void DailyChallengeWithARunEffectShowsItFirstThenStartsWithIt()
+	{
+		// Today's challenge drawn again, now always with a run effect, and that effect's gem
+		// modifier (RunEffectManager); the menu's run effect canvas prefab with its entry prefab.
+		AdventureInformation daily = AdventureManager.Instance.DailyChallengeAdventure;
+		daily.RunEffectRate = 1f;
+		PlayerGameplay.Instance = new PlayerGameplay();
+		RunEffectType effect = daily.RunEffects[0];
+		RunScene.Build<RunEffectManager>("RunEffectManager", m => m.RunEffects = new List<RunEffectDescription> { new RunEffectDescription(effect) { GemModifier = 1.5f } });
+		RunEffectDescriptionUI entry = RunScene.Build<RunEffectDescriptionUI>("RunEffectEntry", null, RunScene.Prefabs);
+		MainMenuScene menu = MainMenu();
+		menu.RunEffectCanvasPrefab = RunScene.Build<CanvasRunEffectAventure>("CanvasRunEffect", c => c.RunDescriptionPrefab = entry.gameObject, RunScene.Prefabs).gameObject;
+		EngineLoop.Step();
+
+		menu.OnClickClassicDaily();
+		CanvasRunEffectAventure canvas = Object.FindObjectOfType<CanvasRunEffectAventure>();
+		Assert.Equal("150%", canvas.MultiplierText.text);
+		canvas.OnClickNext();
+		EngineLoop.RunSeconds(0.5f);
+
+		Assert.Equal("TeamBuilding", MenuScenes.ActiveScene);
+		Assert.Equal(new[] { (int)effect }, SaveManager.Instance.CurrentRunSave.RunEffectIndexes);
+		MenuScenes.AssertNoExceptions();
+	}
+}
+
+/// <summary>What the menu scenes' tests share: the managers and their data, the checks.</summary>
+internal static class MenuScenes
+{
+	/// <summary>
+	/// A fresh engine with the managers the boot scene keeps and the data they hold: the
+	/// adventures (and an empty daily challenge one), the compositions; then a new profile (as
+	/// erasing the save makes), drawing its daily challenge from them.
+	/// </summary>
+	public static void Fresh(List<AdventureInformation> adventures, params CompositionInformation[] compositions)
+	{
+		RunScene.Fresh();
+		UIManager.Instance = null;
+		EngineLoop.SetBuildScenes(UnityPlayer.BuildScenes);
+		RunScene.Managers(HeroClass.Warrior);
+		RunScene.Build<AdventureManager>("AdventureManager", a =>
+		{
+			a.Adventures = adventures;
+			a.DailyChallengeAdventure = Adventure(100, 1, 0);
+			a.DailyChallengeAdventure.DailyChallenge = true;
+		});
+		RunScene.Build<CompositionInformations>("CompositionInformations", c => c.CompositionInfos = new List<CompositionInformation>(compositions));
+		PlayerGameplay.Instance = null;
+	}
+
+	/// <summary>An adventure as the inspector holds it: its level, first world, composition and run effects.</summary>
+	public static AdventureInformation Adventure(int level, int world, int composition, params RunEffectType[] effects)
+	{
+		return new AdventureInformation
+		{
+			LevelIndex = level, Seed = level, Worlds = new List<int> { world }, CompositionID = composition,
+			RunEffects = new List<RunEffectType>(effects),
+			Achievement1 = new AchievementInstance(), Achievement2 = new AchievementInstance(), Achievement3 = new AchievementInstance(),
+		};
+	}
+
+	public static string ActiveScene => SceneManager.GetActiveScene().name;
+
+	public static void AssertNoExceptions()
+	{
+		Assert.True(RunScene.Exceptions.Count == 0, string.Join("\n\n", RunScene.Exceptions));
+	}
+}
