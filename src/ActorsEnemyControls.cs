@@ -25,7 +25,7 @@ public static class ActorsEnemyControls
 			return false;
 		}
 
-		ActorView view = visual.GetComponentInChildren<ActorView>();
+		ActorView view = visual.GetComponent<ActorView>();
 		if (view == null || view.Actions == null || view.Actions.Count == 0)
 		{
 			return false;

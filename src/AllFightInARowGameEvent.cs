@@ -84,6 +84,8 @@ class AllFightInARowGameEvent : BaseFightGameEvent
             foreach (AISequenceAction sequenceAction in sequenceActions)
             {
                 m_stopFight = false;
+                // The last fight's end left the groups invincible, as between nodes.
+                MainGameplay.Instance.GlobalInvincibility = false;
 
                 Debug.Log("Next Sequence" + sequenceAction + " for " + enemySpawnType);
                 m_enemy = CreateEnemy(1, enemyType);

@@ -1,7 +1,8 @@
 // Stand-in for the FMOD Studio API (FMOD.Studio.EventInstance): a handle to one instance of a sound event.
 // No sound is played: the instance keeps what the code sets (playing or stopped, timeline position,
 // callback) and reads it back; parameter values are accepted and not kept. Copies of the handle share
-// that state, as FMOD handles do; a default handle is invalid.
+// that state, as FMOD handles do; a default handle is invalid, and so is every handle made before the
+// engine stand-in was reset (EngineLoop.Reset restarts the sound system with the engine).
 using System;
 
 namespace FMOD.Studio
@@ -14,6 +15,14 @@ namespace FMOD.Studio
 			public int TimelinePosition;
 			public EVENT_CALLBACK Callback;
 			public EVENT_CALLBACK_TYPE CallbackMask;
+			public int Generation = s_generation;
+		}
+
+		private static int s_generation;
+
+		static EventInstance()
+		{
+			UnityEngine.EngineLoop.Resetting += () => s_generation++;
 		}
 
 		private readonly State m_state;
@@ -30,12 +39,12 @@ namespace FMOD.Studio
 
 		public bool isValid()
 		{
-			return m_state != null;
+			return m_state != null && m_state.Generation == s_generation;
 		}
 
 		public RESULT start()
 		{
-			if (m_state == null)
+			if (!isValid())
 			{
 				return RESULT.ERR_INVALID_HANDLE;
 			}
@@ -49,7 +58,7 @@ namespace FMOD.Studio
 		/// </summary>
 		public RESULT stop(STOP_MODE mode)
 		{
-			if (m_state == null)
+			if (!isValid())
 			{
 				return RESULT.ERR_INVALID_HANDLE;
 			}
@@ -67,7 +76,7 @@ namespace FMOD.Studio
 
 		public RESULT setParameterValue(string name, float value)
 		{
-			if (m_state == null)
+			if (!isValid())
 			{
 				return RESULT.ERR_INVALID_HANDLE;
 			}
@@ -76,7 +85,7 @@ namespace FMOD.Studio
 
 		public RESULT setTimelinePosition(int position)
 		{
-			if (m_state == null)
+			if (!isValid())
 			{
 				return RESULT.ERR_INVALID_HANDLE;
 			}
@@ -86,7 +95,7 @@ namespace FMOD.Studio
 
 		public RESULT getTimelinePosition(out int position)
 		{
-			if (m_state == null)
+			if (!isValid())
 			{
 				position = 0;
 				return RESULT.ERR_INVALID_HANDLE;
@@ -98,7 +107,7 @@ namespace FMOD.Studio
 		/// <summary>Sets the instance's one callback; null removes it.</summary>
 		public RESULT setCallback(EVENT_CALLBACK callback, EVENT_CALLBACK_TYPE callbackmask = EVENT_CALLBACK_TYPE.ALL)
 		{
-			if (m_state == null)
+			if (!isValid())
 			{
 				return RESULT.ERR_INVALID_HANDLE;
 			}

@@ -35,7 +35,6 @@ public class AdventureSetupTests
 			new CompositionInformation(new[] { HeroClass.Healer, HeroClass.Archer, HeroClass.FireMagician }) { ID = 3, Price = 300 });
 		AdventureManager.Instance.CrownsWanted = new[] { 50, 100 };
 		AdventureManager.Instance.PriceMax = new[] { 0, 500 };
-		AdventureManager.Instance.ChapterBackground = new[] { "Forest", "Forest2", "Snow", "Snow2" };
 		foreach (HeroClass heroClass in new[] { HeroClass.Healer, HeroClass.Archer, HeroClass.FireMagician })
 		{
 			ClassData classData = ScriptableObject.CreateInstance<ClassData>();
@@ -58,17 +57,19 @@ public class AdventureSetupTests
 		// Every menu scene has the loading fade and the back button manager.
 		RunScene.Build<CanvasLoading>("CanvasLoading");
 		RunScene.Build<BackbtnManager>("BackbtnManager");
+		// A player past the tutorial, unless a test says otherwise.
+		PlayerGameplay.Instance.SetTutorialStep(int.MaxValue);
 	}
 
 	/// <summary>
-	/// The ChooseAdventure scene: ChooseAdventureScene with its five adventure selectors (each a
-	/// button), page and lock texts, the chapter lock, and its run-effect canvas (closed) with the
-	/// run effect entry prefab.
+	/// The ChooseAdventure scene, after its first frame: ChooseAdventureScene with its five
+	/// adventure selectors (each a button), page and lock texts, the chapter lock, the paging and
+	/// back buttons, and its run-effect canvas (closed) with the run effect entry prefab.
 	/// </summary>
 	private static ChooseAdventureScene ChooseAdventure()
 	{
 		RunEffectDescriptionUI entry = RunScene.Build<RunEffectDescriptionUI>("RunEffectEntry", null, RunScene.Prefabs);
-		return RunScene.Build<ChooseAdventureScene>("ChooseAdventureScene", scene =>
+		ChooseAdventureScene chooseAdventure = RunScene.Build<ChooseAdventureScene>("ChooseAdventureScene", scene =>
 		{
 			scene.AdventureSelectors = new List<AdventureSelectorUI>();
 			for (int i = 0; i < Selectors; i++)
@@ -80,34 +81,15 @@ public class AdventureSetupTests
 			scene.CanvasRunEffect.gameObject.SetActive(false);
 			scene.CanvasRunEffect.RunDescriptionPrefab = entry.gameObject;
 		});
-	}
-
-	/// <summary>
-	/// The screens rebuild their chapter's background from Resources "Environments/*" prefabs, which
-	/// the engine stand-in doesn't hold (every Resources.Load answers null): that rebuild ends in
-	/// Instantiate's exception, which cuts short what follows it (the adventure screen's run effect
-	/// unlock and tutorial gating, the prepare screen's tutorial, the menu music). The exception is
-	/// logged when it comes from a Start, or thrown to the caller; it is the only one allowed.
-	/// </summary>
-	private static void MissingBackground(Action call = null)
-	{
-		if (call != null)
-		{
-			Assert.Throws<ArgumentException>(call);
-		}
-		RunScene.Exceptions.RemoveAll(e => e.StartsWith("ArgumentException: The Object you want to instantiate is null.")
-			&& (e.Contains("ChooseAdventureScene.Initialize()") || e.Contains(".SetBackGround()") || e.Contains(".SetBackground()")));
-		MenuScenes.AssertNoExceptions();
+		EngineLoop.Step();
+		return chooseAdventure;
 	}
 
 	[Fact]
 	public void ChooseAdventureShowsTheFirstChapterAndTheChosenAdventureGoesToPrepare()
 	{
 		PlayerGameplay.Instance.AddCrowns(60);
-		PlayerGameplay.Instance.SetTutorialStep(int.MaxValue);
 		ChooseAdventureScene scene = ChooseAdventure();
-		EngineLoop.Step();
-		MissingBackground();
 
 		Assert.Equal("1 / 2", scene.TextPageCount.text);
 		Assert.False(scene.LockChapter.activeSelf);
@@ -122,18 +104,17 @@ public class AdventureSetupTests
 		RunSave run = SaveManager.Instance.CurrentRunSave;
 		Assert.Equal(0, run.WorldIndex);
 		Assert.Equal(new[] { (int)HeroClass.Warrior, (int)HeroClass.Healer, (int)HeroClass.FireMagician }, run.Groups.Select(g => g.HeroClass));
-		MenuScenes.AssertNoExceptions();
+		RunScene.AssertNoExceptions();
 	}
 
 	[Fact]
 	public void WithoutCrownsOnlyTheFirstAdventureCanBeChosen()
 	{
 		ChooseAdventureScene scene = ChooseAdventure();
-		EngineLoop.Step();
-		MissingBackground();
 
 		Assert.True(scene.AdventureSelectors[0].GetComponent<Button>().interactable);
 		Assert.All(scene.AdventureSelectors.Skip(1), s => Assert.False(s.GetComponent<Button>().interactable));
+		RunScene.AssertNoExceptions();
 	}
 
 	[Fact]
@@ -141,12 +122,48 @@ public class AdventureSetupTests
 	{
 		PlayerGameplay.Instance.AddCrowns(100);
 		ChooseAdventureScene scene = ChooseAdventure();
-		EngineLoop.Step();
 
-		MissingBackground(scene.PreviousPage);
+		scene.PreviousPage();
 
 		Assert.Equal("2 / 2", scene.TextPageCount.text);
 		Assert.Equal("ADV_5_NAME", scene.AdventureSelectors[0].TextName.text);
+		RunScene.AssertNoExceptions();
+	}
+
+	[Theory]
+	[InlineData(0, 0)]
+	[InlineData(3, 1)]
+	public void TutorialStepLeavesOnlyItsAdventureOpenWithTheHandOnItAndNoPagingOrBack(int step, int open)
+	{
+		// A player whose crowns open the whole first chapter, at a tutorial step of the adventure
+		// screen; the tutorial prefabs.
+		PlayerGameplay.Instance.AddCrowns(60);
+		PlayerGameplay.Instance.SetTutorialStep(step);
+		MenuScenes.TutorialPrefabs();
+
+		ChooseAdventureScene scene = ChooseAdventure();
+
+		for (int i = 0; i < Selectors; i++)
+		{
+			Assert.Equal(i == open, scene.AdventureSelectors[i].GetComponent<Button>().interactable);
+		}
+		Assert.NotNull(scene.AdventureSelectors[open].transform.Find("TutoHandUI(Clone)"));
+		Assert.False(scene.ButtonNextPage.interactable || scene.ButtonPreviousPage.interactable || scene.ButtonBack.interactable);
+		RunScene.AssertNoExceptions();
+	}
+
+	[Fact]
+	public void CrownsReachingAChapterUnlockTheRunEffectsOfItsAdventures()
+	{
+		// 60 crowns reach the first chapter (50) but not the second (100), whose adventure 7 has
+		// the one-shot effect.
+		m_adventures[6].RunEffects.Add(RunEffectType.Oneshot);
+		PlayerGameplay.Instance.AddCrowns(60);
+
+		ChooseAdventure();
+
+		Assert.Equal(new[] { (int)RunEffectType.NoHeal, (int)RunEffectType.TripleGold }, PlayerGameplay.Instance.RunEffectsUnlocked);
+		RunScene.AssertNoExceptions();
 	}
 
 	/// <summary>Chapter 2 (100 crowns, up to 500 gems) seen with 60 crowns.</summary>
@@ -155,8 +172,7 @@ public class AdventureSetupTests
 		PlayerGameplay.Instance.AddCrowns(60);
 		PlayerGameplay.Instance.AddGems(gems);
 		ChooseAdventureScene scene = ChooseAdventure();
-		EngineLoop.Step();
-		MissingBackground(scene.NextPage);
+		scene.NextPage();
 		return scene;
 	}
 
@@ -177,7 +193,7 @@ public class AdventureSetupTests
 		Assert.Equal("550", scene.TextGems.text);
 		Assert.False(scene.LockChapter.activeSelf);
 		Assert.Equal(550, SaveManager.Instance.LoadGlobal().Gems);
-		MenuScenes.AssertNoExceptions();
+		RunScene.AssertNoExceptions();
 	}
 
 	[Fact]
@@ -191,17 +207,14 @@ public class AdventureSetupTests
 		Assert.DoesNotContain(1, PlayerGameplay.Instance.ChaptersUnlocked);
 		Assert.Equal(400, (int)PlayerGameplay.Instance.Gems);
 		Assert.True(scene.LockChapter.activeSelf);
-		MenuScenes.AssertNoExceptions();
+		RunScene.AssertNoExceptions();
 	}
 
 	[Fact]
 	public void AdventureRunEffectsAreShownThenGoIntoTheRunSave()
 	{
 		PlayerGameplay.Instance.AddCrowns(60);
-		PlayerGameplay.Instance.SetTutorialStep(int.MaxValue);
 		ChooseAdventureScene scene = ChooseAdventure();
-		EngineLoop.Step();
-		MissingBackground();
 
 		scene.AdventureSelectors[2].Click();
 		Assert.True(scene.CanvasRunEffect.gameObject.activeSelf);
@@ -212,7 +225,7 @@ public class AdventureSetupTests
 
 		Assert.Equal("PrepareAdventure", MenuScenes.ActiveScene);
 		Assert.Equal(new[] { (int)RunEffectType.NoHeal, (int)RunEffectType.TripleGold }, SaveManager.Instance.CurrentRunSave.RunEffectIndexes);
-		MenuScenes.AssertNoExceptions();
+		RunScene.AssertNoExceptions();
 	}
 
 	[Fact]
@@ -220,8 +233,6 @@ public class AdventureSetupTests
 	{
 		PlayerGameplay.Instance.AddCrowns(60);
 		ChooseAdventureScene scene = ChooseAdventure();
-		EngineLoop.Step();
-		MissingBackground();
 		CanvasRunEffectAventure canvas = scene.CanvasRunEffect;
 		int Shown() => canvas.ContentParent.GetComponentsInChildren<RunEffectDescriptionUI>().Length;
 
@@ -236,7 +247,7 @@ public class AdventureSetupTests
 
 		Assert.Equal(2, Shown());
 		Assert.Equal("75%", canvas.MultiplierText.text);
-		MenuScenes.AssertNoExceptions();
+		RunScene.AssertNoExceptions();
 	}
 
 	/// <summary>
@@ -254,7 +265,6 @@ public class AdventureSetupTests
 			s.CanvasRunEffectSelection.RunDescriptionPrefab = entry.gameObject;
 		});
 		EngineLoop.Step();
-		MissingBackground();
 		return scene;
 	}
 
@@ -283,7 +293,7 @@ public class AdventureSetupTests
 
 		Assert.Equal("TeamBuildingLeader", MenuScenes.ActiveScene);
 		Assert.Equal(new[] { (int)RunEffectType.NoHeal }, SaveManager.Instance.CurrentRunSave.RunEffectIndexes);
-		MenuScenes.AssertNoExceptions();
+		RunScene.AssertNoExceptions();
 	}
 
 	[Fact]
@@ -300,27 +310,7 @@ public class AdventureSetupTests
 		RunSave run = SaveManager.Instance.CurrentRunSave;
 		Assert.Equal(new[] { 13, 14, 5 }, run.RunEffectIndexes);
 		Assert.InRange(run.WorldIndex, 0, TeamBuildingScene.WORLD_COUNT_HARDCORE - 1);
-		MenuScenes.AssertNoExceptions();
-	}
-
-	[Fact]
-	public void SavedRunEffectsTakeEffectWhenTheRunStarts()
-	{
-		// The gameplay scene of a saved run (FightScene), whose run save holds hardcore's effects
-		// and one-shot; MainGameplay starts on the next frame.
-		FightScene.Fresh();
-		FightScene.Stand(HeroClass.Warrior);
-		SaveManager.Instance.CurrentRunSave.RunEffectIndexes.Add(new[] { 13, 14, 5, (int)RunEffectType.Oneshot });
-
-		EngineLoop.Step();
-
-		MainGameplay gameplay = MainGameplay.Instance;
-		Assert.True(gameplay.EnemyHarder);
-		Assert.True(gameplay.LoseGroupGameOver);
-		Assert.True(gameplay.DieInOneHit);
-		Assert.Equal(new[] { "RunEffectHarder", "RunEffectLoseGroupGameOver", "RunEffectLoseQuaterHpOnStartFight", "RunEffectOneShot" },
-			gameplay.CurrentRunEffect.Select(e => e.GetType().Name));
-		MenuScenes.AssertNoExceptions();
+		RunScene.AssertNoExceptions();
 	}
 
 	[Fact]
@@ -341,7 +331,7 @@ public class AdventureSetupTests
 		Assert.Equal("PrepareAdventure", MenuScenes.ActiveScene);
 		Assert.Equal(picked, PlayerGameplay.Instance.Composition.ID);
 		Assert.Equal(CompositionInformations.Instance.GetByID(picked).Classes.Select(c => (int)c), SaveManager.Instance.CurrentRunSave.Groups.Select(g => g.HeroClass));
-		MenuScenes.AssertNoExceptions();
+		RunScene.AssertNoExceptions();
 	}
 
 	[Fact]
@@ -352,11 +342,12 @@ public class AdventureSetupTests
 		TeamBuildingScene scene = TeamBuilding();
 
 		Assert.Equal(new[] { "COMPOSITION_1", "COMPOSITION_2" }, Offered(scene).OrderBy(n => n));
+		RunScene.AssertNoExceptions();
 	}
 
 	/// <summary>
 	/// The PrepareAdventure scene: PrepareAdventureScene with its three class buttons and
-	/// descriptions, its three goal rows, and the progress bar art.
+	/// description panels (sliding UI), its three goal rows, and the progress bar art.
 	/// </summary>
 	private static PrepareAdventureScene PrepareAdventure()
 	{
@@ -366,10 +357,10 @@ public class AdventureSetupTests
 			for (int i = 0; i < s.Classes.Length; i++)
 			{
 				s.Classes[i] = new ClassUIButton { Display = RunScene.Build<Image>("Class" + i, null, s.transform), BackgroundSelected = RunScene.Build<Image>("Selected" + i, null, s.transform) };
+				s.ClassDescriptionUI[i].gameObject.AddComponent<RectTransform>();
 			}
 		});
 		EngineLoop.Step();
-		MissingBackground();
 		return scene;
 	}
 
@@ -390,7 +381,7 @@ public class AdventureSetupTests
 		EngineLoop.RunSeconds(0.5f);
 
 		Assert.Equal("TeamBuildingLeader", MenuScenes.ActiveScene);
-		MenuScenes.AssertNoExceptions();
+		RunScene.AssertNoExceptions();
 	}
 
 	[Fact]
@@ -406,7 +397,30 @@ public class AdventureSetupTests
 		EngineLoop.RunSeconds(0.5f);
 
 		Assert.Equal("TeamBuilding", MenuScenes.ActiveScene);
-		MenuScenes.AssertNoExceptions();
+		RunScene.AssertNoExceptions();
+	}
+
+	[Fact]
+	public void PrepareTutorialWaitsForTheThirdClassToBeOpenedBeforeTheWayOn()
+	{
+		// The first adventure at tutorial step 3; the tutorial prefabs.
+		AdventureManager.Instance.CurrentAdventure = m_adventures[0];
+		PlayerGameplay.Instance.SetTutorialStep(3);
+		MenuScenes.TutorialPrefabs();
+		PrepareAdventureScene scene = PrepareAdventure();
+		Assert.False(scene.ReturnButton.interactable);
+
+		// The player reads the first message; then the hand points at the third class, and a tap
+		// on another class does nothing.
+		Assert.Equal(new[] { "ADV_1_TUTO_TEAM_00" }, MenuScenes.TapMessagesUntil(() => scene.RootCanvas.Find("TutoHandUI(Clone)") != null, 600));
+		Assert.False(scene.NextButton.interactable);
+		scene.ShowClassInformation(0);
+		scene.ShowClassInformation(2);
+		MenuScenes.TapMessagesUntil(() => scene.NextButton.interactable, 600);
+
+		Assert.False(scene.Classes[0].BackgroundSelected.enabled);
+		Assert.True(scene.Classes[2].BackgroundSelected.enabled);
+		RunScene.AssertNoExceptions();
 	}
 
 	/// <summary>
@@ -450,7 +464,6 @@ public class AdventureSetupTests
 		LeaderInformationsUI card = RunScene.Build<LeaderInformationsUI>("LeaderCard", null, RunScene.Prefabs);
 		TeamBuildingLeaderScene scene = RunScene.Build<TeamBuildingLeaderScene>("TeamBuildingLeaderScene", s => s.PrefabLeaderCard = card.gameObject);
 		EngineLoop.Step();
-		MissingBackground();
 		return scene;
 	}
 
@@ -479,7 +492,7 @@ public class AdventureSetupTests
 		Assert.All(run.Leaders, l => Assert.Equal(l.LifeMax, l.Life));
 		Assert.Equal((int)HeroClass.Archer, Assert.Single(run.Heroes).ClassType);
 		Assert.Equal("Adventure", Analytics.SentEvents.Last(e => e.Name == "StartMode").Data["modeName"]);
-		MenuScenes.AssertNoExceptions();
+		RunScene.AssertNoExceptions();
 	}
 
 	[Fact]
@@ -501,7 +514,7 @@ public class AdventureSetupTests
 		Assert.Equal("MainGameplay", MenuScenes.ActiveScene);
 		Assert.Empty(SaveManager.Instance.CurrentRunSave.Leaders);
 		Assert.Equal(3, SaveManager.Instance.CurrentRunSave.Heroes.Count);
-		MenuScenes.AssertNoExceptions();
+		RunScene.AssertNoExceptions();
 	}
 
 	[Fact]
@@ -509,8 +522,7 @@ public class AdventureSetupTests
 	{
 		Leaders();
 		PlayerGameplay.Instance.SetTutorialStep(3);
-		RunScene.Prefab<RectTransform>(ResourcesCollection.UI, ResourcesUI.TutoHandUI);
-		RunScene.Prefab<CanvasTutoMessage>(ResourcesCollection.UI, ResourcesUI.CanvasTutoMessage);
+		MenuScenes.TutorialPrefabs();
 		TeamBuildingLeaderScene scene = LeaderPick();
 		Assert.False(scene.SummonButton.interactable);
 
@@ -518,6 +530,6 @@ public class AdventureSetupTests
 
 		Assert.Equal(4, SaveManager.Instance.LoadGlobal().TutorialStep);
 		Assert.True(scene.SummonButton.interactable);
-		MenuScenes.AssertNoExceptions();
+		RunScene.AssertNoExceptions();
 	}
 }

@@ -34,24 +34,29 @@ public class BoardItemTests
 		Assert.Empty(RunScene.Exceptions);
 	}
 
-	[Fact]
-	public void BombThrownOnAGroupExplodesOnItsCase()
+	[Theory]
+	// The cobra's AI throws a bomb on case 4: 1 s, the time before attack (4 s), the bomb's 1.8 s
+	// wait, its 0.2 s fall.
+	[InlineData("AICobra", AISequenceAction.AttackCase4, 4, 5, 8f)]
+	// The gobelin magician's AI curves a shot at case 6.
+	[InlineData("AIGobelinMagician", AISequenceAction.AttackCase6, 6, 3, 7f)]
+	public void BombOrBulletThrownAtACaseHitsOnlyTheGroupStandingOnIt(string ai, AISequenceAction attack, int targetCase, int neighbourCase, float seconds)
 	{
-		// A normal fight against an enemy whose data names the cobra's AI, with one sequence that
-		// throws a bomb on case 4.
+		// A normal fight against an enemy whose data names the AI, with one sequence that throws at
+		// the target's case; a group stands on it and one next to it.
 		FightScene.Stand(HeroClass.Warrior, HeroClass.Peasant);
-		HeroGroupView target = FightScene.Group(HeroClass.Warrior, 4);
-		HeroGroupView neighbour = FightScene.Group(HeroClass.Peasant, 5);
-		FightScene.Enemy("AICobra", FightScene.Sequence(1f, AISequenceAction.AttackCase4)).WaveDelay = 60f;
+		HeroGroupView target = FightScene.Group(HeroClass.Warrior, targetCase);
+		HeroGroupView neighbour = FightScene.Group(HeroClass.Peasant, neighbourCase);
+		FightScene.Enemy(ai, FightScene.Sequence(1f, attack)).WaveDelay = 60f;
 
 		FightScene.StartFight();
-		// 1 s, then the time before attack (4 s), then the bomb's 1.8 s wait, its 0.2 s fall.
-		EngineLoop.RunSeconds(8f);
+		EngineLoop.RunSeconds(seconds);
 
 		Assert.Equal(target.GroupLifeMax - FightScene.NormalDamage, target.GroupLife);
 		Assert.Equal(neighbour.GroupLifeMax, neighbour.GroupLife);
-		Assert.Null(MainGameplay.Instance.Board.Cases[4].CurrentItemOnTile);
+		Assert.Null(MainGameplay.Instance.Board.Cases[targetCase].CurrentItemOnTile);
 		Assert.Empty(Object.FindObjectsOfType<MoveableBomb>());
+		Assert.Empty(Object.FindObjectsOfType<BulletSpline>());
 		Assert.Empty(RunScene.Exceptions);
 	}
 
@@ -75,25 +80,6 @@ public class BoardItemTests
 		Assert.Same(coinCase, group.GetCase());
 		Assert.Null(coinCase.CurrentItemOnTile);
 		Assert.True(coin == null);
-		Assert.Empty(RunScene.Exceptions);
-	}
-
-	[Fact]
-	public void BulletLandsOnTheCaseItAimsAt()
-	{
-		// A normal fight against an enemy whose data names the gobelin magician's AI, with one
-		// sequence that curves a shot at case 6; a group stands on it and one next to it.
-		FightScene.Stand(HeroClass.Warrior, HeroClass.Peasant);
-		HeroGroupView target = FightScene.Group(HeroClass.Warrior, 6);
-		HeroGroupView neighbour = FightScene.Group(HeroClass.Peasant, 3);
-		FightScene.Enemy("AIGobelinMagician", FightScene.Sequence(1f, AISequenceAction.AttackCase6)).WaveDelay = 60f;
-
-		FightScene.StartFight();
-		EngineLoop.RunSeconds(7f);
-
-		Assert.Equal(target.GroupLifeMax - FightScene.NormalDamage, target.GroupLife);
-		Assert.Equal(neighbour.GroupLifeMax, neighbour.GroupLife);
-		Assert.Empty(Object.FindObjectsOfType<BulletSpline>());
 		Assert.Empty(RunScene.Exceptions);
 	}
 }

@@ -3,6 +3,7 @@ using System.Collections.Generic;
 using System.IO;
 using System.Reflection;
 using Com.Pelnerix.Stores;
+using com.pelnerix.dts;
 using UnityEngine;
 using UnityEngine.SceneManagement;
 using Xunit;
@@ -10,7 +11,7 @@ using Xunit;
 /// <summary>
 /// The boot through the player loop: scene 0 holds the boot scene's objects as UnityPlayer.BuildBootScene stands
 /// them up (StartScene waiting on the save manager's checker, the persistent and data managers), on a fresh data
-/// folder; StartScene loads the next scene once every manager is ready.
+/// folder; StartScene loads the next scene once every manager is ready. And the global save through SaveManager.
 /// </summary>
 public class BootTests
 {
@@ -87,6 +88,31 @@ public class BootTests
         // A new player's slot count: the empty save's 0 isn't kept.
         Assert.Equal(5, PlayerGameplay.Instance.LeaderSlots);
         Assert.Null(SaveManager.Instance.CurrentRunSave);
+        Assert.Empty(m_exceptions);
+    }
+
+    [Fact]
+    public void GlobalSaveRoundTripsThroughSaveManager()
+    {
+        // The boot scene's objects, awake, not yet started.
+        EngineLoop.Step();
+        var global = new GlobalSave
+        {
+            Gems = 120, Crowns = 7, TutorialStep = 3, Language = "FR",
+            Daily = new GlobalSave.Types.DailyDate(),
+            StarterPackEnd = new GlobalSave.Types.DailyDate { Year = 2030, Month = 1, Day = 2 },
+            DailyHeroEnd = new GlobalSave.Types.DailyDate { Year = 2030, Month = 1, Day = 1 },
+        };
+        global.Adventures.Add(new GlobalSave.Types.AdventureState { LevelIndex = 2 });
+
+        SaveManager.Instance.SaveGlobal(global);
+
+        Assert.Equal(global, SaveManager.Instance.LoadGlobal());
+        Assert.Equal(120, (int)PlayerGameplay.Instance.Gems);
+        Assert.Equal(7, PlayerGameplay.Instance.Crowns);
+        Assert.Equal(3, PlayerGameplay.Instance.TutorialStep);
+        Assert.Equal(2, PlayerGameplay.Instance.AdventuresStates[0].LevelIndex);
+        Assert.Equal("FR", TranslationBase.Instance.current.Langage);
         Assert.Empty(m_exceptions);
     }
 }

@@ -47,23 +47,21 @@ public class CollectionTests
 		RunScene.Build<CanvasLoading>("CanvasLoading");
 		PlayerGameplay.Instance.SetTutorialStep(int.MaxValue);
 
-		GameObject menu = new GameObject("MainMenuScene");
-		menu.SetActive(false);
-		m_menu = menu.AddComponent<MainMenuScene>();
-		m_menu.Datas = ScriptableObject.CreateInstance<GameplayDatas>();
-		m_menu.HeroDisplay = new GameObject("HeroDisplay").AddComponent<HeroDisplayer>();
-		m_menu.ParentButtonsMain = new GameObject("ButtonsMain").transform;
-		m_menu.ParentButtonsCollection = new GameObject("ButtonsCollection").transform;
-		m_menu.ParentButtonsClassic = new GameObject("ButtonsClassic").transform;
-		m_heroesBadge = Badge(PastilleType.HEROES, m_menu.ParentButtonsMain);
-		m_collectionBadge = Badge(PastilleType.COLLECTION, m_menu.ParentButtonsMain);
-		m_menu.PrefabLeaderInventoryCanvas = LeaderInventoryPrefab();
-		m_menu.PrefabEnemyInventoryCanvas = RunScene.Build<EnemiesInventory>("EnemyInventory", e =>
-			e.PrefabEnemyInventoryContent = RunScene.Build<EnemyInventoryContent>("EnemyCard", null, RunScene.Prefabs).gameObject, RunScene.Prefabs).gameObject;
-		m_menu.PrefabItemInventoryCanvas = RunScene.Build<ItemsInventory>("ItemInventory", i =>
-			i.PrefabItemInventoryContent = RunScene.Build<ItemInventoryContent>("ItemCard", null, RunScene.Prefabs).gameObject, RunScene.Prefabs).gameObject;
-		m_menu.enabled = false;
-		menu.SetActive(true);
+		Transform buttonsMain = new GameObject("ButtonsMain").transform;
+		m_heroesBadge = Badge(PastilleType.HEROES, buttonsMain);
+		m_collectionBadge = Badge(PastilleType.COLLECTION, buttonsMain);
+		m_menu = MenuScenes.IdleMainMenu(menu =>
+		{
+			menu.HeroDisplay = new GameObject("HeroDisplay").AddComponent<HeroDisplayer>();
+			menu.ParentButtonsMain = buttonsMain;
+			menu.ParentButtonsCollection = new GameObject("ButtonsCollection").transform;
+			menu.ParentButtonsClassic = new GameObject("ButtonsClassic").transform;
+			menu.PrefabLeaderInventoryCanvas = LeaderInventoryPrefab();
+			menu.PrefabEnemyInventoryCanvas = RunScene.Build<EnemiesInventory>("EnemyInventory", e =>
+				e.PrefabEnemyInventoryContent = RunScene.Build<EnemyInventoryContent>("EnemyCard", null, RunScene.Prefabs).gameObject, RunScene.Prefabs).gameObject;
+			menu.PrefabItemInventoryCanvas = RunScene.Build<ItemsInventory>("ItemInventory", i =>
+				i.PrefabItemInventoryContent = RunScene.Build<ItemInventoryContent>("ItemCard", null, RunScene.Prefabs).gameObject, RunScene.Prefabs).gameObject;
+		});
 	}
 
 	private static PastilleBtnIndicator Badge(PastilleType type, Transform parent)
@@ -107,11 +105,6 @@ public class CollectionTests
 		}, RunScene.Prefabs).gameObject;
 	}
 
-	private static void AssertNoExceptions()
-	{
-		Assert.True(RunScene.Exceptions.Count == 0, string.Join("\n\n", RunScene.Exceptions));
-	}
-
 	[Fact]
 	public void LeaderCollectionShowsTheNewLeadersClassThenClearsItsBadges()
 	{
@@ -136,7 +129,7 @@ public class CollectionTests
 		EngineLoop.Step();
 		Assert.Null(Object.FindObjectOfType<ClassInventoryCanvas>());
 		Assert.False(m_heroesBadge.Visual.activeSelf);
-		AssertNoExceptions();
+		RunScene.AssertNoExceptions();
 	}
 
 	[Fact]
@@ -158,7 +151,7 @@ public class CollectionTests
 		LeaderInfoCanvas card = Object.FindObjectOfType<LeaderInfoCanvas>();
 		Assert.Equal(owned.Name, card.TextName.text);
 		Assert.Equal("1", card.TextLevel.text);
-		AssertNoExceptions();
+		RunScene.AssertNoExceptions();
 	}
 
 	[Fact]
@@ -192,7 +185,7 @@ public class CollectionTests
 		EngineLoop.Step();
 		Assert.False(m_collectionBadge.Visual.activeSelf);
 		Assert.True(UIManager.Instance.IsInteractable);
-		AssertNoExceptions();
+		RunScene.AssertNoExceptions();
 	}
 
 	[Fact]
@@ -211,6 +204,6 @@ public class CollectionTests
 		Assert.Equal("1 / " + (catalog.Count - 1), armory.TextCount.text);
 		Assert.Equal(catalog.Count - 1, armory.ParentContent.childCount);
 		Assert.Empty(PlayerGameplay.Instance.NewItemsUNlocked);
-		AssertNoExceptions();
+		RunScene.AssertNoExceptions();
 	}
 }

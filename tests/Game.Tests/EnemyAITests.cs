@@ -4,9 +4,8 @@ using UnityEngine;
 using Xunit;
 
 /// <summary>
-/// A normal fight node's fight: the enemy AI picking its sequences by weight, a barrier the AI puts
-/// up hurting the heroes (found through MainGameplay.PlayerUnits) who walk through it, and a hero's
-/// hits landing on the enemy.
+/// A normal fight node's fight: the enemy AI picking its sequences by weight, and a barrier the AI
+/// puts up hurting the heroes (found through MainGameplay.PlayerUnits) who walk through it.
 /// </summary>
 public class EnemyAITests
 {
@@ -64,25 +63,6 @@ public class EnemyAITests
 		Assert.False(crossing.IsMoving());
 		Assert.Equal(crossing.GroupLifeMax - FightScene.WeakDamage, crossing.GroupLife);
 		Assert.Equal(staying.GroupLifeMax, staying.GroupLife);
-		Assert.Empty(RunScene.Exceptions);
-	}
-
-	[Fact]
-	public void FrontRowHeroHitsTheEnemyOnceTheFightStarts()
-	{
-		// The fight scene with a warrior of 10 damage on the front row (case 5), whose hit lands
-		// TimeBeforeAttack after its swing, against an enemy that only waits.
-		FightScene.Stand(HeroClass.Warrior);
-		HeroInformations.Instance.Heroes[HeroClass.Warrior].Damage = 10;
-		FightScene.Group(HeroClass.Warrior, 5);
-		FightScene.Enemy("AIGobelinMagician", FightScene.Sequence(1f, AISequenceAction.Wait1));
-
-		FightScene.StartFight();
-		EngineLoop.RunSeconds(8f);
-
-		EnemyView enemy = MainGameplay.Instance.Enemies[0];
-		Assert.True(enemy.Life < enemy.LifeMax);
-		Assert.Equal(0f, (enemy.LifeMax - enemy.Life) % 10f);
 		Assert.Empty(RunScene.Exceptions);
 	}
 }

@@ -73,7 +73,7 @@ public class FightTests
 		// run's map node; the game over screen of the gameplay scene (hidden); an enemy whose bombs
 		// on case 4 take more than a hero's life.
 		FightScene.Stand(HeroClass.Warrior, HeroClass.Archer, HeroClass.Peasant);
-		CanvasGameOver gameOver = FightScene.GameOverScreen();
+		CanvasGameOver gameOver = RunScene.GameOverScreen();
 		MainGameplay.Instance.GameHistoryData.CurrentNode = new LocationNode(LocationNode.NodeType.NormalFight, (int)FightScene.TestEnemy);
 		string runSave = Path.Combine(Application.persistentDataPath, "save", "slot0", "runSave.dat");
 		SaveManager.Instance.SaveRun();
@@ -104,13 +104,6 @@ public class FightTests
 		datas.WorldsStats[0].LifeNormal = 10;
 		datas.TimerHardFight = datas.TimerBossFight = 999;
 		HeroGroupView warriors = FightScene.Group(HeroClass.Warrior, 5);
-		// The enemies' life bars sit under their own parent, which MainGameplayUI shows and hides;
-		// the victory panel throws particles.
-		foreach (EnemyLifebar lifebar in MainGameplayUI.Instance.EnemyLifebars)
-		{
-			lifebar.transform.SetParent(MainGameplayUI.Instance.ParentLifeBars.transform, false);
-		}
-		MainGameplayUI.Instance.PrefabVictoryParticles = new[] { RunScene.Build<VictoryParticle>("VictoryParticle", null, RunScene.Prefabs).gameObject };
 		enemy = FightScene.Enemy("AIGobelinMagician", FightScene.Sequence(1f, AISequenceAction.Wait1));
 		return warriors;
 	}
@@ -179,19 +172,28 @@ public class FightTests
 		Assert.Empty(RunScene.Exceptions);
 	}
 
-	[Fact]
-	public void TwoFightsInARowWithdrawnAfterTheFirstEndTheFightAndLeaveTheGroupsVulnerable()
+	/// <summary>
+	/// The winnable fight, the CanvasEvent prefab and an authored two-fights event: withdraw, or
+	/// go on to the second enemy. The map starts it; the first enemy falls and the choice shows.
+	/// </summary>
+	private static HeroGroupView StartTwoFightsInARow()
 	{
-		// The winnable fight, the CanvasEvent prefab and an authored two-fights event: withdraw, or
-		// go on to the second enemy.
 		HeroGroupView warriors = StandWinnableFight(out _);
 		EventScene.Events(EventScene.Event(10, GameEventType.TwoFightInARow,
 			EventScene.Choice(false, EventScene.Consequence(GameEventConsequenceType.None)),
 			EventScene.Choice(false, EventScene.Consequence(GameEventConsequenceType.Fight))));
-
 		EventScene.Start(GameEventFactory.GetGameEvent(LocationNode.NodeType.NormalEvent, 24, 10, (int)FightScene.TestEnemy, (int)FightScene.TestEnemy));
 		Assert.True(EngineLoop.RunUntil(() => Object.FindObjectOfType<CanvasEvent>() != null, 2000));
+		return warriors;
+	}
+
+	[Fact]
+	public void TwoFightsInARowWithdrawnAfterTheFirstEndTheFightAndLeaveTheGroupsVulnerable()
+	{
+		// The two-fights event's scene (StartTwoFightsInARow); the player withdraws.
+		HeroGroupView warriors = StartTwoFightsInARow();
 		Assert.True(warriors.IsInvincible);
+
 		Object.FindObjectOfType<CanvasEvent>().ClickChoice(0);
 		EngineLoop.RunSeconds(1f);
 
@@ -206,14 +208,9 @@ public class FightTests
 	[Fact]
 	public void TwoFightsInARowFoughtThroughRecordOneHardFightOfBothEnemies()
 	{
-		// The scene of the test above; the player goes on to the second enemy.
-		HeroGroupView warriors = StandWinnableFight(out _);
-		EventScene.Events(EventScene.Event(10, GameEventType.TwoFightInARow,
-			EventScene.Choice(false, EventScene.Consequence(GameEventConsequenceType.None)),
-			EventScene.Choice(false, EventScene.Consequence(GameEventConsequenceType.Fight))));
+		// The two-fights event's scene (StartTwoFightsInARow); the player goes on to the second enemy.
+		HeroGroupView warriors = StartTwoFightsInARow();
 
-		EventScene.Start(GameEventFactory.GetGameEvent(LocationNode.NodeType.NormalEvent, 24, 10, (int)FightScene.TestEnemy, (int)FightScene.TestEnemy));
-		Assert.True(EngineLoop.RunUntil(() => Object.FindObjectOfType<CanvasEvent>() != null, 2000));
 		Object.FindObjectOfType<CanvasEvent>().ClickChoice(1);
 		Assert.True(EngineLoop.RunUntil(() => MainGameplay.Instance.Enemies.Count == 1 && MainGameplay.Instance.IsInFight, 2000));
 		Assert.False(warriors.IsInvincible);
@@ -290,8 +287,7 @@ public class FightTests
 		GameObject visual = ResourcesManager.Instance.GetResource(ResourcesCollection.FightVisual, default(ResourcesFightVisual));
 		GameObject hammer = new GameObject("HammerItem");
 		hammer.transform.SetParent(visual.transform, false);
-		Sprite blank = Sprite.Create(new Texture2D(1, 1, TextureFormat.ARGB32, false), new Rect(0, 0, 1, 1), Vector2.zero);
-		SpriteAnimationView frames = new SpriteAnimationView { Sprites = new List<Sprite> { blank } };
+		SpriteAnimationView frames = RunScene.Frames();
 		foreach (string part in new[] { "HammerBody", "HammerShadow" })
 		{
 			GameObject partObject = new GameObject(part);

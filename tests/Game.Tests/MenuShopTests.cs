@@ -65,17 +65,13 @@ public class MenuShopTests
 	{
 		// The MainMenu scene's MainMenuScene (disabled: its Start opens the whole menu) holding the
 		// gameplay data and the NoSlotPopup prefab.
-		GameplayDatas datas = ScriptableObject.CreateInstance<GameplayDatas>();
-		datas.LeaderSlotBasePrice = 100;
-		datas.LeaderSlotIncrementalPrice = 50;
 		NoLeaderSlotPopupCanvas prefab = RunScene.Build<NoLeaderSlotPopupCanvas>("NoSlotPopup", null, RunScene.Prefabs);
-		GameObject menu = new GameObject("MainMenuScene");
-		menu.SetActive(false);
-		MainMenuScene mainMenu = menu.AddComponent<MainMenuScene>();
-		mainMenu.Datas = datas;
-		mainMenu.NoSlotPopup = prefab.gameObject;
-		mainMenu.enabled = false;
-		menu.SetActive(true);
+		MenuScenes.IdleMainMenu(menu =>
+		{
+			menu.Datas.LeaderSlotBasePrice = 100;
+			menu.Datas.LeaderSlotIncrementalPrice = 50;
+			menu.NoSlotPopup = prefab.gameObject;
+		});
 		PlayerGameplay.Instance.AddGems(500);
 
 		MainMenuScene.Instance.ShowNoSlotPopup();

@@ -1,3 +1,4 @@
+using System;
 using System.Collections.Generic;
 using System.Linq;
 using com.pelnerix.dts;
@@ -26,26 +27,20 @@ public class MenuTests
 
 	/// <summary>
 	/// The MainMenu scene's objects: the loading fade, the back button and daily reward managers,
-	/// the intro (GameStartScreen, see Intro), the tutorial hand, message, highlight and
-	/// confirmation prefabs, and MainMenuScene with its buttons, panels, tutorial, hero display,
-	/// main canvas root, cross-promotion splash (hidden) and options canvas (closed) beside the
-	/// sign-in button.
+	/// the intro (GameStartScreen, see Intro), the tutorial and confirmation prefabs, and
+	/// MainMenuScene with its buttons, panels, tutorial, hero display, main canvas root,
+	/// cross-promotion splash (hidden) and options canvas (closed) beside the sign-in button;
+	/// setup runs before it wakes. Its first frame has run.
 	/// </summary>
-	private static MainMenuScene MainMenu()
+	private static MainMenuScene MainMenu(Action<MainMenuScene> setup = null)
 	{
 		RunScene.Build<CanvasLoading>("CanvasLoading");
 		RunScene.Build<BackbtnManager>("BackbtnManager");
 		RunScene.Build<DailyRewardManager>("DailyRewardManager");
 		Intro();
-		RunScene.Prefab<RectTransform>(ResourcesCollection.UI, ResourcesUI.TutoHandUI);
+		MenuScenes.TutorialPrefabs();
 		RunScene.Prefab<CanvasConfirmation>(ResourcesCollection.UI, ResourcesUI.CanvasConfirmation);
-		RunScene.Prefab<CanvasTutoMessage>(ResourcesCollection.UI, ResourcesUI.CanvasTutoMessage);
-		RunScene.Prefab<Highlight>(ResourcesCollection.UI, ResourcesUI.HighlightWide, h =>
-		{
-			h.gameObject.AddComponent<RectTransform>();
-			h.gameObject.AddComponent<CanvasGroup>();
-		});
-		return RunScene.Build<MainMenuScene>("MainMenuScene", menu =>
+		MainMenuScene scene = RunScene.Build<MainMenuScene>("MainMenuScene", menu =>
 		{
 			menu.ButtonDaily.image = menu.ButtonDaily.gameObject.AddComponent<Image>();
 			menu.OptionMenu.gameObject.SetActive(false);
@@ -54,7 +49,10 @@ public class MenuTests
 			menu.CrossPromoSplashScreen.SetActive(false);
 			new GameObject("Root").transform.SetParent(menu.MainCanvas.transform, false);
 			new GameObject("ButtonGooglePlay").transform.SetParent(menu.OptionMenu.transform.parent, false);
+			setup?.Invoke(menu);
 		});
+		EngineLoop.Step();
+		return scene;
 	}
 
 	/// <summary>
@@ -82,18 +80,16 @@ public class MenuTests
 	/// <summary>An actor's states and actions, one blank frame each.</summary>
 	private static void Actor(ActorView actor)
 	{
-		Sprite blank = Sprite.Create(new Texture2D(1, 1, TextureFormat.ARGB32, false), new Rect(0, 0, 1, 1), Vector2.zero);
-		SpriteAnimationView Frames() => new SpriteAnimationView { Sprites = new List<Sprite> { blank } };
 		actor.SpriteRenderer = actor.gameObject.AddComponent<SpriteRenderer>();
 		actor.States = new List<ActorStateView>();
 		foreach (string state in new[] { "Idle", "WalkCycle", "IdleFull" })
 		{
-			actor.States.Add(new ActorStateView { Name = state, Animation = Frames() });
+			actor.States.Add(new ActorStateView { Name = state, Animation = RunScene.Frames() });
 		}
 		actor.Actions = new List<ActorActionView>();
 		foreach (string action in new[] { "Jump", "OpenScroll", "Ulti" })
 		{
-			actor.Actions.Add(new ActorActionView { Name = action, Animation = Frames(), Duration = 0.5f, Sounds = new List<ActorSoundEvent>() });
+			actor.Actions.Add(new ActorActionView { Name = action, Animation = RunScene.Frames(), Duration = 0.5f, Sounds = new List<ActorSoundEvent>() });
 		}
 	}
 
@@ -107,9 +103,9 @@ public class MenuTests
 		PlayerGameplay.Instance.ShowIntro = false;
 		PlayerGameplay.Instance.SetTutorialStep(int.MaxValue);
 		SaveManager.Instance.CurrentRunSave = new RunSave();
-		MainMenuScene menu = MainMenu();
 
-		EngineLoop.RunFrames(3);
+		MainMenuScene menu = MainMenu();
+		EngineLoop.RunFrames(2);
 
 		Assert.Equal("300", menu.TextGem.text);
 		Assert.False(menu.ClassicModeLockPanel.activeSelf);
@@ -117,7 +113,7 @@ public class MenuTests
 		Assert.Null(SaveManager.Instance.CurrentRunSave);
 		Assert.False(PlayerGameplay.Instance.IsHardCore);
 		Assert.True(menu.CrossPromoSplashScreen.activeSelf);
-		MenuScenes.AssertNoExceptions();
+		RunScene.AssertNoExceptions();
 	}
 
 	[Fact]
@@ -125,7 +121,6 @@ public class MenuTests
 	{
 		PlayerGameplay.Instance.AddGems(1500);
 		MainMenuScene menu = MainMenu();
-		EngineLoop.Step();
 
 		menu.OnClickClassicNormal();
 
@@ -135,7 +130,7 @@ public class MenuTests
 		GlobalSave saved = SaveManager.Instance.LoadGlobal();
 		Assert.True(saved.ClassicModeUnlocked);
 		Assert.Equal(500, saved.Gems);
-		MenuScenes.AssertNoExceptions();
+		RunScene.AssertNoExceptions();
 	}
 
 	[Fact]
@@ -143,7 +138,6 @@ public class MenuTests
 	{
 		PlayerGameplay.Instance.AddGems(500);
 		MainMenuScene menu = MainMenu();
-		EngineLoop.Step();
 
 		menu.OnClickClassicNormal();
 		EngineLoop.RunSeconds(1f);
@@ -151,14 +145,13 @@ public class MenuTests
 		Assert.False(PlayerGameplay.Instance.ClassicModeUnlocked);
 		Assert.True(menu.ClassicModeLockPanel.activeSelf);
 		Assert.Equal(500, (int)PlayerGameplay.Instance.Gems);
-		MenuScenes.AssertNoExceptions();
+		RunScene.AssertNoExceptions();
 	}
 
 	[Fact]
 	public void AdventuresButtonOpensTheAdventureChoice()
 	{
 		MainMenuScene menu = MainMenu();
-		EngineLoop.Step();
 		PlayerGameplay.Instance.IsHardCore = true;
 
 		menu.ClickAdventure();
@@ -166,7 +159,7 @@ public class MenuTests
 
 		Assert.Equal("ChooseAdventure", MenuScenes.ActiveScene);
 		Assert.False(PlayerGameplay.Instance.IsHardCore);
-		MenuScenes.AssertNoExceptions();
+		RunScene.AssertNoExceptions();
 	}
 
 	[Fact]
@@ -174,7 +167,6 @@ public class MenuTests
 	{
 		PlayerGameplay.Instance.HardcoreModeUnlocked = true;
 		MainMenuScene menu = MainMenu();
-		EngineLoop.Step();
 		AdventureManager.Instance.CurrentAdventure = m_firstAdventure;
 
 		menu.OnClickClassicHardCore();
@@ -183,14 +175,13 @@ public class MenuTests
 		Assert.Equal("TeamBuilding", MenuScenes.ActiveScene);
 		Assert.True(PlayerGameplay.Instance.IsHardCore);
 		Assert.Null(AdventureManager.Instance.CurrentAdventure);
-		MenuScenes.AssertNoExceptions();
+		RunScene.AssertNoExceptions();
 	}
 
 	[Fact]
 	public void OptionsOpenHideTheSignInButtonAndCloseOnBack()
 	{
 		MainMenuScene menu = MainMenu();
-		EngineLoop.Step();
 		GameObject googlePlay = GameObject.Find("ButtonGooglePlay");
 
 		menu.ClickOptions();
@@ -202,27 +193,25 @@ public class MenuTests
 
 		Assert.False(menu.CanvasOptions.activeSelf);
 		Assert.True(BackbtnManager.Instance.IsBackEmpty);
-		MenuScenes.AssertNoExceptions();
+		RunScene.AssertNoExceptions();
 	}
 
 	[Fact]
 	public void CheatGivesAThousandGemsAndACrown()
 	{
 		MainMenuScene menu = MainMenu();
-		EngineLoop.Step();
 
 		menu.ClickCheat();
 
 		Assert.Equal("1000", menu.TextGem.text);
 		Assert.Equal(1, PlayerGameplay.Instance.Crowns);
-		MenuScenes.AssertNoExceptions();
+		RunScene.AssertNoExceptions();
 	}
 
 	[Fact]
 	public void BackWithNothingOpenAsksToQuitAndQuitsOnYes()
 	{
 		MainMenu();
-		EngineLoop.Step();
 
 		TestInput.PressKey(KeyCode.Escape);
 		EngineLoop.Step();
@@ -230,7 +219,7 @@ public class MenuTests
 		ask.YesButton.onClick.Invoke();
 
 		Assert.True(EngineLoop.HasQuit);
-		MenuScenes.AssertNoExceptions();
+		RunScene.AssertNoExceptions();
 	}
 
 	[Fact]
@@ -256,7 +245,7 @@ public class MenuTests
 		Assert.Equal(1, run.ItemsPowerPool);
 		Assert.Equal((int)HeroClass.Warrior, Assert.Single(run.Groups).HeroClass);
 		Assert.Equal(1, SaveManager.Instance.LoadGlobal().CurrentAdventure);
-		MenuScenes.AssertNoExceptions();
+		RunScene.AssertNoExceptions();
 	}
 
 	[Fact]
@@ -278,16 +267,15 @@ public class MenuTests
 		Assert.True(intro.MenuPanel.interactable);
 		Assert.False(intro.TutoCanvas.activeSelf);
 		Assert.True(SoundsManager.CanChangeMusic);
-		MenuScenes.AssertNoExceptions();
+		RunScene.AssertNoExceptions();
 	}
 
 	[Fact]
 	public void TutorialStepZeroLeavesOnlyTheAdventuresButtonOpen()
 	{
 		PlayerGameplay.Instance.ShowIntro = false;
-		MainMenuScene menu = MainMenu();
 
-		EngineLoop.Step();
+		MainMenuScene menu = MainMenu();
 
 		Assert.True(menu.ButtonAdventures.interactable);
 		foreach (Button locked in new[] { menu.ButtonClassic, menu.ButtonDaily, menu.ButtonShop, menu.ButtonHeroes, menu.ButtonTeams })
@@ -295,7 +283,7 @@ public class MenuTests
 			Assert.False(locked.interactable);
 		}
 		Assert.NotNull(menu.ButtonAdventures.transform.parent.Find("TutoHandUI(Clone)"));
-		MenuScenes.AssertNoExceptions();
+		RunScene.AssertNoExceptions();
 	}
 
 	[Fact]
@@ -303,15 +291,14 @@ public class MenuTests
 	{
 		PlayerGameplay.Instance.ShowIntro = false;
 		PlayerGameplay.Instance.SetTutorialStep(2);
-		MainMenuScene menu = MainMenu();
 
-		EngineLoop.Step();
+		MainMenuScene menu = MainMenu();
 
 		Assert.Equal(3, PlayerGameplay.Instance.TutorialStep);
 		Assert.Equal(3, SaveManager.Instance.LoadGlobal().TutorialStep);
 		Assert.True(menu.ButtonAdventures.interactable);
 		Assert.False(menu.ButtonClassic.interactable);
-		MenuScenes.AssertNoExceptions();
+		RunScene.AssertNoExceptions();
 	}
 
 	[Fact]
@@ -320,39 +307,13 @@ public class MenuTests
 		PlayerGameplay.Instance.ShowIntro = false;
 		PlayerGameplay.Instance.SetTutorialStep(5);
 		MainMenuScene menu = MainMenu();
-		List<string> shown = new List<string>();
 
-		// The player taps each message once it is fully shown.
-		bool ended = EngineLoop.RunUntil(() =>
-		{
-			CanvasTutoMessage message = Object.FindObjectOfType<CanvasTutoMessage>();
-			if (message != null && message.TextDisplayed() && !message.Clicked)
-			{
-				shown.Add(message.Text.text);
-				message.OnClick();
-			}
-			return PlayerGameplay.Instance.TutorialStep == int.MaxValue;
-		}, 1200);
+		List<string> shown = MenuScenes.TapMessagesUntil(() => PlayerGameplay.Instance.TutorialStep == int.MaxValue, 1200);
 
-		Assert.True(ended);
 		Assert.Equal(new[] { "TUTO_END_00", "TUTO_MODE_ADVENTURE", "TUTO_MODE_CLASSIC", "TUTO_GOAL_00", "TUTO_GOAL_01" }, shown);
 		Assert.False(menu.BigScroll.gameObject.activeSelf);
 		Assert.Equal(int.MaxValue, SaveManager.Instance.LoadGlobal().TutorialStep);
-		MenuScenes.AssertNoExceptions();
-	}
-
-	[Fact]
-	public void SkippingTheTutorialInOptionsEndsItAndReloadsTheMenu()
-	{
-		MainMenuScene menu = MainMenu();
-		EngineLoop.Step();
-
-		menu.OptionMenu.SkipTutorial();
-		EngineLoop.Step();
-
-		Assert.Equal("MainMenu", MenuScenes.ActiveScene);
-		Assert.Equal(int.MaxValue, SaveManager.Instance.LoadGlobal().TutorialStep);
-		MenuScenes.AssertNoExceptions();
+		RunScene.AssertNoExceptions();
 	}
 
 	/// <summary>Three worlds with their fights and bosses, as WorldsDefinitions holds them.</summary>
@@ -403,7 +364,6 @@ public class MenuTests
 	public void DailyChallengeOnANewDayClearsItsGoalsAndGoesToTeamBuilding()
 	{
 		MainMenuScene menu = MainMenu();
-		EngineLoop.Step();
 		AdventureInformation daily = AdventureManager.Instance.DailyChallengeAdventure;
 		AchievementsManager.Instance.GetAdventureState(daily.LevelIndex).Achievements[0].CompletionState = (int)AchievementCompletion.Done;
 
@@ -416,7 +376,7 @@ public class MenuTests
 		Assert.False(PlayerGameplay.Instance.IsNewDay);
 		Assert.Same(daily, AdventureManager.Instance.CurrentAdventure);
 		Assert.Equal(0, SaveManager.Instance.CurrentRunSave.WorldIndex);
-		MenuScenes.AssertNoExceptions();
+		RunScene.AssertNoExceptions();
 	}
 
 	[Fact]
@@ -430,9 +390,8 @@ public class MenuTests
 		RunEffectType effect = daily.RunEffects[0];
 		RunScene.Build<RunEffectManager>("RunEffectManager", m => m.RunEffects = new List<RunEffectDescription> { new RunEffectDescription(effect) { GemModifier = 1.5f } });
 		RunEffectDescriptionUI entry = RunScene.Build<RunEffectDescriptionUI>("RunEffectEntry", null, RunScene.Prefabs);
-		MainMenuScene menu = MainMenu();
-		menu.RunEffectCanvasPrefab = RunScene.Build<CanvasRunEffectAventure>("CanvasRunEffect", c => c.RunDescriptionPrefab = entry.gameObject, RunScene.Prefabs).gameObject;
-		EngineLoop.Step();
+		GameObject canvasPrefab = RunScene.Build<CanvasRunEffectAventure>("CanvasRunEffect", c => c.RunDescriptionPrefab = entry.gameObject, RunScene.Prefabs).gameObject;
+		MainMenuScene menu = MainMenu(m => m.RunEffectCanvasPrefab = canvasPrefab);
 
 		menu.OnClickClassicDaily();
 		CanvasRunEffectAventure canvas = Object.FindObjectOfType<CanvasRunEffectAventure>();
@@ -442,7 +401,7 @@ public class MenuTests
 
 		Assert.Equal("TeamBuilding", MenuScenes.ActiveScene);
 		Assert.Equal(new[] { (int)effect }, SaveManager.Instance.CurrentRunSave.RunEffectIndexes);
-		MenuScenes.AssertNoExceptions();
+		RunScene.AssertNoExceptions();
 	}
 }
 
@@ -465,7 +424,15 @@ internal static class MenuScenes
 			a.Adventures = adventures;
 			a.DailyChallengeAdventure = Adventure(100, 1, 0);
 			a.DailyChallengeAdventure.DailyChallenge = true;
+			a.ChapterBackground = new[] { "Forest", "Forest2", "Snow", "Snow2" };
 		});
+		// The chapter backgrounds the pre-run screens load from Resources/Environments, blank.
+		foreach (string background in AdventureManager.Instance.ChapterBackground)
+		{
+			GameObject placeholder = new GameObject(background);
+			placeholder.transform.SetParent(RunScene.Prefabs, false);
+			Resources.Contents["Environments/" + background] = placeholder;
+		}
 		RunScene.Build<CompositionInformations>("CompositionInformations", c => c.CompositionInfos = new List<CompositionInformation>(compositions));
 		PlayerGameplay.Instance = null;
 	}
@@ -483,8 +450,54 @@ internal static class MenuScenes
 
 	public static string ActiveScene => SceneManager.GetActiveScene().name;
 
-	public static void AssertNoExceptions()
+	/// <summary>
+	/// The MainMenu scene's MainMenuScene, disabled (its Start opens the whole menu), holding the
+	/// gameplay data and what setup gives it before it wakes; its other references stay empty.
+	/// </summary>
+	public static MainMenuScene IdleMainMenu(Action<MainMenuScene> setup)
 	{
-		Assert.True(RunScene.Exceptions.Count == 0, string.Join("\n\n", RunScene.Exceptions));
+		GameObject menu = new GameObject("MainMenuScene");
+		menu.SetActive(false);
+		MainMenuScene mainMenu = menu.AddComponent<MainMenuScene>();
+		mainMenu.Datas = ScriptableObject.CreateInstance<GameplayDatas>();
+		setup(mainMenu);
+		mainMenu.enabled = false;
+		menu.SetActive(true);
+		return mainMenu;
+	}
+
+	/// <summary>The UI collection's tutorial prefabs: the pointing hand, the guard's message and the highlights.</summary>
+	public static void TutorialPrefabs()
+	{
+		RunScene.Prefab<RectTransform>(ResourcesCollection.UI, ResourcesUI.TutoHandUI);
+		RunScene.Prefab<CanvasTutoMessage>(ResourcesCollection.UI, ResourcesUI.CanvasTutoMessage);
+		foreach (ResourcesUI highlight in new[] { ResourcesUI.HighlightWide, ResourcesUI.HighlightSmall })
+		{
+			RunScene.Prefab<Highlight>(ResourcesCollection.UI, highlight, h =>
+			{
+				h.gameObject.AddComponent<RectTransform>();
+				h.gameObject.AddComponent<CanvasGroup>();
+			});
+		}
+	}
+
+	/// <summary>
+	/// Runs frames until the condition holds, the player tapping each tutorial message once it is
+	/// fully shown; returns the texts tapped.
+	/// </summary>
+	public static List<string> TapMessagesUntil(Func<bool> condition, int maxFrames)
+	{
+		List<string> shown = new List<string>();
+		Assert.True(EngineLoop.RunUntil(() =>
+		{
+			CanvasTutoMessage message = Object.FindObjectOfType<CanvasTutoMessage>();
+			if (message != null && message.TextDisplayed() && !message.Clicked)
+			{
+				shown.Add(message.Text.text);
+				message.OnClick();
+			}
+			return condition();
+		}, maxFrames));
+		return shown;
 	}
 }

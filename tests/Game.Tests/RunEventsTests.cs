@@ -1,13 +1,6 @@
-using System;
-using System.Collections;
 using System.Collections.Generic;
-using System.IO;
 using System.Linq;
-using System.Reflection;
-using com.pelnerix.dts;
-using TMPro;
 using UnityEngine;
-using UnityEngine.UI;
 using Xunit;
 
 /// <summary>
@@ -28,9 +21,8 @@ public class RunEventsTests
 		// Stands up the persistent managers, MainGameplay, MainGameplayUI with its item found and
 		// inventory canvases, and the CanvasSanctuary and DraggableItem prefabs.
 		RunScene.Run(HeroClass.Warrior, gold: 100);
-		BaseGameEvent sanctuary = GameEventFactory.GetGameEvent(LocationNode.NodeType.Sanctuary);
 
-		SequentialManager.Instance.PlaySequence("MainGame", sanctuary.Start(MainGameplay.Instance.GameHistory));
+		EventScene.Start(GameEventFactory.GetGameEvent(LocationNode.NodeType.Sanctuary));
 		EngineLoop.RunSeconds(2f);
 		CanvasEvent offer = UnityEngine.Object.FindObjectOfType<CanvasEvent>();
 		offer.ClickChoice(1);
@@ -54,9 +46,8 @@ public class RunEventsTests
 		// Stands up the run objects of the sanctuary test, whose run also holds the
 		// CanvasMessageShop and FlyingCoin prefabs and the shop background.
 		RunScene.Run(HeroClass.Warrior, gold: 100);
-		BaseGameEvent shop = GameEventFactory.GetGameEvent(LocationNode.NodeType.Shop);
 
-		SequentialManager.Instance.PlaySequence("MainGame", shop.Start(MainGameplay.Instance.GameHistory));
+		EventScene.Start(GameEventFactory.GetGameEvent(LocationNode.NodeType.Shop));
 		EngineLoop.RunSeconds(1f);
 		CanvasShop canvasShop = UnityEngine.Object.FindObjectOfType<CanvasShop>();
 		canvasShop.ShopButtons[0].OnClick();
@@ -93,8 +84,7 @@ public class RunEventsTests
 		MainGameplay.Instance.EventDatas = events;
 		BaseGameEvent puzzle = GameEventFactory.GetGameEvent(LocationNode.NodeType.NormalEvent, 24, 40);
 
-		MainGameplay.Instance.CurrentEvent = puzzle;
-		SequentialManager.Instance.PlaySequence("MainGame", puzzle.Start(MainGameplay.Instance.GameHistory));
+		EventScene.Start(puzzle);
 		EngineLoop.RunSeconds(1f);
 
 		Assert.IsType<SlidingPuzzleBoardItem>(MainGameplay.Instance.Board.Cases[0].CurrentItemOnTile);

@@ -186,9 +186,9 @@ public class SpecialEffectTests
 	[Fact]
 	public void BlessingLastsItsFightIsSavedAndIsLiftedAtTheNextFightStart()
 	{
-		// RunFight's scene (FightScene: RunScene's run plus the board, camera, hero, group and enemy
-		// prefabs) with a warrior group against an enemy that only waits; no item drops.
-		RunFight.Stand(HeroClass.Warrior);
+		// FightScene (RunScene's run plus the board, camera, hero, group and enemy prefabs) with a
+		// warrior group against an enemy that only waits; no item drops.
+		FightScene.Stand(HeroClass.Warrior);
 		FightScene.Group(HeroClass.Warrior, 4);
 		FightScene.Enemy("AIGobelinMagician", FightScene.Sequence(1f, AISequenceAction.Wait1));
 		MainGameplay.Instance.DropMul = 0;
@@ -237,8 +237,8 @@ public class SpecialEffectTests
 /// <summary>
 /// The end of a run: defeat (MainGameplay.GameOver) and victory (the last world's boss beaten,
 /// GameHistoryManager.NextWorld), both on CanvasGameOver. Each test stands up RunScene's run, the
-/// CanvasGameOver the gameplay scene holds (RunEnd.Build) and the loading canvas, with the build's
-/// scene list.
+/// CanvasGameOver the gameplay scene holds (RunScene.GameOverScreen) and the loading canvas, with
+/// the build's scene list.
 /// </summary>
 public class RunEndTests
 {
@@ -288,14 +288,11 @@ public class RunEndTests
 		// An adventure of one world whose challenges are to end it (3 gems), to end with 1000 gold
 		// (5 gems) and to take no hit (4 gems); the player is at tutorial step 0 with no gold and
 		// has beaten the boss.
-		CanvasGameOver canvas = RunEnd.Build(new AdventureInformation
-		{
-			LevelIndex = 3,
-			Worlds = new List<int> { 0 },
-			Achievement1 = new AchievementInstance { Type = AchievementType.EndAdventure, Reward = 3 },
-			Achievement2 = new AchievementInstance { Type = AchievementType.GoldOnEnd, Value = 1000, Reward = 5 },
-			Achievement3 = new AchievementInstance { Type = AchievementType.DontBeHit, Reward = 4 },
-		});
+		AdventureInformation adventure = MenuScenes.Adventure(3, 0, 0);
+		adventure.Achievement1 = new AchievementInstance { Type = AchievementType.EndAdventure, Reward = 3 };
+		adventure.Achievement2 = new AchievementInstance { Type = AchievementType.GoldOnEnd, Value = 1000, Reward = 5 };
+		adventure.Achievement3 = new AchievementInstance { Type = AchievementType.DontBeHit, Reward = 4 };
+		CanvasGameOver canvas = RunEnd.Build(adventure);
 		AchievementsManager.Instance.Achievements = new[] { AchievementType.EndAdventure, AchievementType.GoldOnEnd, AchievementType.DontBeHit }
 			.Select(type => new AchievementDescription { AchievementType = type, Text = "ACHIEVEMENT_" + type }).ToList();
 		PlayerGameplay.Instance.Encounters.Add(new Encounter(Encounter.EncounterType.BossFight, EnemyType.BossToad));
@@ -324,14 +321,7 @@ public class RunEndTests
 	public void DefeatInAnAdventureWithNoFightWonGoesBackToTheAdventures()
 	{
 		// A run of an adventure, past the tutorial, lost before any fight was won.
-		CanvasGameOver canvas = RunEnd.Build(new AdventureInformation
-		{
-			LevelIndex = 3,
-			Worlds = new List<int> { 0 },
-			Achievement1 = new AchievementInstance(),
-			Achievement2 = new AchievementInstance(),
-			Achievement3 = new AchievementInstance(),
-		});
+		CanvasGameOver canvas = RunEnd.Build(MenuScenes.Adventure(3, 0, 0));
 		PlayerGameplay.Instance.SetTutorialStep(3);
 
 		MainGameplay.Instance.GameOver();
@@ -377,26 +367,9 @@ public class VideoSceneTests
 	}
 }
 
-/// <summary>FightScene, with what a fight's end needs from the scene.</summary>
+/// <summary>The end of a fight under way.</summary>
 internal static class RunFight
 {
-	public static void Stand(params HeroClass[] classes)
-	{
-		FightScene.Stand(classes);
-		// The scene's small enemy life bars sit on a panel of their own, which fights hide.
-		GameObject bars = new GameObject("EnemyLifebars");
-		bars.transform.SetParent(MainGameplayUI.Instance.transform, false);
-		foreach (EnemyLifebar bar in MainGameplayUI.Instance.EnemyLifebars)
-		{
-			bar.transform.SetParent(bars.transform, false);
-		}
-		// The victory panel's particles.
-		GameObject particle = new GameObject("VictoryParticle");
-		particle.transform.SetParent(RunScene.Prefabs, false);
-		particle.AddComponent<VictoryParticle>().Image = particle.AddComponent<Image>();
-		MainGameplayUI.Instance.PrefabVictoryParticles = new[] { particle };
-	}
-
 	/// <summary>Once the enemy can be hit, a blow takes its last life; the fight runs to its victory panel.</summary>
 	public static void KillEnemy()
 	{
@@ -430,7 +403,7 @@ internal static class MapScene
 	/// <summary>The scene, before its first frame: MainGameplay starts on the next step.</summary>
 	public static void Stand(RunSave save)
 	{
-		RunFight.Stand(Classes);
+		FightScene.Stand(Classes);
 		FightScene.Enemy("AIGobelinMagician", FightScene.Sequence(1f, AISequenceAction.Wait1));
 		// FightScene readies MainGameplay for a run already under way; here its Start runs.
 		RunScene.Set(MainGameplay.Instance, "m_initialized", false);
@@ -533,9 +506,8 @@ internal static class MapScene
 }
 
 /// <summary>
-/// RunScene's run with the end screen: CanvasGameOver as the gameplay scene holds it (inactive
-/// until the run ends, its continue button's label where its Awake looks for it, its panels and
-/// icon prefabs), the loading canvas, and the leaders' data.
+/// RunScene's run with its end screen (RunScene.GameOverScreen), the loading canvas, and the
+/// leaders' data.
 /// </summary>
 internal static class RunEnd
 {
@@ -550,46 +522,7 @@ internal static class RunEnd
 		// What MainGameplay.Start does first.
 		AchievementsManager.Instance.ProgressTracker.InitializeAchievements();
 		RunScene.Build<CanvasLoading>("CanvasLoading");
-
-		GameObject root = new GameObject("CanvasGameOver");
-		root.SetActive(false);
-		Transform parent = root.transform;
-		foreach (string name in "SafeArea/GameOver/Root/ParentAchievement/Next_Button/Text_Next".Split('/'))
-		{
-			Transform child = new GameObject(name).transform;
-			child.SetParent(parent, false);
-			parent = child;
-		}
-		CanvasGameOver canvas = root.AddComponent<CanvasGameOver>();
-		canvas.ParentPanelAchievements = RunScene.Build<GameEndAchievements>("ParentPanelAchievements", null, root.transform).gameObject;
-		canvas.ParentPanelAchievements.SetActive(false);
-		canvas.ImageWinShine = Shine(root.transform);
-		RunScene.Fill(canvas, root.transform, 0);
-		canvas.PrefabLittleGem.AddComponent<Canvas>();
-		canvas.MobIconPrefab.AddComponent<Image>();
-		GameEndAchievements achievements = canvas.ParentPanelAchievements.GetComponent<GameEndAchievements>();
-		achievements.GemParticle.AddComponent<Canvas>();
-		foreach (LeaderXPUpgradeUI leaderUI in canvas.LeadersUI)
-		{
-			leaderUI.LevelUpBuff.AddComponent<Image>();
-		}
-		MainGameplayUI.Instance.CanvasGameOver = canvas;
-		return canvas;
-	}
-
-	/// <summary>The victory image's shine, an animated UI actor with a "Shine" action.</summary>
-	private static ActorViewUIStandAlone Shine(Transform parent)
-	{
-		GameObject go = new GameObject("ImageWinShine");
-		go.SetActive(false);
-		go.transform.SetParent(parent, false);
-		ActorViewUIStandAlone shine = go.AddComponent<ActorViewUIStandAlone>();
-		shine.ImageComponent = go.AddComponent<Image>();
-		SpriteAnimationView frames = new SpriteAnimationView { Sprites = new List<Sprite> { null } };
-		shine.States = new List<ActorStateView> { new ActorStateView { Name = "Idle", Animation = frames } };
-		shine.Actions = new List<ActorActionView> { new ActorActionView { Name = "Shine", Duration = 0.5f, Animation = frames, Sounds = new List<ActorSoundEvent>() } };
-		go.SetActive(true);
-		return shine;
+		return RunScene.GameOverScreen();
 	}
 
 	/// <summary>A level 1 warrior leader of the run's composition, and the leaders' data.</summary>

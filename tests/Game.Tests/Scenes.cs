@@ -2,11 +2,13 @@ using System;
 using System.Collections;
 using System.Collections.Generic;
 using System.IO;
+using System.Linq;
 using System.Reflection;
 using com.pelnerix.dts;
 using TMPro;
 using UnityEngine;
 using UnityEngine.UI;
+using Xunit;
 using Object = UnityEngine.Object;
 using Random = UnityEngine.Random;
 
@@ -26,12 +28,17 @@ internal static class RunScene
 	private static List<ResourcesManager.ResourceCollection> s_collections;
 	private static Sprite s_blank;
 
+	/// <summary>The exceptions the engine logged since Fresh, with their stack traces.</summary>
 	public static readonly List<string> Exceptions = new List<string>();
+
+	/// <summary>Every message the engine logged since Fresh.</summary>
+	public static readonly List<string> Log = new List<string>();
 
 	static RunScene()
 	{
 		Application.logMessageReceived += (condition, stackTrace, type) =>
 		{
+			Log.Add(condition);
 			if (type == LogType.Exception)
 			{
 				Exceptions.Add(condition + "\n" + stackTrace);
@@ -39,7 +46,10 @@ internal static class RunScene
 		};
 	}
 
-	public static Type GameType(string name) => typeof(MainGameplay).Assembly.GetType(name);
+	public static void AssertNoExceptions()
+	{
+		Assert.True(Exceptions.Count == 0, string.Join("\n\n", Exceptions));
+	}
 
 	/// <summary>A fresh engine, data folder and player profile.</summary>
 	public static void Fresh()
@@ -48,6 +58,7 @@ internal static class RunScene
 		Application.persistentDataPath = Path.Combine(Path.GetTempPath(), "game-tests", Guid.NewGuid().ToString("N"));
 		PlayerGameplay.Instance = null;
 		Exceptions.Clear();
+		Log.Clear();
 		s_blank = Sprite.Create(new Texture2D(1, 1, TextureFormat.ARGB32, false), new Rect(0, 0, 1, 1), Vector2.zero);
 		// Prefabs are templates: they sit under an inactive holder so they never wake.
 		GameObject holder = new GameObject("Prefabs");
@@ -63,6 +74,12 @@ internal static class RunScene
 	/// <summary>The inactive holder of the prefabs.</summary>
 	public static Transform Prefabs => s_prefabs;
 
+	/// <summary>A blank sprite, where art would be.</summary>
+	public static Sprite Blank => s_blank;
+
+	/// <summary>An animation of one blank frame.</summary>
+	public static SpriteAnimationView Frames() => new SpriteAnimationView { Sprites = new List<Sprite> { s_blank } };
+
 	/// <summary>
 	/// A new object holding a T, its empty references filled; setup runs before the object wakes.
 	/// </summary>
@@ -76,17 +93,6 @@ internal static class RunScene
 		}
 		T component = go.AddComponent<T>();
 		AddSiblings(component);
-		Fill(component, go.transform, 0);
-		setup?.Invoke(component);
-		go.SetActive(true);
-		return component;
-	}
-
-	public static Component Build(Type type, string name, Action<Component> setup = null)
-	{
-		GameObject go = new GameObject(name);
-		go.SetActive(false);
-		Component component = go.AddComponent(type);
 		Fill(component, go.transform, 0);
 		setup?.Invoke(component);
 		go.SetActive(true);
@@ -235,8 +241,7 @@ internal static class RunScene
 		});
 		SaveManager.Instance.CurrentRunSave = new RunSave { CurrentBenediction = -1 };
 
-		CompositionInformation composition = new CompositionInformation(new[] { heroClass }) { ID = 1 };
-		typeof(PlayerGameplay).GetMethod("SetComposition", BindingFlags.NonPublic | BindingFlags.Instance).Invoke(PlayerGameplay.Instance, new object[] { composition });
+		PlayerGameplay.Instance.SetComposition(new CompositionInformation(new[] { heroClass }) { ID = 1 });
 		PlayerGameplay.Instance.SetGold(gold);
 
 		Build<MainGameplayUI>("MainGameplayUI", ui =>
@@ -246,7 +251,64 @@ internal static class RunScene
 			ui.PanelLittleVictory.SetActive(false);
 			ui.ButtonGo.SetActive(false);
 			ui.CanvasItemFound.TrashSlot.TrashCan = true;
+			// The enemies' small life bars sit on their own panel, which fights show and hide; the
+			// victory panel throws particle prefabs.
+			foreach (EnemyLifebar bar in ui.EnemyLifebars)
+			{
+				bar.transform.SetParent(ui.ParentLifeBars.transform, false);
+			}
+			GameObject particle = new GameObject("VictoryParticle");
+			particle.transform.SetParent(s_prefabs, false);
+			particle.AddComponent<VictoryParticle>().Image = particle.AddComponent<Image>();
+			ui.PrefabVictoryParticles = new[] { particle };
 		});
+	}
+
+	/// <summary>
+	/// The gameplay scene's end screen, CanvasGameOver, as the scene holds it: inactive until the
+	/// run ends, its continue button's label where its Awake looks for it, its goals panel
+	/// (hidden), the victory shine, and its icon prefabs. MainGameplayUI shows it.
+	/// </summary>
+	public static CanvasGameOver GameOverScreen()
+	{
+		GameObject root = new GameObject("CanvasGameOver");
+		root.SetActive(false);
+		Transform parent = root.transform;
+		foreach (string name in "SafeArea/GameOver/Root/ParentAchievement/Next_Button/Text_Next".Split('/'))
+		{
+			Transform child = new GameObject(name).transform;
+			child.SetParent(parent, false);
+			parent = child;
+		}
+		CanvasGameOver canvas = root.AddComponent<CanvasGameOver>();
+		canvas.ParentPanelAchievements = Build<GameEndAchievements>("ParentPanelAchievements", null, root.transform).gameObject;
+		canvas.ParentPanelAchievements.SetActive(false);
+		canvas.ImageWinShine = Shine(root.transform);
+		Fill(canvas, root.transform, 0);
+		canvas.PrefabLittleGem.AddComponent<Canvas>();
+		canvas.MobIconPrefab.AddComponent<Image>();
+		canvas.ParentPanelAchievements.GetComponent<GameEndAchievements>().GemParticle.AddComponent<Canvas>();
+		foreach (LeaderXPUpgradeUI leaderUI in canvas.LeadersUI)
+		{
+			leaderUI.LevelUpBuff.AddComponent<Image>();
+		}
+		MainGameplayUI.Instance.CanvasGameOver = canvas;
+		return canvas;
+	}
+
+	/// <summary>The victory image's shine, an animated UI actor with a "Shine" action.</summary>
+	private static ActorViewUIStandAlone Shine(Transform parent)
+	{
+		GameObject go = new GameObject("ImageWinShine");
+		go.SetActive(false);
+		go.transform.SetParent(parent, false);
+		ActorViewUIStandAlone shine = go.AddComponent<ActorViewUIStandAlone>();
+		shine.ImageComponent = go.AddComponent<Image>();
+		SpriteAnimationView frames = Frames();
+		shine.States = new List<ActorStateView> { new ActorStateView { Name = "Idle", Animation = frames } };
+		shine.Actions = new List<ActorActionView> { new ActorActionView { Name = "Shine", Duration = 0.5f, Animation = frames, Sounds = new List<ActorSoundEvent>() } };
+		go.SetActive(true);
+		return shine;
 	}
 
 	/// <summary>
@@ -265,7 +327,7 @@ internal static class RunScene
 		ActorView visual = Build<ActorView>("Visual", v =>
 		{
 			v.SpriteRenderer = v.gameObject.AddComponent<SpriteRenderer>();
-			v.States = new List<ActorStateView> { new ActorStateView { Animation = new SpriteAnimationView { Sprites = new List<Sprite> { s_blank } } } };
+			v.States = new List<ActorStateView> { new ActorStateView { Animation = Frames() } };
 		}, s_prefabs);
 		AddPrefab(ResourcesCollection.FightVisual, visual.gameObject, null);
 
@@ -283,8 +345,7 @@ internal static class RunScene
 		managers.AddComponent<AdventureManager>();
 		managers.AddComponent<HeroInformations>().Datas = stats;
 		managers.AddComponent<WorldsDefinitions>().WorldsAvailable.Add(new WorldDefinition());
-		Component items = managers.AddComponent(GameType("ItemsManager"));
-		Set(items, "ItemTypes", Catalog());
+		managers.AddComponent<ItemsManager>().ItemTypes = Catalog();
 		managers.SetActive(true);
 	}
 
@@ -345,8 +406,7 @@ internal static class FightScene
 			classData.LifeMax = 100;
 			HeroInformations.Instance.Heroes.Add(classes[i], classData);
 		}
-		typeof(PlayerGameplay).GetMethod("SetComposition", BindingFlags.NonPublic | BindingFlags.Instance)
-			.Invoke(PlayerGameplay.Instance, new object[] { new CompositionInformation(classes) { ID = 1 } });
+		PlayerGameplay.Instance.SetComposition(new CompositionInformation(classes) { ID = 1 });
 
 		// What MainGameplay.Start does first.
 		AchievementsManager.Instance.ProgressTracker.InitializeAchievements();
@@ -424,29 +484,6 @@ internal static class FightScene
 		new GameObject("Shaker").AddComponent<UnitShaker>().transform.SetParent(enemy.transform, false);
 	}
 
-	/// <summary>
-	/// The gameplay scene's game over screen for a defeat, hidden, with the button path its Awake
-	/// looks up; MainGameplayUI shows it when the run ends.
-	/// </summary>
-	public static CanvasGameOver GameOverScreen()
-	{
-		CanvasGameOver gameOver = RunScene.Build<CanvasGameOver>("CanvasGameOver", canvas =>
-		{
-			// The win shine is not shown on a defeat; its animation is not built here.
-			canvas.ImageWinShine.gameObject.SetActive(false);
-			Transform parent = canvas.transform;
-			foreach (string name in "SafeArea/GameOver/Root/ParentAchievement/Next_Button/Text_Next".Split('/'))
-			{
-				Transform child = new GameObject(name).transform;
-				child.SetParent(parent, false);
-				parent = child;
-			}
-		});
-		gameOver.gameObject.SetActive(false);
-		MainGameplayUI.Instance.CanvasGameOver = gameOver;
-		return gameOver;
-	}
-
 	/// <summary>A group of one hero of the class, standing on the case.</summary>
 	public static HeroGroupView Group(HeroClass heroClass, int caseIndex)
 	{
@@ -499,12 +536,10 @@ internal static class FightScene
 		return data;
 	}
 
-	/// <summary>The map starts a normal fight node's event on the "MainGame" sequence.</summary>
+	/// <summary>The map starts a normal fight node's event.</summary>
 	public static void StartFight()
 	{
-		BaseGameEvent fight = GameEventFactory.GetGameEvent(LocationNode.NodeType.NormalFight, (int)TestEnemy);
-		MainGameplay.Instance.CurrentEvent = fight;
-		SequentialManager.Instance.PlaySequence("MainGame", fight.Start(MainGameplay.Instance.GameHistory));
+		EventScene.Start(GameEventFactory.GetGameEvent(LocationNode.NodeType.NormalFight, (int)TestEnemy));
 	}
 
 	private static GameObject Prefab(string name)
@@ -524,5 +559,51 @@ internal static class FightScene
 	private static void Prefab(ResourcesFight resource)
 	{
 		RunScene.AddPrefab(ResourcesCollection.Fight, Prefab(resource.ToString()), resource.ToString());
+	}
+}
+
+/// <summary>
+/// Authored events as a designer fills GameEventDatas, the CanvasEvent prefab that shows them, and
+/// the map starting a node.
+/// </summary>
+internal static class EventScene
+{
+	public static SimpleQuestConsequence Consequence(GameEventConsequenceType type, int amount = 0)
+	{
+		return new SimpleQuestConsequence { ConsequenceType = type, ConsequenceAmount = amount };
+	}
+
+	public static SimpleQuestChoice Choice(bool percent, params SimpleQuestConsequence[] consequences)
+	{
+		return new SimpleQuestChoice { Text = "CHOICE", IsPercentChoice = percent, Consequences = consequences.ToList() };
+	}
+
+	public static SimpleGameEventInformation Event(int id, GameEventType special, params SimpleQuestChoice[] choices)
+	{
+		return new SimpleGameEventInformation { ID = id, SpecialEvent = special, Choices = choices.ToList() };
+	}
+
+	/// <summary>The gameplay scene's event data, and the CanvasEvent prefab.</summary>
+	public static void Events(params SimpleGameEventInformation[] events)
+	{
+		GameEventDatas datas = ScriptableObject.CreateInstance<GameEventDatas>();
+		datas.GameEvent = events.ToList();
+		MainGameplay.Instance.EventDatas = datas;
+		RunScene.Prefab<CanvasEvent>(ResourcesCollection.UI, ResourcesUI.CanvasEvent, canvas => canvas.CanvasParent = canvas.gameObject);
+	}
+
+	/// <summary>The map starts the node's event; returns the choice canvas once its buttons are in.</summary>
+	public static CanvasEvent StartNode(LocationNode.NodeType type, params int[] parameters)
+	{
+		Start(GameEventFactory.GetGameEvent(type, parameters));
+		EngineLoop.RunSeconds(2f);
+		return Object.FindObjectOfType<CanvasEvent>();
+	}
+
+	/// <summary>The map starts the event, as it starts a node's: on the "MainGame" sequence.</summary>
+	public static void Start(BaseGameEvent gameEvent)
+	{
+		MainGameplay.Instance.CurrentEvent = gameEvent;
+		SequentialManager.Instance.PlaySequence("MainGame", gameEvent.Start(MainGameplay.Instance.GameHistory));
 	}
 }

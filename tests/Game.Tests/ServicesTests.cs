@@ -19,11 +19,8 @@ using Object = UnityEngine.Object;
 /// The main menu's daily chest: its cooldown, the rewarded ad it asks for, the gems it gives, and
 /// the notification that tells when it is full again.
 /// </summary>
-public class DailyRewardTests : IDisposable
+public class DailyRewardTests
 {
-	private readonly List<string> m_log = new List<string>();
-	private readonly Sprite m_blank = Sprite.Create(new Texture2D(1, 1, TextureFormat.ARGB32, false), new Rect(0, 0, 1, 1), Vector2.zero);
-
 	/// <summary>
 	/// The main menu scene's objects the chest uses: the managers (RunScene's), the clock check
 	/// (TimeCheatingDetector), the ad manager (started), DailyRewardManager with a 24 h cooldown,
@@ -36,43 +33,33 @@ public class DailyRewardTests : IDisposable
 		RunScene.Fresh();
 		UIManager.Instance = null;
 		RunScene.Managers(HeroClass.Warrior);
-		Application.logMessageReceived += OnLog;
 		new GameObject("TimeCheatingDetector").AddComponent<TimeCheatingDetector>();
 		RunScene.Build<AdManager>("AdManager");
 		RunScene.Build<DailyRewardManager>("DailyRewardManager", d => d.DailyCooldown = new Vector3(24, 0, 0));
 		RunScene.Prefab<CanvasConfirmation>(ResourcesCollection.UI, ResourcesUI.DailyChestPubPopup);
 		RunScene.Prefab<CanvasNoAd>(ResourcesCollection.UI, ResourcesUI.CanvasNoAd);
 
-		GameObject menu = new GameObject("MainMenuScene");
-		menu.SetActive(false);
-		MainMenuScene mainMenu = menu.AddComponent<MainMenuScene>();
-		mainMenu.Datas = ScriptableObject.CreateInstance<GameplayDatas>();
-		mainMenu.TextGem = Label("TextGem", menu);
-		mainMenu.TextTimerDaily = Label("TextTimerDaily", menu);
-		mainMenu.ChestPlaceHolder = new GameObject("ChestPlaceHolder").AddComponent<RectTransform>();
 		GameObject chestButton = new GameObject("ButtonDaily");
 		chestButton.SetActive(false);
-		mainMenu.ButtonDaily = chestButton.AddComponent<Button>();
-		mainMenu.ButtonDaily.image = chestButton.AddComponent<Image>();
+		Button button = chestButton.AddComponent<Button>();
+		button.image = chestButton.AddComponent<Image>();
 		ActorViewUIStandAlone chest = chestButton.AddComponent<ActorViewUIStandAlone>();
-		chest.ImageComponent = mainMenu.ButtonDaily.image;
-		chest.States = new[] { "IdleFull", "IdleEmpty", "IdleOpenFull" }.Select(n => new ActorStateView { Name = n, Animation = Frames() }).ToList();
-		chest.Actions = new[] { "Jump", "Shine", "Open" }.Select(n => new ActorActionView { Name = n, Animation = Frames(), Duration = 0.3f, Sounds = new List<ActorSoundEvent>() }).ToList();
+		chest.ImageComponent = button.image;
+		chest.States = new[] { "IdleFull", "IdleEmpty", "IdleOpenFull" }.Select(n => new ActorStateView { Name = n, Animation = RunScene.Frames() }).ToList();
+		chest.Actions = new[] { "Jump", "Shine", "Open" }.Select(n => new ActorActionView { Name = n, Animation = RunScene.Frames(), Duration = 0.3f, Sounds = new List<ActorSoundEvent>() }).ToList();
 		chestButton.SetActive(true);
-		mainMenu.enabled = false;
-		menu.SetActive(true);
+		MenuScenes.IdleMainMenu(menu =>
+		{
+			menu.TextGem = Label("TextGem", menu.gameObject);
+			menu.TextTimerDaily = Label("TextTimerDaily", menu.gameObject);
+			menu.ChestPlaceHolder = new GameObject("ChestPlaceHolder").AddComponent<RectTransform>();
+			menu.ButtonDaily = button;
+		});
 
 		// MainMenuScene.Start hands the scene to the chest; the managers start.
 		DailyRewardManager.Instance.OnSceneLoad();
 		EngineLoop.Step();
 	}
-
-	public void Dispose()
-	{
-		Application.logMessageReceived -= OnLog;
-	}
-
-	private void OnLog(string condition, string stackTrace, LogType type) => m_log.Add(condition);
 
 	private static TextMeshProUGUI Label(string name, GameObject parent)
 	{
@@ -80,8 +67,6 @@ public class DailyRewardTests : IDisposable
 		label.transform.SetParent(parent.transform, false);
 		return label.AddComponent<TextMeshProUGUI>();
 	}
-
-	private SpriteAnimationView Frames() => new SpriteAnimationView { Sprites = new List<Sprite> { m_blank } };
 
 	/// <summary>The player taps the chest, then yes on its popup.</summary>
 	private static void ClaimChest()
@@ -110,7 +95,7 @@ public class DailyRewardTests : IDisposable
 		// The chest's gems fly to the counter; then the countdown runs.
 		EngineLoop.RunSeconds(3f);
 		Assert.StartsWith("23:59:", MainMenuScene.Instance.TextTimerDaily.text);
-		Assert.True(RunScene.Exceptions.Count == 0, string.Join("\n\n", RunScene.Exceptions));
+		RunScene.AssertNoExceptions();
 	}
 
 	[Fact]
@@ -153,15 +138,15 @@ public class DailyRewardTests : IDisposable
 		EngineLoop.Step();
 
 		// The Android plugin gets the chest's notification (id 0) with its delay in milliseconds.
-		Match chest = Regex.Match(string.Join("\n", m_log), @"LocalNotification\.SetNotification\(0, (-?\d+), DAILY_REWARD_NOTIF,");
+		Match chest = Regex.Match(string.Join("\n", RunScene.Log), @"LocalNotification\.SetNotification\(0, (-?\d+), DAILY_REWARD_NOTIF,");
 		Assert.True(chest.Success);
 		Assert.InRange(long.Parse(chest.Groups[1].Value), (24 * 3600 - 60) * 1000L, 24 * 3600 * 1000L);
-		Assert.Contains(m_log, l => l.Contains("LocalNotification.SetNotification(1, "));
+		Assert.Contains(RunScene.Log, l => l.Contains("LocalNotification.SetNotification(1, "));
 		Assert.Equal(2, PlayerPrefs.GetInt("notification.last.id"));
 
 		// Back in the app, the pending notifications are cancelled.
 		EngineLoop.SetApplicationPaused(false);
-		Assert.Contains(m_log, l => l.EndsWith("LocalNotification.CancelAll()"));
+		Assert.Contains(RunScene.Log, l => l.EndsWith("LocalNotification.CancelAll()"));
 		Assert.Equal(0, PlayerPrefs.GetInt("notification.last.id"));
 	}
 }
@@ -228,7 +213,7 @@ public class AchievementTests
 		Assert.Equal(new[] { AchievementCompletion.Completed, AchievementCompletion.Failed, AchievementCompletion.Completed }.Select(s => (int)s), states);
 		Assert.Equal(new object[] { "001_0", "001_2" }, Analytics.SentEvents.Where(e => e.Name == "achievement_unlocked").Select(e => e.Data["achievement_id"]));
 		Assert.Contains(Analytics.SentEvents, e => e.Name == "UnlockChapterWithCrown");
-		Assert.True(RunScene.Exceptions.Count == 0, string.Join("\n\n", RunScene.Exceptions));
+		RunScene.AssertNoExceptions();
 	}
 
 	[Fact]
@@ -248,23 +233,13 @@ public class AchievementTests
 /// The outside services the game talks to, offline or answering no: sign-in, crash reports,
 /// the cross-promotion splash, the rate prompt; and the credits.
 /// </summary>
-public class ServicesTests : IDisposable
+public class ServicesTests
 {
-	private readonly List<string> m_log = new List<string>();
-
 	public ServicesTests()
 	{
 		RunScene.Fresh();
 		RunScene.Managers(HeroClass.Warrior);
-		Application.logMessageReceived += OnLog;
 	}
-
-	public void Dispose()
-	{
-		Application.logMessageReceived -= OnLog;
-	}
-
-	private void OnLog(string condition, string stackTrace, LogType type) => m_log.Add(condition);
 
 	[Fact]
 	public void WithNoGamesAccountSignInFailsAndNoSaveGoesToTheCloud()
@@ -272,13 +247,13 @@ public class ServicesTests : IDisposable
 		// RunScene's persistent SocialManager starts and signs in; the cloud save is on, as at launch.
 		SocialManager.s_useCloudSave = true;
 		EngineLoop.Step();
-		Assert.Contains(m_log, l => l.StartsWith("TRY AUTENT"));
+		Assert.Contains(RunScene.Log, l => l.StartsWith("TRY AUTENT"));
 
 		PlayerGameplay.Instance.AddGems(10);
 
 		Assert.False(SocialManager.Instance.IsAuthenticated);
-		Assert.Contains("Start push to cloud", m_log);
-		Assert.DoesNotContain(m_log, l => l.StartsWith("cloud "));
+		Assert.Contains("Start push to cloud", RunScene.Log);
+		Assert.DoesNotContain(RunScene.Log, l => l.StartsWith("cloud "));
 	}
 
 	[Fact]
@@ -308,14 +283,14 @@ public class ServicesTests : IDisposable
 		// The main menu's splash screen (hidden canvas), shown once the intro is over.
 		SplashScreen splash = RunScene.Build<SplashScreen>("CrossPromoSplashScreen", s => s.gameObject.AddComponent<Canvas>().enabled = false);
 
-		Assert.True(EngineLoop.RunUntil(() => { Thread.Sleep(5); return m_log.Any(l => l.StartsWith("Error .. ")); }, 6000));
+		Assert.True(EngineLoop.RunUntil(() => { Thread.Sleep(5); return RunScene.Log.Any(l => l.StartsWith("Error .. ")); }, 6000));
 		EngineLoop.Step();
 
 		Assert.True(splash != null);
 		Assert.False(splash.GetComponent<Canvas>().enabled);
 		Assert.Equal(1f, Time.timeScale);
 		Assert.False(PlayerPrefs.HasKey("CrossPromo_SplashScreen_Local_Data"));
-		Assert.True(RunScene.Exceptions.Count == 0, string.Join("\n\n", RunScene.Exceptions));
+		RunScene.AssertNoExceptions();
 	}
 
 	[Fact]
@@ -328,11 +303,11 @@ public class ServicesTests : IDisposable
 		rate.OnClickYes();
 		EngineLoop.Step();
 
-		Assert.Contains(m_log, l => l.StartsWith("Application.OpenURL: market://details?id="));
+		Assert.Contains(RunScene.Log, l => l.StartsWith("Application.OpenURL: market://details?id="));
 		Assert.True(CanvasRate.HasVoted());
 		Assert.Equal("yes", Analytics.SentEvents.Single(e => e.Name == "Rate").Data["value"]);
 		Assert.Null(Object.FindObjectOfType<CanvasRate>());
-		Assert.True(RunScene.Exceptions.Count == 0, string.Join("\n\n", RunScene.Exceptions));
+		RunScene.AssertNoExceptions();
 	}
 
 	[Fact]
@@ -344,7 +319,7 @@ public class ServicesTests : IDisposable
 		EngineLoop.Step();
 
 		Assert.False(CanvasRate.HasVoted());
-		Assert.DoesNotContain(m_log, l => l.StartsWith("Application.OpenURL"));
+		Assert.DoesNotContain(RunScene.Log, l => l.StartsWith("Application.OpenURL"));
 		Assert.Equal("no", Analytics.SentEvents.Single(e => e.Name == "Rate").Data["value"]);
 	}
 
@@ -379,7 +354,7 @@ public class ServicesTests : IDisposable
 
 		EngineLoop.RunSeconds(4f);
 		Assert.Null(Object.FindObjectOfType<CreditsManager>());
-		Assert.True(RunScene.Exceptions.Count == 0, string.Join("\n\n", RunScene.Exceptions));
+		RunScene.AssertNoExceptions();
 	}
 
 	[Fact]

@@ -56,7 +56,7 @@ public class PauseAndBackTests
 		// node's fight against an enemy that waits; the destination choice and the game over screen
 		// of the gameplay scene hidden.
 		FightScene.Stand(HeroClass.Warrior, HeroClass.Archer, HeroClass.Peasant);
-		CanvasGameOver gameOver = FightScene.GameOverScreen();
+		CanvasGameOver gameOver = RunScene.GameOverScreen();
 		MainGameplayUI.Instance.ChooseDestinationParent.SetActive(false);
 		MainGameplay.Instance.GameHistoryData.CurrentNode = new LocationNode(LocationNode.NodeType.NormalFight, (int)FightScene.TestEnemy);
 		FightScene.Group(HeroClass.Warrior, 4);
@@ -247,6 +247,7 @@ public class SettingsTests
 		Assert.Equal(int.MaxValue, PlayerGameplay.Instance.TutorialStep);
 		Assert.Equal(int.MaxValue, Saved().TutorialStep);
 		Assert.Equal("MainMenu", SceneManager.GetActiveScene().name);
+		Assert.Empty(RunScene.Exceptions);
 	}
 }
 

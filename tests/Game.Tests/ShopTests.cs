@@ -14,8 +14,6 @@ using Object = UnityEngine.Object;
 /// </summary>
 public class ShopTests
 {
-	private readonly Sprite m_blank = Sprite.Create(new Texture2D(1, 1, TextureFormat.ARGB32, false), new Rect(0, 0, 1, 1), Vector2.zero);
-
 	/// <summary>
 	/// The main menu scene's objects the shop relies on: the managers (RunScene's), the leader
 	/// data (LeaderInformations), the store (PurchaseManager, started), the back button and input
@@ -27,30 +25,7 @@ public class ShopTests
 		RunScene.Fresh();
 		UIManager.Instance = null;
 		RunScene.Managers(HeroClass.Warrior);
-		// The store connection and the restore counter are statics that outlive the engine.
-		foreach (string field in new[] { "m_StoreController", "m_StoreExtensionProvider" })
-		{
-			typeof(PurchaseManager).GetField(field, BindingFlags.NonPublic | BindingFlags.Static).SetValue(null, null);
-		}
-		typeof(PurchaseManager).GetField("s_goldLeaderCount", BindingFlags.NonPublic | BindingFlags.Static).SetValue(null, 0);
-		AdventureManager.Instance.CrownsWanted = new[] { 10, 20, 30 };
-
-		LeaderScene.Stand();
-		RunScene.Build<PurchaseManager>("PurchaseManager");
-		RunScene.Build<BackbtnManager>("BackbtnManager");
-		RunScene.Build<InputsManager>("InputsManager");
-
-		RunScene.Prefab<CanvasConfirmation>(ResourcesCollection.UI, ResourcesUI.CanvasConfirmation);
-		RunScene.Prefab<SummonRoomCanvas>(ResourcesCollection.UI, ResourcesUI.SummonRoom, room =>
-		{
-			Animate(room, "PartOne", "PartTwo", "PartThree");
-			room.GemPrefab.SizeSpeedFactor = 0.5f;
-		});
-		RunScene.Prefab<LeaderLootCanvas>(ResourcesCollection.UI, ResourcesUI.LeaderLootCanvas, loot =>
-		{
-			loot.RarityColors = new Color[4];
-			loot.RaritySpritesFlag = loot.RaritySpritesFrame = loot.RaritySpritesSocle = new[] { m_blank, m_blank, m_blank, m_blank };
-		});
+		LeaderScene.Store();
 
 		ShopCanvas shop = RunScene.Build<ShopCanvas>("ShopCanvas", s =>
 		{
@@ -61,40 +36,22 @@ public class ShopTests
 			{
 				s.GemsButtons[i].GemsPack = packs[i];
 				s.GemsButtons[i].GemsToGive = 500 * (i + 1);
-				s.GemsButtons[i].GemIcon.Actions.Add(new ActorActionView { Name = "Shine", Animation = Frames(), Duration = 0.3f, Sounds = new List<ActorSoundEvent>() });
+				s.GemsButtons[i].GemIcon.Actions.Add(new ActorActionView { Name = "Shine", Animation = RunScene.Frames(), Duration = 0.3f, Sounds = new List<ActorSoundEvent>() });
 			}
 			s.StarterPackPriceText.ShopID = PurchaseManager.ProductStarterPack;
 			s.MercenaryPackPriceText.ShopID = PurchaseManager.ProductMercenaryPack;
 			Animate(s);
 		}, RunScene.Prefabs);
 
-		GameObject menu = new GameObject("MainMenuScene");
-		menu.SetActive(false);
-		MainMenuScene mainMenu = menu.AddComponent<MainMenuScene>();
-		mainMenu.Datas = ScriptableObject.CreateInstance<GameplayDatas>();
-		mainMenu.MainCanvas = new GameObject("MainCanvas");
-		mainMenu.PrefabShopCanvas = shop.gameObject;
-		mainMenu.enabled = false;
-		menu.SetActive(true);
+		MenuScenes.IdleMainMenu(menu =>
+		{
+			menu.MainCanvas = new GameObject("MainCanvas");
+			menu.PrefabShopCanvas = shop.gameObject;
+		});
 
 		// PurchaseManager starts the store.
 		EngineLoop.Step();
 	}
-
-	/// <summary>The animated images under the object get one blank frame per state, as drawn by an artist.</summary>
-	private void Animate(Component root, params string[] states)
-	{
-		foreach (ActorViewUIStandAlone view in root.GetComponentsInChildren<ActorViewUIStandAlone>(true))
-		{
-			view.States = new List<ActorStateView>();
-			foreach (string state in states.Length > 0 ? states : new[] { "Idle" })
-			{
-				view.States.Add(new ActorStateView { Name = state, Animation = Frames() });
-			}
-		}
-	}
-
-	private SpriteAnimationView Frames() => new SpriteAnimationView { Sprites = new List<Sprite> { m_blank } };
 
 	/// <summary>The player taps the main menu's shop button.</summary>
 	private static ShopCanvas OpenShop()
@@ -107,11 +64,6 @@ public class ShopTests
 	private static GlobalSave SavedGlobal()
 	{
 		return GlobalSave.Parser.ParseFrom(File.ReadAllBytes(Path.Combine(Application.persistentDataPath, "save", "slot0", "globalSave.dat")));
-	}
-
-	private static void AssertNoExceptions()
-	{
-		Assert.True(RunScene.Exceptions.Count == 0, string.Join("\n\n", RunScene.Exceptions));
 	}
 
 	[Fact]
@@ -130,7 +82,7 @@ public class ShopTests
 		Assert.True(shop.DailyHeroUI.gameObject.activeSelf);
 		Assert.False(shop.ParentMercenaryPack.activeSelf);
 		Assert.False(MainMenuScene.Instance.MainCanvas.activeSelf);
-		AssertNoExceptions();
+		RunScene.AssertNoExceptions();
 	}
 
 	[Fact]
@@ -156,7 +108,25 @@ public class ShopTests
 		Assert.Equal(leader.Name, loot.TextName.text);
 		loot.Close();
 		Assert.True(EngineLoop.RunUntil(() => Object.FindObjectOfType<SummonRoomCanvas>() == null, 60));
-		AssertNoExceptions();
+		RunScene.AssertNoExceptions();
+	}
+
+	[Fact]
+	public void BuyingALeaderBoxWithTooFewGemsShowsAnOkMessage()
+	{
+		PlayerGameplay.Instance.AddGems(50);
+		ShopCanvas shop = OpenShop();
+
+		shop.BuyLootBoxLeader(0);
+
+		CanvasConfirmation shown = Object.FindObjectOfType<CanvasConfirmation>();
+		Assert.True(shown.OkButton.gameObject.activeSelf);
+		Assert.False(shown.YesButton.gameObject.activeSelf);
+		Assert.False(shown.NoButton.gameObject.activeSelf);
+		Assert.Empty(PlayerGameplay.Instance.LeadersUnlocked);
+		Assert.Equal(50, (int)PlayerGameplay.Instance.Gems);
+		Assert.Null(Object.FindObjectOfType<SummonRoomCanvas>());
+		RunScene.AssertNoExceptions();
 	}
 
 	[Fact]
@@ -178,7 +148,7 @@ public class ShopTests
 		// At the end of the reveal the player is told the duplicate's worth in XP.
 		Assert.True(EngineLoop.RunUntil(() => Object.FindObjectOfType<CanvasConfirmation>() != null, 1200));
 		Assert.Equal("+100 XP", Object.FindObjectOfType<CanvasConfirmation>().Description.text);
-		AssertNoExceptions();
+		RunScene.AssertNoExceptions();
 	}
 
 	[Fact]
@@ -198,7 +168,7 @@ public class ShopTests
 		Assert.False(shop.ParentNoAds.activeSelf);
 		Assert.True(SavedGlobal().StarterPackBought);
 		Assert.NotNull(Object.FindObjectOfType<SummonRoomCanvas>());
-		AssertNoExceptions();
+		RunScene.AssertNoExceptions();
 	}
 
 	[Fact]
@@ -215,7 +185,7 @@ public class ShopTests
 		Assert.Contains(PlayerGameplay.Instance.PersistentLeader, l => l.LeaderType == Gold2);
 		Assert.True(PlayerGameplay.Instance.IsDailyHeroBought());
 		Assert.False(shop.DailyHeroUI.gameObject.activeSelf);
-		AssertNoExceptions();
+		RunScene.AssertNoExceptions();
 	}
 
 	[Fact]
@@ -242,7 +212,7 @@ public class ShopTests
 
 		Assert.Equal(40, (int)PlayerGameplay.Instance.Gems);
 		Assert.Equal("40", shop.TextGems.text);
-		AssertNoExceptions();
+		RunScene.AssertNoExceptions();
 	}
 
 	[Fact]
@@ -312,6 +282,51 @@ internal static class LeaderScene
 			l.XpLeaderPerLevel = new[] { 0, 1000, 2000, 3000, 4000 };
 			l.MaterialUISwapColor = new Material(Shader.Find("UI/ColorSwap"));
 		});
+	}
+
+	/// <summary>
+	/// The leader data (Stand), the store (PurchaseManager, its static connection and restore
+	/// counter cleared, as they outlive the engine), the back button and input managers, and the
+	/// confirmation, summon room and leader reveal prefabs.
+	/// </summary>
+	public static void Store()
+	{
+		foreach (string field in new[] { "m_StoreController", "m_StoreExtensionProvider" })
+		{
+			typeof(PurchaseManager).GetField(field, BindingFlags.NonPublic | BindingFlags.Static).SetValue(null, null);
+		}
+		typeof(PurchaseManager).GetField("s_goldLeaderCount", BindingFlags.NonPublic | BindingFlags.Static).SetValue(null, 0);
+		AdventureManager.Instance.CrownsWanted = new[] { 10, 20, 30 };
+
+		Stand();
+		RunScene.Build<PurchaseManager>("PurchaseManager");
+		RunScene.Build<BackbtnManager>("BackbtnManager");
+		RunScene.Build<InputsManager>("InputsManager");
+
+		RunScene.Prefab<CanvasConfirmation>(ResourcesCollection.UI, ResourcesUI.CanvasConfirmation);
+		RunScene.Prefab<SummonRoomCanvas>(ResourcesCollection.UI, ResourcesUI.SummonRoom, room =>
+		{
+			Animate(room, "PartOne", "PartTwo", "PartThree");
+			room.GemPrefab.SizeSpeedFactor = 0.5f;
+		});
+		RunScene.Prefab<LeaderLootCanvas>(ResourcesCollection.UI, ResourcesUI.LeaderLootCanvas, loot =>
+		{
+			loot.RarityColors = new Color[4];
+			loot.RaritySpritesFlag = loot.RaritySpritesFrame = loot.RaritySpritesSocle = new[] { RunScene.Blank, RunScene.Blank, RunScene.Blank, RunScene.Blank };
+		});
+	}
+
+	/// <summary>The animated images under the object get one blank frame per state, as drawn by an artist.</summary>
+	public static void Animate(Component root, params string[] states)
+	{
+		foreach (ActorViewUIStandAlone view in root.GetComponentsInChildren<ActorViewUIStandAlone>(true))
+		{
+			view.States = new List<ActorStateView>();
+			foreach (string state in states.Length > 0 ? states : new[] { "Idle" })
+			{
+				view.States.Add(new ActorStateView { Name = state, Animation = RunScene.Frames() });
+			}
+		}
 	}
 
 	/// <summary>A leader of that type in the player's collection.</summary>
