@@ -33,7 +33,7 @@ public class LeaderInventoryCanvas : MonoBehaviour {
         m_classCanvas = classCanvas;
 
         TextTile.SetTextAlreadyTranslated( HeroesTranslation.GetClassName( heroClass ) );
-        TextReturn.SetText( "RETURN" );
+        TranslationBase.SetText( TextReturn, "RETURN" );
 
         // Slots are paired by rarity: with six slots, 0-1 get rarity 2, 2-3 rarity 1, 4-5 rarity
         // 0; LeaderIndex runs 5 down to 0.
