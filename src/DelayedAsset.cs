@@ -22,10 +22,6 @@ public class DelayedAsset
 	[NonSerialized]
 	private UnityEngine.Object m_asset;
 
-	public DelayedAsset()
-	{
-	}
-
 	/// <summary>
 	/// A reference to an asset that is already loaded, such as one made at run time with no file
 	/// under a Resources folder; Load returns it until Unload.

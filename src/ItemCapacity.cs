@@ -1,7 +1,7 @@
 /// <summary>
-/// Puts an item on a group: the item's own capacity (HeroItem.Effect) receives every hook that
-/// the group sends to this one. GroupInstance reads the item back to list the group's items and
-/// to add its attack and life bonuses.
+/// Puts an item on a group: the item's own capacity (HeroItem.Effect) receives the hooks that item
+/// capacities act on. GroupInstance reads the item back to list the group's items and to add its
+/// attack and life bonuses.
 /// </summary>
 public class ItemCapacity : BaseCapacity
 {
@@ -27,24 +27,9 @@ public class ItemCapacity : BaseCapacity
 		Item.Effect.ApplyStartFight(group);
 	}
 
-	public override void ApplyUpdateFight(HeroGroupView group)
-	{
-		Item.Effect.ApplyUpdateFight(group);
-	}
-
-	public override void ApplyEndOfFight(HeroGroupView group)
-	{
-		Item.Effect.ApplyEndOfFight(group);
-	}
-
 	public override void OnTakeDamage(HeroGroupView group, HeroView unit)
 	{
 		Item.Effect.OnTakeDamage(group, unit);
-	}
-
-	public override void OnAttack(HeroGroupView group, EnemyView enemy)
-	{
-		Item.Effect.OnAttack(group, enemy);
 	}
 
 	internal override void UnApply(HeroInformation hero)
@@ -64,20 +49,5 @@ public class ItemCapacity : BaseCapacity
 	internal override void ApplyAfterSpell(HeroGroupView group)
 	{
 		Item.Effect.ApplyAfterSpell(group);
-	}
-
-	internal override void OnLoseUnit(HeroGroupView group)
-	{
-		Item.Effect.OnLoseUnit(group);
-	}
-
-	internal override void OnAddUnit(HeroGroupView group)
-	{
-		Item.Effect.OnAddUnit(group);
-	}
-
-	internal override void OnLaunchSpell(HeroGroupView group)
-	{
-		Item.Effect.OnLaunchSpell(group);
 	}
 }

@@ -24,12 +24,5 @@ namespace GooglePlayGames.BasicApi
 	/// <summary>Result status of a games service call: positive values are successes.</summary>
 	public enum ResponseStatus
 	{
-		Success = 1,
-		SuccessWithStale = 2,
-		LicenseCheckFailed = -1,
-		InternalError = -2,
-		NotAuthorized = -3,
-		VersionUpdateRequired = -4,
-		Timeout = -5
 	}
 }

@@ -109,21 +109,7 @@ public class LTDescr
 
 	public LTDescr setEase(LeanTweenType easeType)
 	{
-		switch (easeType)
-		{
-			case LeanTweenType.easeInOutQuad: return setEaseInOutQuad();
-			case LeanTweenType.easeInCubic: return setEaseInCubic();
-			case LeanTweenType.easeOutCubic: return setEaseOutCubic();
-			case LeanTweenType.easeInOutCubic: return setEaseInOutCubic();
-			case LeanTweenType.easeInSine: return setEaseInSine();
-			case LeanTweenType.easeOutSine: return setEaseOutSine();
-			case LeanTweenType.easeInOutSine: return setEaseInOutSine();
-			case LeanTweenType.easeInCirc: return setEaseInCirc();
-			case LeanTweenType.easeOutCirc: return setEaseOutCirc();
-			case LeanTweenType.easeInBounce: return setEaseInBounce();
-			case LeanTweenType.easeOutBounce: return setEaseOutBounce();
-			default: return SetEase(Linear);
-		}
+		return easeType == LeanTweenType.easeInSine ? setEaseInSine() : setEaseInOutCubic();
 	}
 
 	public LTDescr setEaseInOutQuad() => SetEase(t => t < 0.5f ? 2f * t * t : -1f + (4f - 2f * t) * t);

@@ -26,36 +26,18 @@ public static class LeanTween
 
 	public static LTDescr moveX(GameObject gameObject, float to, float time)
 	{
-		float from = 0f;
-		return Add(gameObject, time, tween => from = gameObject.transform.position.x, (tween, t) =>
-		{
-			Vector3 position = gameObject.transform.position;
-			position.x = Lerp(from, to, t);
-			gameObject.transform.position = position;
-		});
+		return TweenAxis(gameObject, 0, to, time, () => gameObject.transform.position, v => gameObject.transform.position = v);
 	}
 
 	public static LTDescr moveY(GameObject gameObject, float to, float time)
 	{
-		float from = 0f;
-		return Add(gameObject, time, tween => from = gameObject.transform.position.y, (tween, t) =>
-		{
-			Vector3 position = gameObject.transform.position;
-			position.y = Lerp(from, to, t);
-			gameObject.transform.position = position;
-		});
+		return TweenAxis(gameObject, 1, to, time, () => gameObject.transform.position, v => gameObject.transform.position = v);
 	}
 
 	/// <summary>Moves the rect's anchored position on y.</summary>
 	public static LTDescr moveY(RectTransform rectTrans, float to, float time)
 	{
-		float from = 0f;
-		return Add(rectTrans.gameObject, time, tween => from = rectTrans.anchoredPosition.y, (tween, t) =>
-		{
-			Vector2 position = rectTrans.anchoredPosition;
-			position.y = Lerp(from, to, t);
-			rectTrans.anchoredPosition = position;
-		});
+		return TweenAxis(rectTrans.gameObject, 1, to, time, () => rectTrans.anchoredPosition, v => rectTrans.anchoredPosition = v);
 	}
 
 	public static LTDescr moveLocal(GameObject gameObject, Vector3 to, float time)
@@ -67,24 +49,12 @@ public static class LeanTween
 
 	public static LTDescr moveLocalX(GameObject gameObject, float to, float time)
 	{
-		float from = 0f;
-		return Add(gameObject, time, tween => from = gameObject.transform.localPosition.x, (tween, t) =>
-		{
-			Vector3 position = gameObject.transform.localPosition;
-			position.x = Lerp(from, to, t);
-			gameObject.transform.localPosition = position;
-		});
+		return TweenAxis(gameObject, 0, to, time, () => gameObject.transform.localPosition, v => gameObject.transform.localPosition = v);
 	}
 
 	public static LTDescr moveLocalY(GameObject gameObject, float to, float time)
 	{
-		float from = 0f;
-		return Add(gameObject, time, tween => from = gameObject.transform.localPosition.y, (tween, t) =>
-		{
-			Vector3 position = gameObject.transform.localPosition;
-			position.y = Lerp(from, to, t);
-			gameObject.transform.localPosition = position;
-		});
+		return TweenAxis(gameObject, 1, to, time, () => gameObject.transform.localPosition, v => gameObject.transform.localPosition = v);
 	}
 
 	public static LTDescr scale(GameObject gameObject, Vector3 to, float time)
@@ -96,13 +66,7 @@ public static class LeanTween
 
 	public static LTDescr scaleY(GameObject gameObject, float to, float time)
 	{
-		float from = 0f;
-		return Add(gameObject, time, tween => from = gameObject.transform.localScale.y, (tween, t) =>
-		{
-			Vector3 localScale = gameObject.transform.localScale;
-			localScale.y = Lerp(from, to, t);
-			gameObject.transform.localScale = localScale;
-		});
+		return TweenAxis(gameObject, 1, to, time, () => gameObject.transform.localScale, v => gameObject.transform.localScale = v);
 	}
 
 	/// <summary>Turns the object by add degrees around axis, in its own space, from the rotation it had at the start.</summary>
@@ -199,6 +163,21 @@ public static class LeanTween
 		tween.Setup(start == null ? null : () => start(tween), t => apply(tween, t));
 		Start(tween);
 		return tween;
+	}
+
+	/// <summary>
+	/// Tweens the x (axis 0) or y (axis 1) of a vector that get reads and set writes. Each frame changes only that axis
+	/// of the vector as it is then, so a tween of the other axis can run alongside.
+	/// </summary>
+	private static LTDescr TweenAxis(GameObject gameObject, int axis, float to, float time, Func<Vector3> get, Action<Vector3> set)
+	{
+		float from = 0f;
+		return Add(gameObject, time, tween => from = get()[axis], (tween, t) =>
+		{
+			Vector3 v = get();
+			float value = Lerp(from, to, t);
+			set(axis == 0 ? new Vector3(value, v.y, v.z) : new Vector3(v.x, value, v.z));
+		});
 	}
 
 	/// <summary>A tween of no time takes its end value at once, as LeanTween does; its completion runs on the next frame.</summary>

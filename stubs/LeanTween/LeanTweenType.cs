@@ -1,16 +1,6 @@
-// Stand-in for LeanTween (global namespace, LeanTweenType): the easing curves a tween can follow.
+// Stand-in for LeanTween (global namespace, LeanTweenType): the easing curves the game passes to setEase by name.
 public enum LeanTweenType
 {
-	linear,
-	easeInOutQuad,
-	easeInCubic,
-	easeOutCubic,
 	easeInOutCubic,
 	easeInSine,
-	easeOutSine,
-	easeInOutSine,
-	easeInCirc,
-	easeOutCirc,
-	easeInBounce,
-	easeOutBounce,
 }

@@ -12,15 +12,12 @@ namespace UnityEngine.Purchasing
 {
 	public enum FakeStoreUIMode
 	{
-		Default,
 		StandardUser
 	}
 
+	/// <summary>Set-up never fails here.</summary>
 	public enum InitializationFailureReason
 	{
-		PurchasingUnavailable,
-		NoProductsAvailable,
-		AppNotKnown
 	}
 
 	public enum PurchaseFailureReason
@@ -30,8 +27,7 @@ namespace UnityEngine.Purchasing
 
 	public enum PurchaseProcessingResult
 	{
-		Complete,
-		Pending
+		Complete
 	}
 
 	public class PurchaseEventArgs

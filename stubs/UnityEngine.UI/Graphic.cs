@@ -46,11 +46,6 @@ namespace UnityEngine.UI
 			get { return transform as RectTransform; }
 		}
 
-		/// <summary>Sizes the rect to the graphic's own content; a plain graphic has none.</summary>
-		public virtual void SetNativeSize()
-		{
-		}
-
 		/// <summary>
 		/// Fades the canvas renderer's alpha, which only multiplies what is drawn: color is left as it is. Nothing is
 		/// drawn here and the game never reads that alpha back, so there is nothing to change.

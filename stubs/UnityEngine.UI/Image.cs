@@ -25,7 +25,7 @@ namespace UnityEngine.UI
 		}
 
 		/// <summary>Sets the rect's size to the sprite's size in canvas units and collapses the anchors onto anchorMin.</summary>
-		public override void SetNativeSize()
+		public void SetNativeSize()
 		{
 			if (sprite == null)
 				return;

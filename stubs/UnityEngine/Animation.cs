@@ -1,19 +1,9 @@
-// Stand-in for the Unity engine (UnityEngine.Animation, the legacy animation player): no clip runs; the one last
-// played is kept and can be read back.
+// Stand-in for the Unity engine (UnityEngine.Animation, the legacy animation player): there are no clips, so
+// Play starts nothing (it answers true, as the engine does for a clip it has).
 namespace UnityEngine
 {
 	public class Animation : Behaviour
 	{
-		private string m_playing;
-
-		public bool isPlaying => m_playing != null;
-
-		public bool Play(string animation)
-		{
-			m_playing = animation;
-			return true;
-		}
-
-		public bool IsPlaying(string name) => m_playing == name;
+		public bool Play(string animation) => true;
 	}
 }

@@ -1,4 +1,4 @@
-// Stand-in for the Unity engine (UnityEngine.Animator): no animation runs; the parameters set are kept and can be read back.
+// Stand-in for the Unity engine (UnityEngine.Animator): no animation runs; the parameters set are kept, and the integer ones can be read back.
 using System.Collections.Generic;
 
 namespace UnityEngine
@@ -9,8 +9,6 @@ namespace UnityEngine
 		private readonly Dictionary<string, int> m_integers = new Dictionary<string, int>();
 
 		public void SetBool(string name, bool value) => m_bools[name] = value;
-
-		public bool GetBool(string name) => m_bools.TryGetValue(name, out bool value) && value;
 
 		public void SetInteger(string name, int value) => m_integers[name] = value;
 

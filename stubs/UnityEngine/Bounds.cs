@@ -1,9 +1,7 @@
 // Stand-in for the Unity engine (UnityEngine.Bounds): an axis-aligned box given by its center and size.
-using System;
-
 namespace UnityEngine
 {
-	public struct Bounds : IEquatable<Bounds>
+	public struct Bounds
 	{
 		private Vector3 m_center;
 		private Vector3 m_extents;
@@ -15,8 +13,6 @@ namespace UnityEngine
 		}
 
 		public Vector3 center => m_center;
-		public Vector3 size => m_extents * 2f;
-		public Vector3 extents => m_extents;
 		public Vector3 min => m_center - m_extents;
 		public Vector3 max => m_center + m_extents;
 
@@ -41,10 +37,5 @@ namespace UnityEngine
 				&& lo.y <= otherHi.y && hi.y >= otherLo.y
 				&& lo.z <= otherHi.z && hi.z >= otherLo.z;
 		}
-
-		public bool Equals(Bounds other) => m_center.Equals(other.m_center) && m_extents.Equals(other.m_extents);
-		public override bool Equals(object other) => other is Bounds b && Equals(b);
-		public override int GetHashCode() => HashCode.Combine(m_center, m_extents);
-		public override string ToString() => $"Center: {m_center}, Extents: {m_extents}";
 	}
 }

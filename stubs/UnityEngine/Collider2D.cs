@@ -10,11 +10,6 @@ namespace UnityEngine
 			EngineLoop.Resetting += Physics2D.ForgetContacts;
 		}
 
-		public bool isTrigger { get; set; }
-
-		/// <summary>The shape's center in the object's local space.</summary>
-		public Vector2 offset { get; set; }
-
 		/// <summary>Width and height of the shape's local box (before the transform's scale).</summary>
 		internal virtual Vector2 LocalSize => Vector2.zero;
 
@@ -35,7 +30,7 @@ namespace UnityEngine
 				float maxY = float.NegativeInfinity;
 				for (int corner = 0; corner < 4; corner++)
 				{
-					Vector3 local = new Vector3(offset.x + ((corner & 1) == 0 ? -half.x : half.x), offset.y + ((corner & 2) == 0 ? -half.y : half.y), 0f);
+					Vector3 local = new Vector3((corner & 1) == 0 ? -half.x : half.x, (corner & 2) == 0 ? -half.y : half.y, 0f);
 					Vector3 world = position + rotation * Vector3.Scale(scale, local);
 					minX = Mathf.Min(minX, world.x);
 					minY = Mathf.Min(minY, world.y);
@@ -52,7 +47,7 @@ namespace UnityEngine
 			Transform t = transform;
 			Vector3 local = t.InverseTransformPoint(new Vector3(point.x, point.y, t.position.z));
 			Vector2 half = LocalSize * 0.5f;
-			return Mathf.Abs(local.x - offset.x) <= half.x && Mathf.Abs(local.y - offset.y) <= half.y;
+			return Mathf.Abs(local.x) <= half.x && Mathf.Abs(local.y) <= half.y;
 		}
 	}
 

@@ -3,7 +3,7 @@ using System;
 
 namespace UnityEngine
 {
-	public struct Color32 : IEquatable<Color32>
+	public struct Color32
 	{
 		public byte r;
 		public byte g;
@@ -23,10 +23,5 @@ namespace UnityEngine
 		public static implicit operator Color32(Color c) => new Color32(ToByte(c.r), ToByte(c.g), ToByte(c.b), ToByte(c.a));
 
 		private static byte ToByte(float channel) => (byte)Math.Round(Mathf.Clamp01(channel) * 255f);
-
-		public bool Equals(Color32 other) => r == other.r && g == other.g && b == other.b && a == other.a;
-		public override bool Equals(object other) => other is Color32 c && Equals(c);
-		public override int GetHashCode() => HashCode.Combine(r, g, b, a);
-		public override string ToString() => $"RGBA({r}, {g}, {b}, {a})";
 	}
 }

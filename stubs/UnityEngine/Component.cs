@@ -35,17 +35,9 @@ namespace UnityEngine
 			}
 		}
 
-		public string tag
-		{
-			get { return m_gameObject.tag; }
-			set { m_gameObject.tag = value; }
-		}
-
 		public bool CompareTag(string tag) => m_gameObject.CompareTag(tag);
 
 		public T GetComponent<T>() => m_gameObject.GetComponent<T>();
-
-		public T[] GetComponents<T>() => m_gameObject.GetComponents<T>();
 
 		public T GetComponentInChildren<T>() => m_gameObject.GetComponentInChildren<T>(false);
 

@@ -31,20 +31,14 @@ namespace UnityEngine
 		internal sealed class Invocation
 		{
 			public readonly MonoBehaviour Target;
-			public readonly string MethodName;
 			public readonly MethodInfo Method;
-			public double Due;
-			public readonly float RepeatRate;
-			public readonly bool Repeating;
+			public readonly double Due;
 
-			public Invocation(MonoBehaviour target, string methodName, MethodInfo method, double due, float repeatRate, bool repeating)
+			public Invocation(MonoBehaviour target, MethodInfo method, double due)
 			{
 				Target = target;
-				MethodName = methodName;
 				Method = method;
 				Due = due;
-				RepeatRate = repeatRate;
-				Repeating = repeating;
 			}
 		}
 
@@ -190,17 +184,10 @@ namespace UnityEngine
 		{
 			foreach (Invocation invocation in s_invokes.ToArray())
 			{
-				if (invocation.Due > Time.s_time || !s_invokes.Contains(invocation))
+				// Not yet due, or cancelled by a call made earlier in this pass.
+				if (invocation.Due > Time.s_time || !s_invokes.Remove(invocation))
 				{
 					continue;
-				}
-				if (invocation.Repeating && invocation.RepeatRate > 0f)
-				{
-					invocation.Due += invocation.RepeatRate;
-				}
-				else
-				{
-					s_invokes.Remove(invocation);
 				}
 				if (invocation.Target != null)
 				{

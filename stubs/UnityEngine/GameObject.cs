@@ -113,12 +113,9 @@ namespace UnityEngine
 			}
 			foreach (RequireComponent required in componentType.GetCustomAttributes(typeof(RequireComponent), true))
 			{
-				foreach (Type type in new[] { required.m_Type0, required.m_Type1, required.m_Type2 })
+				if (GetComponent(required.m_Type0) == null)
 				{
-					if (type != null && GetComponent(type) == null)
-					{
-						AddComponent(type);
-					}
+					AddComponent(required.m_Type0);
 				}
 			}
 			Component component = CreateComponent(componentType);
@@ -310,7 +307,7 @@ namespace UnityEngine
 			component.MarkDestroyed();
 		}
 
-		/// <summary>Marks this object and everything under it destroyed, sending no message (engine reset).</summary>
+		/// <summary>Marks this object and its components destroyed, sending no message (engine reset, for every object).</summary>
 		internal void DestroySilently()
 		{
 			m_destroyed = true;
@@ -353,8 +350,6 @@ namespace UnityEngine
 			}
 			return null;
 		}
-
-		public static GameObject FindWithTag(string tag) => FindGameObjectWithTag(tag);
 
 		public static GameObject FindGameObjectWithTag(string tag)
 		{

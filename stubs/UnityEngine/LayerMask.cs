@@ -1,14 +1,9 @@
-// Stand-in for the Unity engine (UnityEngine.LayerMask): a bit set of the 32 object layers.
+// Stand-in for the Unity engine (UnityEngine.LayerMask): a bit set of the 32 object layers. Its bits are set in the
+// inspector, in scene data that is not here, and nothing else sets them: every mask is empty.
 namespace UnityEngine
 {
 	public struct LayerMask
 	{
-		private int m_mask;
-
-		public int value { get => m_mask; set => m_mask = value; }
-
-		public static implicit operator int(LayerMask mask) => mask.m_mask;
-
-		public static implicit operator LayerMask(int intVal) => new LayerMask { m_mask = intVal };
+		public static implicit operator int(LayerMask mask) => 0;
 	}
 }

@@ -28,12 +28,6 @@ namespace UnityEngine
 
 		public Shader shader { get; set; }
 
-		public Color color
-		{
-			get => GetColor("_Color");
-			set => SetColor("_Color", value);
-		}
-
 		public Texture mainTexture
 		{
 			get => GetTexture("_MainTex");
@@ -41,9 +35,6 @@ namespace UnityEngine
 		}
 
 		public void SetColor(string name, Color value) => m_colors = m_colors.SetItem(name, value);
-
-		/// <summary>The colour set under that name, or clear black when none was.</summary>
-		public Color GetColor(string name) => m_colors.TryGetValue(name, out Color value) ? value : new Color(0f, 0f, 0f, 0f);
 
 		public void SetTexture(string name, Texture value) => m_textures = m_textures.SetItem(name, value);
 

@@ -10,11 +10,7 @@ namespace UnityEngine
 
 		public void SetColor(string name, Color value) => m_colors[name] = value;
 
-		public Color GetColor(string name) => m_colors.TryGetValue(name, out Color value) ? value : new Color(0f, 0f, 0f, 0f);
-
 		public void SetTexture(string name, Texture value) => m_textures[name] = value;
-
-		public Texture GetTexture(string name) => m_textures.TryGetValue(name, out Texture value) ? value : null;
 
 		public void Clear()
 		{

@@ -21,6 +21,7 @@ namespace UnityEngine
 		public readonly MethodInfo OnDestroy;
 		public readonly MethodInfo OnApplicationPause;
 		public readonly MethodInfo OnApplicationQuit;
+		public readonly MethodInfo OnTriggerEnter2D;
 
 		private MessageTable(Type type)
 		{
@@ -34,6 +35,7 @@ namespace UnityEngine
 			OnDestroy = Find(type, "OnDestroy", Type.EmptyTypes);
 			OnApplicationPause = Find(type, "OnApplicationPause", new[] { typeof(bool) });
 			OnApplicationQuit = Find(type, "OnApplicationQuit", Type.EmptyTypes);
+			OnTriggerEnter2D = Find(type, "OnTriggerEnter2D", new[] { typeof(Collider2D) });
 		}
 
 		public static MessageTable For(Type type)

@@ -65,11 +65,7 @@ namespace UnityEngine
 		// ---- Invoke ----
 
 		/// <summary>Calls the named method (any visibility, no parameters) after time seconds of game time.</summary>
-		public void Invoke(string methodName, float time) => Schedule(methodName, time, 0f, false);
-
-		public void InvokeRepeating(string methodName, float time, float repeatRate) => Schedule(methodName, time, repeatRate, true);
-
-		private void Schedule(string methodName, float time, float repeatRate, bool repeating)
+		public void Invoke(string methodName, float time)
 		{
 			MethodInfo method = MessageTable.Find(GetType(), methodName, System.Type.EmptyTypes);
 			if (method == null)
@@ -77,16 +73,10 @@ namespace UnityEngine
 				Debug.LogError("Trying to Invoke method: " + GetType().Name + "." + methodName + " couldn't be called.");
 				return;
 			}
-			EngineLoop.s_invokes.Add(new EngineLoop.Invocation(this, methodName, method, Time.s_time + time, repeatRate, repeating));
+			EngineLoop.s_invokes.Add(new EngineLoop.Invocation(this, method, Time.s_time + time));
 		}
 
 		public void CancelInvoke() => EngineLoop.s_invokes.RemoveAll(i => i.Target == this);
-
-		public void CancelInvoke(string methodName) => EngineLoop.s_invokes.RemoveAll(i => i.Target == this && i.MethodName == methodName);
-
-		public bool IsInvoking() => EngineLoop.s_invokes.Exists(i => i.Target == this);
-
-		public bool IsInvoking(string methodName) => EngineLoop.s_invokes.Exists(i => i.Target == this && i.MethodName == methodName);
 
 		// ---- life cycle (driven by GameObject and EngineLoop) ----
 

@@ -2,7 +2,6 @@
 // and OnTriggerEnter2D sent each frame for pairs of colliders that begin to overlap. No other physics.
 using System;
 using System.Collections.Generic;
-using System.Reflection;
 
 namespace UnityEngine
 {
@@ -23,8 +22,6 @@ namespace UnityEngine
 
 		/// <summary>Pairs (by instance id, lower first) whose bounds overlapped at the last check.</summary>
 		private static HashSet<(int, int)> s_overlapping = new HashSet<(int, int)>();
-
-		private static readonly Dictionary<Type, MethodInfo> s_triggerMessages = new Dictionary<Type, MethodInfo>();
 
 		/// <summary>The first collider, of an object on a layer in the mask, whose bounds the ray from origin meets
 		/// within distance (a collider around the origin is met at once); an empty hit when there is none.</summary>
@@ -150,17 +147,10 @@ namespace UnityEngine
 			}
 			foreach (MonoBehaviour behaviour in receiver.gameObject.GetComponents<MonoBehaviour>())
 			{
-				if (!behaviour.isActiveAndEnabled)
+				if (behaviour.isActiveAndEnabled)
 				{
-					continue;
+					MessageTable.Call(behaviour, behaviour.Messages.OnTriggerEnter2D, other);
 				}
-				Type type = behaviour.GetType();
-				if (!s_triggerMessages.TryGetValue(type, out MethodInfo message))
-				{
-					message = MessageTable.Find(type, "OnTriggerEnter2D", new[] { typeof(Collider2D) });
-					s_triggerMessages[type] = message;
-				}
-				MessageTable.Call(behaviour, message, other);
 			}
 		}
 	}

@@ -14,7 +14,6 @@ namespace UnityEngine
 		private sealed class Stored
 		{
 			public Dictionary<string, int> Ints = new Dictionary<string, int>();
-			public Dictionary<string, float> Floats = new Dictionary<string, float>();
 			public Dictionary<string, string> Strings = new Dictionary<string, string>();
 		}
 
@@ -33,10 +32,6 @@ namespace UnityEngine
 					{
 						Stored stored = JsonConvert.DeserializeObject<Stored>(File.ReadAllText(path));
 						foreach (KeyValuePair<string, int> pair in stored.Ints)
-						{
-							s_values[pair.Key] = pair.Value;
-						}
-						foreach (KeyValuePair<string, float> pair in stored.Floats)
 						{
 							s_values[pair.Key] = pair.Value;
 						}
@@ -62,17 +57,9 @@ namespace UnityEngine
 
 		public static int GetInt(string key, int defaultValue) => Values.TryGetValue(key, out object value) && value is int i ? i : defaultValue;
 
-		public static float GetFloat(string key) => GetFloat(key, 0f);
-
-		public static float GetFloat(string key, float defaultValue) => Values.TryGetValue(key, out object value) && value is float f ? f : defaultValue;
-
-		public static string GetString(string key) => GetString(key, "");
-
 		public static string GetString(string key, string defaultValue) => Values.TryGetValue(key, out object value) && value is string s ? s : defaultValue;
 
 		public static void SetInt(string key, int value) => Values[key] = value;
-
-		public static void SetFloat(string key, float value) => Values[key] = value;
 
 		public static void SetString(string key, string value) => Values[key] = value;
 
@@ -86,9 +73,6 @@ namespace UnityEngine
 				{
 					case int i:
 						stored.Ints[pair.Key] = i;
-						break;
-					case float f:
-						stored.Floats[pair.Key] = f;
 						break;
 					case string s:
 						stored.Strings[pair.Key] = s;

@@ -1,10 +1,9 @@
 // Stand-in for the Unity engine (UnityEngine.Quaternion): a rotation, built from Euler angles in the engine's Z, X, Y order.
 using System;
-using System.Globalization;
 
 namespace UnityEngine
 {
-	public struct Quaternion : IEquatable<Quaternion>
+	public struct Quaternion
 	{
 		public float x;
 		public float y;
@@ -35,36 +34,6 @@ namespace UnityEngine
 
 		public static Quaternion Euler(Vector3 euler) => Euler(euler.x, euler.y, euler.z);
 
-		/// <summary>The Euler angles (each in [0, 360)) that Euler turns back into this rotation.</summary>
-		public Vector3 eulerAngles
-		{
-			get
-			{
-				float m12 = 2f * (y * z - w * x);
-				float ex;
-				float ey;
-				float ez;
-				if (Math.Abs(m12) < 0.999999f)
-				{
-					ex = (float)Math.Asin(-m12);
-					ey = (float)Math.Atan2(2f * (x * z + w * y), 1f - 2f * (x * x + y * y));
-					ez = (float)Math.Atan2(2f * (x * y + w * z), 1f - 2f * (x * x + z * z));
-				}
-				else
-				{
-					// Gimbal lock: X is ±90°, so the Y and Z turns share one axis; all of it goes to Y.
-					ex = m12 < 0f ? Mathf.PI * 0.5f : -Mathf.PI * 0.5f;
-					ey = (float)Math.Atan2(-2f * (x * z - w * y), 1f - 2f * (y * y + z * z));
-					ez = 0f;
-				}
-				return new Vector3(WrapDegrees(ex * Mathf.Rad2Deg), WrapDegrees(ey * Mathf.Rad2Deg), WrapDegrees(ez * Mathf.Rad2Deg));
-			}
-			set
-			{
-				this = Euler(value);
-			}
-		}
-
 		public static Quaternion Inverse(Quaternion q)
 		{
 			float norm = q.x * q.x + q.y * q.y + q.z * q.z + q.w * q.w;
@@ -87,21 +56,5 @@ namespace UnityEngine
 			Vector3 t = 2f * Vector3.Cross(axis, v);
 			return v + q.w * t + Vector3.Cross(axis, t);
 		}
-
-		private static float WrapDegrees(float degrees)
-		{
-			degrees %= 360f;
-			if (degrees < 0f)
-			{
-				degrees += 360f;
-			}
-			// Rounding can leave 360 itself, and -0 stays -0 through the steps above: both are 0.
-			return degrees >= 360f || degrees == 0f ? 0f : degrees;
-		}
-
-		public bool Equals(Quaternion other) => x == other.x && y == other.y && z == other.z && w == other.w;
-		public override bool Equals(object other) => other is Quaternion q && Equals(q);
-		public override int GetHashCode() => HashCode.Combine(x, y, z, w);
-		public override string ToString() => string.Format(CultureInfo.InvariantCulture, "({0:F5}, {1:F5}, {2:F5}, {3:F5})", x, y, z, w);
 	}
 }

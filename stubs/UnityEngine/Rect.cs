@@ -1,6 +1,5 @@
 // Stand-in for the Unity engine (UnityEngine.Rect): an axis-aligned rectangle given by position and size.
 using System;
-using System.Globalization;
 
 namespace UnityEngine
 {
@@ -19,8 +18,6 @@ namespace UnityEngine
 			m_height = height;
 		}
 
-		public float x => m_x;
-		public float y => m_y;
 		public float width => m_width;
 		public float height => m_height;
 
@@ -33,6 +30,5 @@ namespace UnityEngine
 		public bool Equals(Rect other) => m_x == other.m_x && m_y == other.m_y && m_width == other.m_width && m_height == other.m_height;
 		public override bool Equals(object other) => other is Rect r && Equals(r);
 		public override int GetHashCode() => HashCode.Combine(m_x, m_y, m_width, m_height);
-		public override string ToString() => string.Format(CultureInfo.InvariantCulture, "(x:{0:F2}, y:{1:F2}, width:{2:F2}, height:{3:F2})", m_x, m_y, m_width, m_height);
 	}
 }

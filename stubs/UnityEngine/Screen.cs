@@ -1,5 +1,5 @@
 // Stand-in for the Unity engine (UnityEngine.Screen, Resolution, SleepTimeout, QualitySettings): a fixed
-// portrait phone screen of 1080x1920 pixels at 420 dpi and 60 Hz, all of it safe area.
+// portrait phone screen of 1080x1920 pixels at 420 dpi and 60 Hz.
 namespace UnityEngine
 {
 	public static class Screen
@@ -9,8 +9,6 @@ namespace UnityEngine
 		public static int height => 1920;
 
 		public static float dpi => 420f;
-
-		public static Rect safeArea => new Rect(0f, 0f, width, height);
 
 		public static Resolution currentResolution => new Resolution { width = width, height = height, refreshRate = 60 };
 

@@ -5,7 +5,6 @@ namespace UnityEngine
 	public class Texture2D : Texture
 	{
 		private int m_width;
-		private int m_height;
 		private Color[] m_pixels;
 
 		public Texture2D(int width, int height, TextureFormat textureFormat, bool mipChain)
@@ -18,15 +17,12 @@ namespace UnityEngine
 			Resize(width, height);
 		}
 
-		public override int width => m_width;
-		public override int height => m_height;
+		public int width => m_width;
 
 		public void SetPixel(int x, int y, Color color)
 		{
 			m_pixels[y * m_width + x] = color;
 		}
-
-		public Color GetPixel(int x, int y) => m_pixels[y * m_width + x];
 
 		/// <summary>Uploads the pixels to the GPU in the engine; nothing to do here.</summary>
 		public void Apply()
@@ -47,7 +43,6 @@ namespace UnityEngine
 		private void Resize(int newWidth, int newHeight)
 		{
 			m_width = newWidth;
-			m_height = newHeight;
 			m_pixels = new Color[newWidth * newHeight];
 		}
 

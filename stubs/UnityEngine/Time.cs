@@ -16,8 +16,6 @@ namespace UnityEngine
 		/// <summary>The scaled length of this frame: its unscaled length times timeScale.</summary>
 		public static float deltaTime => s_deltaTime;
 
-		public static float unscaledTime => (float)s_unscaledTime;
-
 		public static float unscaledDeltaTime => s_unscaledDeltaTime;
 
 		/// <summary>Unscaled time since the start (simulated frames, not the wall clock).</summary>

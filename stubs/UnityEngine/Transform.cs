@@ -61,12 +61,6 @@ namespace UnityEngine
 			set { m_localRotation = m_parent == null ? value : Quaternion.Inverse(m_parent.rotation) * value; }
 		}
 
-		public Vector3 eulerAngles
-		{
-			get { return rotation.eulerAngles; }
-			set { rotation = Quaternion.Euler(value); }
-		}
-
 		/// <summary>The world scale, as the product of the local scales (rotation skew is ignored).</summary>
 		public Vector3 lossyScale => m_parent == null ? m_localScale : Vector3.Scale(m_parent.lossyScale, m_localScale);
 
@@ -224,7 +218,6 @@ namespace UnityEngine
 
 	public enum Space
 	{
-		World = 0,
-		Self = 1
+		World = 0
 	}
 }

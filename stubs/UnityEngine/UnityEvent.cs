@@ -27,8 +27,6 @@ namespace UnityEngine.Events
 	{
 		public void AddListener(UnityAction call) => m_calls = Delegate.Combine(m_calls, call);
 
-		public void RemoveListener(UnityAction call) => m_calls = Delegate.Remove(m_calls, call);
-
 		public void Invoke() => ((UnityAction)m_calls)?.Invoke();
 	}
 
@@ -36,8 +34,6 @@ namespace UnityEngine.Events
 	public class UnityEvent<T0> : UnityEventBase
 	{
 		public void AddListener(UnityAction<T0> call) => m_calls = Delegate.Combine(m_calls, call);
-
-		public void RemoveListener(UnityAction<T0> call) => m_calls = Delegate.Remove(m_calls, call);
 
 		public void Invoke(T0 arg0) => ((UnityAction<T0>)m_calls)?.Invoke(arg0);
 	}

@@ -1,10 +1,7 @@
 // Stand-in for the Unity engine (UnityEngine.Vector4): four floats (mesh tangents, text margins).
-using System;
-using System.Globalization;
-
 namespace UnityEngine
 {
-	public struct Vector4 : IEquatable<Vector4>
+	public struct Vector4
 	{
 		public float x;
 		public float y;
@@ -18,10 +15,5 @@ namespace UnityEngine
 			this.z = z;
 			this.w = w;
 		}
-
-		public bool Equals(Vector4 other) => x == other.x && y == other.y && z == other.z && w == other.w;
-		public override bool Equals(object other) => other is Vector4 v && Equals(v);
-		public override int GetHashCode() => HashCode.Combine(x, y, z, w);
-		public override string ToString() => string.Format(CultureInfo.InvariantCulture, "({0:F1}, {1:F1}, {2:F1}, {3:F1})", x, y, z, w);
 	}
 }

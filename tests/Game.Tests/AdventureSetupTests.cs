@@ -35,12 +35,7 @@ public class AdventureSetupTests
 			new CompositionInformation(new[] { HeroClass.Healer, HeroClass.Archer, HeroClass.FireMagician }) { ID = 3, Price = 300 });
 		AdventureManager.Instance.CrownsWanted = new[] { 50, 100 };
 		AdventureManager.Instance.PriceMax = new[] { 0, 500 };
-		foreach (HeroClass heroClass in new[] { HeroClass.Healer, HeroClass.Archer, HeroClass.FireMagician })
-		{
-			ClassData classData = ScriptableObject.CreateInstance<ClassData>();
-			classData.HeroClass = heroClass;
-			HeroInformations.Instance.Heroes.Add(heroClass, classData);
-		}
+		RunScene.AddClasses(new[] { HeroClass.Healer, HeroClass.Archer, HeroClass.FireMagician });
 		// The goals' descriptions (AchievementsManager).
 		foreach (AchievementType type in Enum.GetValues(typeof(AchievementType)))
 		{

@@ -18,8 +18,7 @@ public class BoardItemTests
 	{
 		// A rock is put on case 4 the way items are put on cases (BoardCase.SetItemOnCase); the
 		// player swipes the group on case 1 toward it.
-		FightScene.Stand(HeroClass.Warrior);
-		HeroGroupView group = FightScene.Group(HeroClass.Warrior, 1);
+		HeroGroupView group = FightScene.StandWithGroup(HeroClass.Warrior, 1);
 		BoardCase[] cases = MainGameplay.Instance.Board.Cases.ToArray();
 		BaseBoardItem rock = cases[4].SetItemOnCase(ResourcesFight.MoveableRock);
 
@@ -65,8 +64,7 @@ public class BoardItemTests
 	{
 		// A coin left on case 2 the way the bomb rain leaves one (3 gold); the player swipes the
 		// group on case 1 onto it.
-		FightScene.Stand(HeroClass.Warrior);
-		HeroGroupView group = FightScene.Group(HeroClass.Warrior, 1);
+		HeroGroupView group = FightScene.StandWithGroup(HeroClass.Warrior, 1);
 		BoardCase coinCase = MainGameplay.Instance.Board.Cases[2];
 		CoinBoardItem coin = ResourcesManager.Instance.Instantiate<CoinBoardItem>(ResourcesCollection.Fight, ResourcesFight.Coin);
 		coin.transform.position = coinCase.transform.position;

@@ -1,5 +1,5 @@
-using System;
 using System.Collections.Generic;
+using System.Linq;
 using UnityEngine;
 using UnityEngine.UI;
 using Xunit;
@@ -12,12 +12,6 @@ using Object = UnityEngine.Object;
 /// </summary>
 public class CollectionTests
 {
-	private static readonly HeroClass[] s_classes =
-	{
-		HeroClass.Warrior, HeroClass.FireMagician, HeroClass.Archer, HeroClass.Healer, HeroClass.Barbarian, HeroClass.Merchant,
-		HeroClass.Bard, HeroClass.Ninja, HeroClass.Peasant, HeroClass.ManaHealer, HeroClass.Necromancer, HeroClass.Vampyr,
-	};
-
 	private readonly MainMenuScene m_menu;
 	private readonly PastilleBtnIndicator m_heroesBadge;
 	private readonly PastilleBtnIndicator m_collectionBadge;
@@ -30,18 +24,8 @@ public class CollectionTests
 	/// </summary>
 	public CollectionTests()
 	{
-		RunScene.Fresh();
-		UIManager.Instance = null;
-		RunScene.Managers(HeroClass.Warrior);
-		foreach (HeroClass heroClass in s_classes)
-		{
-			if (heroClass != HeroClass.Warrior)
-			{
-				ClassData data = ScriptableObject.CreateInstance<ClassData>();
-				data.HeroClass = heroClass;
-				HeroInformations.Instance.Heroes.Add(heroClass, data);
-			}
-		}
+		MenuScenes.Managers();
+		RunScene.AddClasses(MenuScenes.Classes.Where(heroClass => heroClass != HeroClass.Warrior));
 		LeaderScene.Stand();
 		RunScene.Build<BackbtnManager>("BackbtnManager");
 		RunScene.Build<CanvasLoading>("CanvasLoading");
@@ -93,12 +77,12 @@ public class CollectionTests
 		return RunScene.Build<ClassInventoryCanvas>("LeaderInventory", c =>
 		{
 			c.ClassPagePrefab = page.gameObject;
-			c.ClassDisplayList = new ClassDisplayUI[s_classes.Length];
-			for (int i = 0; i < s_classes.Length; i++)
+			c.ClassDisplayList = new ClassDisplayUI[MenuScenes.Classes.Length];
+			for (int i = 0; i < MenuScenes.Classes.Length; i++)
 			{
-				c.ClassDisplayList[i] = RunScene.Build<ClassDisplayUI>(s_classes[i].ToString(), t =>
+				c.ClassDisplayList[i] = RunScene.Build<ClassDisplayUI>(MenuScenes.Classes[i].ToString(), t =>
 				{
-					t.HeroPastilleType = s_classes[i] == HeroClass.Warrior ? PastilleType.HERO_WARRIOR : PastilleType.HERO_RANGER;
+					t.HeroPastilleType = MenuScenes.Classes[i] == HeroClass.Warrior ? PastilleType.HERO_WARRIOR : PastilleType.HERO_RANGER;
 					t.PastillePrefab.Visual.AddComponent<Image>();
 				}, c.transform);
 			}

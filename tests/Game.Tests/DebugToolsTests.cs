@@ -43,39 +43,32 @@ public class DebugToolsTests
 		Assert.Same(node.GameEvent, MainGameplay.Instance.CurrentEvent);
 	}
 
-	/// <summary>Once the enemy can be hit, a blow takes its last life.</summary>
-	private static void KillEnemy()
-	{
-		Assert.True(EngineLoop.RunUntil(() => MainGameplay.Instance.Enemies.Count == 1 && MainGameplay.Instance.Enemies[0].Attackable, 600));
-		EnemyView enemy = MainGameplay.Instance.Enemies[0];
-		enemy.Hit(enemy.Life);
-	}
-
 	/// <summary>
-	/// The Resources asset "Debug/DebugGameEventCanvas": the picker's menu (fight or event), its
-	/// list with a button prefab per entry (an enemy's icons and name, or an event's name), and
-	/// its start and return panel.
+	/// The debug map of the picker node, whose Resources asset "Debug/DebugGameEventCanvas" holds
+	/// the picker's menu (fight or event), its list with a button prefab per entry (an enemy's
+	/// icons and name, or an event's name), and its start and return panel; the tester taps the
+	/// node and the picker opens.
 	/// </summary>
-	private static void PickerAsset()
+	private static DebugGameEventCanvas PickerNode()
 	{
+		StandDebugMap(LocationNode.NodeType.DebugGameEvent);
 		Sprite selected = Sprite.Create(new Texture2D(1, 1, TextureFormat.ARGB32, false), new Rect(0, 0, 1, 1), Vector2.zero);
 		DebugGameEventButton button = RunScene.Build<DebugGameEventButton>("DebugGameEventButton", b => b.Selected = selected, RunScene.Prefabs);
-		DebugGameEventCanvas picker = RunScene.Build<DebugGameEventCanvas>("DebugGameEventCanvas", c => c.ButtonPrefab = button, RunScene.Prefabs);
-		Resources.Contents["Debug/DebugGameEventCanvas"] = picker.gameObject;
+		DebugGameEventCanvas prefab = RunScene.Build<DebugGameEventCanvas>("DebugGameEventCanvas", c => c.ButtonPrefab = button, RunScene.Prefabs);
+		Resources.Contents["Debug/DebugGameEventCanvas"] = prefab.gameObject;
+		PlayDebugNode();
+		return Object.FindObjectOfType<DebugGameEventCanvas>();
 	}
 
 	[Fact]
 	public void FightPickedInTheDebugNodeIsFoughtThenThePickerComesBackWithTheGroupsHealed()
 	{
-		// The debug map of the picker node, whose asset is in Resources. The warriors have lost life.
-		StandDebugMap(LocationNode.NodeType.DebugGameEvent);
-		PickerAsset();
-		PlayDebugNode();
+		// The picker node's debug map. The warriors have lost life.
+		DebugGameEventCanvas picker = PickerNode();
 		HeroGroupView warriors = MainGameplay.Instance.GetGroup(HeroClass.Warrior);
 		warriors.Units.First().DoDamage(30, HitType.Event);
 
 		// The picker opens on its menu; the tester asks for the fights.
-		DebugGameEventCanvas picker = Object.FindObjectOfType<DebugGameEventCanvas>();
 		Assert.True(picker.MenuPanel.activeSelf);
 		Assert.True(picker.Waiting);
 		picker.OnClickFight();
@@ -92,7 +85,7 @@ public class DebugToolsTests
 		Assert.False(picker.gameObject.activeSelf);
 		Assert.Equal(FightScene.TestEnemy, Assert.Single(MainGameplay.Instance.Enemies).Informations.EnemyType);
 
-		KillEnemy();
+		RunFight.KillEnemy();
 		Assert.True(EngineLoop.RunUntil(() => picker.gameObject.activeSelf, 600));
 		Assert.Empty(MainGameplay.Instance.Enemies);
 		Assert.Equal(warriors.GroupLifeMax, warriors.GroupLife);
@@ -104,11 +97,7 @@ public class DebugToolsTests
 	[Fact]
 	public void ReturnInThePickerStartsNothingAndShowsTheMenuAgain()
 	{
-		// The debug map of the picker node, whose asset is in Resources.
-		StandDebugMap(LocationNode.NodeType.DebugGameEvent);
-		PickerAsset();
-		PlayDebugNode();
-		DebugGameEventCanvas picker = Object.FindObjectOfType<DebugGameEventCanvas>();
+		DebugGameEventCanvas picker = PickerNode();
 
 		picker.OnClickFight();
 		picker.OnClickReturn();
@@ -194,13 +183,13 @@ public class DebugToolsTests
 		EnemyView first = MainGameplay.Instance.Enemies[0];
 		EngineLoop.RunSeconds(4f);
 		Assert.Equal(warriors.GroupLifeMax, warriors.GroupLife);
-		KillEnemy();
+		RunFight.KillEnemy();
 
 		// Then the bombs, on case 4 only, from a new enemy of the same kind.
 		Assert.True(EngineLoop.RunUntil(() => MainGameplay.Instance.Enemies.Count == 1 && MainGameplay.Instance.Enemies[0] != first && MainGameplay.Instance.Enemies[0].Attackable, 600));
 		Assert.Equal(FightScene.TestEnemy, MainGameplay.Instance.Enemies[0].Informations.EnemyType);
 		Assert.True(EngineLoop.RunUntil(() => warriors.GroupLife < warriors.GroupLifeMax, 600));
-		KillEnemy();
+		RunFight.KillEnemy();
 
 		// No third fight; the groups are healed.
 		EngineLoop.RunSeconds(5f);

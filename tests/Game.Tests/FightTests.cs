@@ -48,8 +48,7 @@ public class FightTests
 	public void PressAndDragMovesTheGroupOneCase()
 	{
 		// The scene of the test above, with a warrior group on case 4 dragged to the right.
-		FightScene.Stand(HeroClass.Warrior);
-		HeroGroupView warriors = FightScene.Group(HeroClass.Warrior, 4);
+		HeroGroupView warriors = FightScene.StandWithGroup(HeroClass.Warrior, 4);
 		FightScene.Enemy("AIGobelinMagician", FightScene.Sequence(1f, AISequenceAction.Wait1));
 		FightScene.StartFight();
 		EngineLoop.RunSeconds(3f);
@@ -282,8 +281,7 @@ public class FightTests
 	{
 		// FightScene with a warrior group on case 5, where the mole's hammer first lands; the
 		// enemy's visual (a prefab) holds the hammer with its body and shadow animations.
-		FightScene.Stand(HeroClass.Warrior);
-		HeroGroupView warriors = FightScene.Group(HeroClass.Warrior, 5);
+		HeroGroupView warriors = FightScene.StandWithGroup(HeroClass.Warrior, 5);
 		GameObject visual = ResourcesManager.Instance.GetResource(ResourcesCollection.FightVisual, default(ResourcesFightVisual));
 		GameObject hammer = new GameObject("HammerItem");
 		hammer.transform.SetParent(visual.transform, false);

@@ -63,8 +63,7 @@ public class ItemTests
 	{
 		// FightScene with a warrior group, and the CanvasConfirmation prefab; the catalog has a
 		// relic that lowers the merchant's prices by 20% once placed.
-		FightScene.Stand(HeroClass.Warrior);
-		FightScene.Group(HeroClass.Warrior, 0);
+		FightScene.StandWithGroup(HeroClass.Warrior, 0);
 		RunScene.Prefab<CanvasConfirmation>(ResourcesCollection.UI, ResourcesUI.CanvasConfirmation);
 		ItemsManager.Instance.ItemTypes.Add(new ItemDescription { ID = 200, IsRelic = true, Type = CapacityType.SalesCapacity, Value = 20 });
 		MainGameplay.Instance.GameHistory.ShowItemWon(ItemsManager.Instance.GetItem(200));
@@ -90,8 +89,7 @@ public class ItemTests
 	public void FoundItemLeftUnplacedIsLostAfterTheWarning()
 	{
 		// FightScene with a warrior group and the CanvasConfirmation prefab.
-		FightScene.Stand(HeroClass.Warrior);
-		FightScene.Group(HeroClass.Warrior, 0);
+		FightScene.StandWithGroup(HeroClass.Warrior, 0);
 		RunScene.Prefab<CanvasConfirmation>(ResourcesCollection.UI, ResourcesUI.CanvasConfirmation);
 		MainGameplay.Instance.GameHistory.ShowItemWon(ItemsManager.Instance.GetItem(Sword));
 

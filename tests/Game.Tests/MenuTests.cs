@@ -28,9 +28,7 @@ public class MenuTests
 	/// <summary>
 	/// The MainMenu scene's objects: the loading fade, the back button and daily reward managers,
 	/// the intro (GameStartScreen, see Intro), the tutorial and confirmation prefabs, and
-	/// MainMenuScene with its buttons, panels, tutorial, hero display, main canvas root,
-	/// cross-promotion splash (hidden) and options canvas (closed) beside the sign-in button;
-	/// setup runs before it wakes. Its first frame has run.
+	/// MainMenuScene (MenuScenes.LiveMainMenu); setup runs before it wakes. Its first frame has run.
 	/// </summary>
 	private static MainMenuScene MainMenu(Action<MainMenuScene> setup = null)
 	{
@@ -40,17 +38,7 @@ public class MenuTests
 		Intro();
 		MenuScenes.TutorialPrefabs();
 		RunScene.Prefab<CanvasConfirmation>(ResourcesCollection.UI, ResourcesUI.CanvasConfirmation);
-		MainMenuScene scene = RunScene.Build<MainMenuScene>("MainMenuScene", menu =>
-		{
-			menu.ButtonDaily.image = menu.ButtonDaily.gameObject.AddComponent<Image>();
-			menu.OptionMenu.gameObject.SetActive(false);
-			menu.OptionMenu.ConnectGpgButton.AddComponent<Button>();
-			menu.CanvasOptions = menu.OptionMenu.gameObject;
-			menu.CrossPromoSplashScreen.SetActive(false);
-			new GameObject("Root").transform.SetParent(menu.MainCanvas.transform, false);
-			new GameObject("ButtonGooglePlay").transform.SetParent(menu.OptionMenu.transform.parent, false);
-			setup?.Invoke(menu);
-		});
+		MainMenuScene scene = MenuScenes.LiveMainMenu(setup);
 		EngineLoop.Step();
 		return scene;
 	}
@@ -408,17 +396,33 @@ public class MenuTests
 /// <summary>What the menu scenes' tests share: the managers and their data, the checks.</summary>
 internal static class MenuScenes
 {
+	/// <summary>The twelve hero classes, in the leader collection's order.</summary>
+	public static readonly HeroClass[] Classes =
+	{
+		HeroClass.Warrior, HeroClass.FireMagician, HeroClass.Archer, HeroClass.Healer, HeroClass.Barbarian, HeroClass.Merchant,
+		HeroClass.Bard, HeroClass.Ninja, HeroClass.Peasant, HeroClass.ManaHealer, HeroClass.Necromancer, HeroClass.Vampyr,
+	};
+
 	/// <summary>
-	/// A fresh engine with the managers the boot scene keeps and the data they hold: the
-	/// adventures (and an empty daily challenge one), the compositions; then a new profile (as
-	/// erasing the save makes), drawing its daily challenge from them.
+	/// A fresh engine for the menu scenes, with the build's scene list and RunScene's managers; the
+	/// menus' UIManager, which outlives the engine, unset.
 	/// </summary>
-	public static void Fresh(List<AdventureInformation> adventures, params CompositionInformation[] compositions)
+	public static void Managers()
 	{
 		RunScene.Fresh();
 		UIManager.Instance = null;
 		EngineLoop.SetBuildScenes(UnityPlayer.BuildScenes);
 		RunScene.Managers(HeroClass.Warrior);
+	}
+
+	/// <summary>
+	/// Managers, and the data the boot scene's managers hold: the adventures (and an empty daily
+	/// challenge one), the compositions; then a new profile (as erasing the save makes), drawing
+	/// its daily challenge from them.
+	/// </summary>
+	public static void Fresh(List<AdventureInformation> adventures, params CompositionInformation[] compositions)
+	{
+		Managers();
 		RunScene.Build<AdventureManager>("AdventureManager", a =>
 		{
 			a.Adventures = adventures;
@@ -449,6 +453,26 @@ internal static class MenuScenes
 	}
 
 	public static string ActiveScene => SceneManager.GetActiveScene().name;
+
+	/// <summary>
+	/// The MainMenu scene's MainMenuScene with its buttons, panels, tutorial, hero display, main
+	/// canvas root, cross-promotion splash (hidden) and options canvas (closed) beside the sign-in
+	/// button; setup runs before it wakes. Its Start opens the menu on the next frame.
+	/// </summary>
+	public static MainMenuScene LiveMainMenu(Action<MainMenuScene> setup)
+	{
+		return RunScene.Build<MainMenuScene>("MainMenuScene", menu =>
+		{
+			menu.ButtonDaily.image = menu.ButtonDaily.gameObject.AddComponent<Image>();
+			menu.OptionMenu.gameObject.SetActive(false);
+			menu.OptionMenu.ConnectGpgButton.AddComponent<Button>();
+			menu.CanvasOptions = menu.OptionMenu.gameObject;
+			menu.CrossPromoSplashScreen.SetActive(false);
+			new GameObject("Root").transform.SetParent(menu.MainCanvas.transform, false);
+			new GameObject("ButtonGooglePlay").transform.SetParent(menu.OptionMenu.transform.parent, false);
+			setup?.Invoke(menu);
+		});
+	}
 
 	/// <summary>
 	/// The MainMenu scene's MainMenuScene, disabled (its Start opens the whole menu), holding the

@@ -59,9 +59,8 @@ public class NarrativeEventTests
 	{
 		// Stands up FightScene (board, hero and group prefabs) with a wounded warrior group, and
 		// the CanvasTavern prefab.
-		FightScene.Stand(HeroClass.Warrior);
+		HeroGroupView warriors = FightScene.StandWithGroup(HeroClass.Warrior, 4);
 		PlayerGameplay.Instance.SetGold(100);
-		HeroGroupView warriors = FightScene.Group(HeroClass.Warrior, 4);
 		warriors.Units.First().DoDamage(50, HitType.Event);
 		RunScene.Prefab<CanvasTavern>(ResourcesCollection.UI, ResourcesUI.CanvasTavern);
 		EventScene.Start(GameEventFactory.GetGameEvent(LocationNode.NodeType.Tavern));
@@ -92,8 +91,7 @@ public class NarrativeEventTests
 		}
 		MainGameplay.Instance.PlayerGroups[0].Units.First().DoDamage(50, HitType.Event);
 		RunScene.Prefab<CanvasTavern>(ResourcesCollection.UI, ResourcesUI.CanvasTavern);
-		GameObject recruit = new GameObject(ResourcesUI.CanvasRecruitTavern.ToString());
-		recruit.transform.SetParent(RunScene.Prefabs, false);
+		GameObject recruit = RunScene.EmptyPrefab(ResourcesUI.CanvasRecruitTavern.ToString());
 		RunScene.Build<CanvasMessage>("CanvasMessage", message =>
 		{
 			message.PrefabBuyHero = RunScene.Build<UnitInfosBuy>("UnitInfosBuy", null, RunScene.Prefabs).gameObject;
@@ -167,8 +165,7 @@ public class NarrativeEventTests
 	public void FountainRecruitsAHeroOfTheTeam()
 	{
 		// FightScene (board, hero and group prefabs) with a warrior group, and the fountain prefab.
-		FightScene.Stand(HeroClass.Warrior);
-		HeroGroupView warriors = FightScene.Group(HeroClass.Warrior, 4);
+		HeroGroupView warriors = FightScene.StandWithGroup(HeroClass.Warrior, 4);
 		CanvasChooseBenediction fountain = Fountain();
 
 		fountain.OnClickRecruitHero();
@@ -200,8 +197,7 @@ public class NarrativeEventTests
 	{
 		// FightScene (board, camera, the TargetAnimation, MoveableBomb, CaseExplosion and Coin
 		// prefabs) with a warrior group, and an authored bomb rain: take 10 gold, or face the rain.
-		FightScene.Stand(HeroClass.Warrior);
-		FightScene.Group(HeroClass.Warrior, 4);
+		FightScene.StandWithGroup(HeroClass.Warrior, 4);
 		EventScene.Events(EventScene.Event(7, GameEventType.BombRain,
 			EventScene.Choice(false, EventScene.Consequence(GameEventConsequenceType.AddGold, 10)),
 			EventScene.Choice(false, EventScene.Consequence(GameEventConsequenceType.Continue))));
@@ -220,8 +216,7 @@ public class NarrativeEventTests
 	{
 		// The scene of the bomb rain test, and an authored coin rain: heal, or the coin shower.
 		// When a coin lands next to the warriors, the player swipes them onto it.
-		FightScene.Stand(HeroClass.Warrior);
-		HeroGroupView warriors = FightScene.Group(HeroClass.Warrior, 4);
+		HeroGroupView warriors = FightScene.StandWithGroup(HeroClass.Warrior, 4);
 		EventScene.Events(EventScene.Event(8, GameEventType.CoinRain,
 			EventScene.Choice(false, EventScene.Consequence(GameEventConsequenceType.AddLife)),
 			EventScene.Choice(false, EventScene.Consequence(GameEventConsequenceType.Continue))));
@@ -245,13 +240,10 @@ public class NarrativeEventTests
 	{
 		// The scene of the bomb rain test with the CannonBullet prefab, and an authored easy bomb
 		// rain: turn it down, or face it.
-		FightScene.Stand(HeroClass.Warrior);
-		HeroGroupView warriors = FightScene.Group(HeroClass.Warrior, 4);
-		GameObject cannon = new GameObject(ResourcesFight.CannonBullet.ToString());
-		cannon.transform.SetParent(RunScene.Prefabs, false);
+		HeroGroupView warriors = FightScene.StandWithGroup(HeroClass.Warrior, 4);
+		GameObject cannon = FightScene.Prefab(ResourcesFight.CannonBullet);
 		cannon.AddComponent<BulletAreaCase>().SpriteRenderer = cannon.AddComponent<SpriteRenderer>();
 		cannon.AddComponent<SpriteAnimation>();
-		RunScene.AddPrefab(ResourcesCollection.Fight, cannon, cannon.name);
 		EventScene.Events(EventScene.Event(9, GameEventType.EasyBombRain,
 			EventScene.Choice(false, EventScene.Consequence(GameEventConsequenceType.None)),
 			EventScene.Choice(false, EventScene.Consequence(GameEventConsequenceType.Continue))));

@@ -22,10 +22,7 @@ public class RunEventsTests
 		// inventory canvases, and the CanvasSanctuary and DraggableItem prefabs.
 		RunScene.Run(HeroClass.Warrior, gold: 100);
 
-		EventScene.Start(GameEventFactory.GetGameEvent(LocationNode.NodeType.Sanctuary));
-		EngineLoop.RunSeconds(2f);
-		CanvasEvent offer = UnityEngine.Object.FindObjectOfType<CanvasEvent>();
-		offer.ClickChoice(1);
+		EventScene.StartNode(LocationNode.NodeType.Sanctuary).ClickChoice(1);
 		Assert.True(EngineLoop.RunUntil(() => MainGameplayUI.Instance.CanvasItemFoundVisible(), 300));
 		HeroItem relic = (HeroItem)MainGameplayUI.Instance.CanvasItemFound.ItemSlot.Item.Tag;
 

@@ -56,7 +56,7 @@ public class RunTests
 
 		// The enemy falls (no item drops); the player taps Go on the victory panel.
 		MainGameplay.Instance.DropMul = 0;
-		RunFight.KillEnemy();
+		RunFight.WinFight();
 		MainGameplayUI.Instance.ClickNextLocation();
 		EngineLoop.Step();
 
@@ -188,8 +188,7 @@ public class SpecialEffectTests
 	{
 		// FightScene (RunScene's run plus the board, camera, hero, group and enemy prefabs) with a
 		// warrior group against an enemy that only waits; no item drops.
-		FightScene.Stand(HeroClass.Warrior);
-		FightScene.Group(HeroClass.Warrior, 4);
+		FightScene.StandWithGroup(HeroClass.Warrior, 4);
 		FightScene.Enemy("AIGobelinMagician", FightScene.Sequence(1f, AISequenceAction.Wait1));
 		MainGameplay.Instance.DropMul = 0;
 
@@ -199,7 +198,7 @@ public class SpecialEffectTests
 		// The fight starts with the blessing's panel, then the enemy falls.
 		FightScene.StartFight();
 		Assert.True(EngineLoop.RunUntil(() => MainGameplayUI.Instance.BenedictionUI.gameObject.activeSelf, 200));
-		RunFight.KillEnemy();
+		RunFight.WinFight();
 
 		// The reward (10 to 15 gold) was doubled; the save holds the blessing with no fight left.
 		Assert.Equal(0, PlayerGameplay.Instance.Gold % 2);
@@ -370,12 +369,18 @@ public class VideoSceneTests
 /// <summary>The end of a fight under way.</summary>
 internal static class RunFight
 {
-	/// <summary>Once the enemy can be hit, a blow takes its last life; the fight runs to its victory panel.</summary>
+	/// <summary>Once the enemy can be hit, a blow takes its last life.</summary>
 	public static void KillEnemy()
 	{
 		Assert.True(EngineLoop.RunUntil(() => MainGameplay.Instance.Enemies.Count == 1 && MainGameplay.Instance.Enemies[0].Attackable, 600));
 		EnemyView enemy = MainGameplay.Instance.Enemies[0];
 		enemy.Hit(enemy.Life);
+	}
+
+	/// <summary>KillEnemy, then the fight runs to its victory panel.</summary>
+	public static void WinFight()
+	{
+		KillEnemy();
 		Assert.True(EngineLoop.RunUntil(() => MainGameplayUI.Instance.PanelLittleVictory.activeSelf, 600));
 	}
 }
@@ -414,7 +419,7 @@ internal static class MapScene
 		events.GameEvent = new List<SimpleGameEventInformation> { new SimpleGameEventInformation { ID = 1, Choices = new List<SimpleQuestChoice>() } };
 		MainGameplay.Instance.EventDatas = events;
 
-		GameObject environment = Prefab("Environment");
+		GameObject environment = RunScene.EmptyPrefab("Environment");
 		RunScene.Prefab<WorldEnvironement>(ResourcesCollection.World, ResourcesWorld.EnvironmentWorld3Worm, world =>
 			world.Environments = new List<WorldEnvironement.EnvironmentDefinition> { new WorldEnvironement.EnvironmentDefinition { Prefab = environment } });
 
@@ -424,7 +429,7 @@ internal static class MapScene
 			map.PrefabNode = map.PrefabNodeHardFight = map.PrefabNodeTavern = map.PrefabNodeShop = map.PrefabNodeFountain
 				= map.PrefabNodeEvent = map.PrefabNodeBoss = map.PrefabNodeSanctuary = NodePrefab();
 			map.PrefabLinkClose = map.PrefabLinkNormal = map.PrefabLinkStraight = LinkPrefab();
-			map.PrefabDestination = Prefab("Destination");
+			map.PrefabDestination = RunScene.EmptyPrefab("Destination");
 			map.PrefabDestination.AddComponent<LocationNodeTarget>();
 			// The party marker shows the three classes.
 			for (int i = 0; i < 3; i++)
@@ -478,7 +483,7 @@ internal static class MapScene
 
 	private static GameObject NodePrefab()
 	{
-		GameObject node = Prefab("Node");
+		GameObject node = RunScene.EmptyPrefab("Node");
 		Image image = node.AddComponent<Image>();
 		UIImageSwitch states = node.AddComponent<UIImageSwitch>();
 		states.ImageComponent = image;
@@ -489,19 +494,12 @@ internal static class MapScene
 
 	private static GameObject LinkPrefab()
 	{
-		GameObject link = Prefab("Link");
+		GameObject link = RunScene.EmptyPrefab("Link");
 		link.AddComponent<Image>();
 		SpriteAnimation animation = link.AddComponent<SpriteAnimation>();
 		animation.Sprites = new Sprite[1];
 		animation.Loop = true;
 		return link;
-	}
-
-	private static GameObject Prefab(string name)
-	{
-		GameObject prefab = new GameObject(name);
-		prefab.transform.SetParent(RunScene.Prefabs, false);
-		return prefab;
 	}
 }
 

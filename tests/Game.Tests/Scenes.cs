@@ -107,6 +107,14 @@ internal static class RunScene
 		return component;
 	}
 
+	/// <summary>A new empty prefab under the inactive holder, in no collection yet.</summary>
+	public static GameObject EmptyPrefab(string name)
+	{
+		GameObject prefab = new GameObject(name);
+		prefab.transform.SetParent(s_prefabs, false);
+		return prefab;
+	}
+
 	public static void AddPrefab(ResourcesCollection collection, GameObject prefab, string assetName)
 	{
 		DelayedAsset asset = new DelayedAsset(prefab) { AssetName = assetName };
@@ -122,7 +130,7 @@ internal static class RunScene
 	/// Fills null or empty fields of sprite, object and component type, as a prefab's serialized
 	/// references would be: a child object per reference, three entries per list.
 	/// </summary>
-	public static void Fill(object target, Transform owner, int depth)
+	private static void Fill(object target, Transform owner, int depth)
 	{
 		foreach (FieldInfo field in target.GetType().GetFields(BindingFlags.Public | BindingFlags.Instance))
 		{
@@ -223,8 +231,7 @@ internal static class RunScene
 		Prefab<CanvasEvent>(ResourcesCollection.UI, ResourcesUI.CanvasSanctuary, canvas => canvas.CanvasParent = canvas.gameObject);
 		Prefab<DragItem>(ResourcesCollection.UI, ResourcesUI.DraggableItem);
 		// The shop canvas sits under the prefab's root, which CanvasShop.Clear destroys.
-		GameObject shopRoot = new GameObject(ResourcesUI.CanvasMessageShop.ToString());
-		shopRoot.transform.SetParent(s_prefabs, false);
+		GameObject shopRoot = EmptyPrefab(ResourcesUI.CanvasMessageShop.ToString());
 		Build<CanvasShop>("CanvasShop", null, shopRoot.transform);
 		AddPrefab(ResourcesCollection.UI, shopRoot, shopRoot.name);
 		Prefab<FeedbackCollectible>(ResourcesCollection.UI, ResourcesUI.FlyingCoin);
@@ -257,8 +264,7 @@ internal static class RunScene
 			{
 				bar.transform.SetParent(ui.ParentLifeBars.transform, false);
 			}
-			GameObject particle = new GameObject("VictoryParticle");
-			particle.transform.SetParent(s_prefabs, false);
+			GameObject particle = EmptyPrefab("VictoryParticle");
 			particle.AddComponent<VictoryParticle>().Image = particle.AddComponent<Image>();
 			ui.PrefabVictoryParticles = new[] { particle };
 		});
@@ -317,11 +323,8 @@ internal static class RunScene
 	/// </summary>
 	public static void Managers(HeroClass heroClass)
 	{
-		ClassData classData = ScriptableObject.CreateInstance<ClassData>();
-		classData.HeroClass = heroClass;
-		classData.LifeMax = 100;
 		StatsData stats = ScriptableObject.CreateInstance<StatsData>();
-		stats.UnitsList.Add(classData);
+		stats.UnitsList.Add(Class(heroClass));
 		// The unit visuals enum has no members in this source, so a unit's visual (0) is found
 		// under no asset name.
 		ActorView visual = Build<ActorView>("Visual", v =>
@@ -347,6 +350,24 @@ internal static class RunScene
 		managers.AddComponent<WorldsDefinitions>().WorldsAvailable.Add(new WorldDefinition());
 		managers.AddComponent<ItemsManager>().ItemTypes = Catalog();
 		managers.SetActive(true);
+	}
+
+	/// <summary>Managers' HeroInformations gets the data of more hero classes, 100 life each like the first.</summary>
+	public static void AddClasses(IEnumerable<HeroClass> classes)
+	{
+		foreach (HeroClass heroClass in classes)
+		{
+			HeroInformations.Instance.Heroes.Add(heroClass, Class(heroClass));
+		}
+	}
+
+	/// <summary>A hero class's data: 100 life.</summary>
+	private static ClassData Class(HeroClass heroClass)
+	{
+		ClassData classData = ScriptableObject.CreateInstance<ClassData>();
+		classData.HeroClass = heroClass;
+		classData.LifeMax = 100;
+		return classData;
 	}
 
 	/// <summary>One item and one relic of each power.</summary>
@@ -384,28 +405,17 @@ internal static class FightScene
 	public const int NormalDamage = 1;
 	public const int WeakDamage = 7;
 
-	private static Transform s_prefabs;
-
 	public static void Fresh()
 	{
 		RunScene.Fresh();
 		Random.InitState(7);
 		AIManager.Instance.Clean();
-		GameObject holder = new GameObject("FightPrefabs");
-		holder.SetActive(false);
-		s_prefabs = holder.transform;
 	}
 
 	public static void Stand(params HeroClass[] classes)
 	{
 		RunScene.Run(classes[0], gold: 0);
-		for (int i = 1; i < classes.Length; i++)
-		{
-			ClassData classData = ScriptableObject.CreateInstance<ClassData>();
-			classData.HeroClass = classes[i];
-			classData.LifeMax = 100;
-			HeroInformations.Instance.Heroes.Add(classes[i], classData);
-		}
+		RunScene.AddClasses(classes.Skip(1));
 		PlayerGameplay.Instance.SetComposition(new CompositionInformation(classes) { ID = 1 });
 
 		// What MainGameplay.Start does first.
@@ -427,10 +437,9 @@ internal static class FightScene
 		Camera camera = new GameObject("Main Camera") { tag = "MainCamera" }.AddComponent<Camera>();
 		camera.gameObject.AddComponent<CameraTools>();
 
-		GameObject boardCase = Prefab("BoardCase");
+		GameObject boardCase = Prefab(ResourcesFight.BoardCase);
 		boardCase.AddComponent<BoxCollider2D>().size = new Vector2(0.26f, 0.26f);
 		boardCase.AddComponent<BoardCase>();
-		RunScene.AddPrefab(ResourcesCollection.Fight, boardCase, ResourcesFight.BoardCase.ToString());
 		// RunScene's MainGameplay got a placeholder board; the scene's real one replaces it.
 		Object.Destroy(MainGameplay.Instance.Board.gameObject);
 		GameBoard board = new GameObject("Board").AddComponent<GameBoard>();
@@ -447,14 +456,12 @@ internal static class FightScene
 		// A plain hero has no leader flag and a group nothing attached to it.
 		RunScene.Prefab<HeroView>(ResourcesCollection.Heroes, ResourcesHeroes.PlayerHero, hero => hero.LeaderFlag = null);
 		RunScene.Prefab<HeroGroupView>(ResourcesCollection.Heroes, ResourcesHeroes.GroupView, group => group.AttachedObject = null);
-		GameObject bullet = Prefab(ResourcesFight.Bullet.ToString());
+		GameObject bullet = Prefab(ResourcesFight.Bullet);
 		bullet.AddComponent<BulletSpline>().SpriteRenderer = bullet.AddComponent<SpriteRenderer>();
-		RunScene.AddPrefab(ResourcesCollection.Fight, bullet, bullet.name);
-		GameObject barrier = Prefab(ResourcesFight.MagicBarrier.ToString());
+		GameObject barrier = Prefab(ResourcesFight.MagicBarrier);
 		BoxCollider2D barrierCollider = barrier.AddComponent<BoxCollider2D>();
 		barrierCollider.size = new Vector2(0.05f, 0.26f);
 		barrier.AddComponent<MagicBarrier>().BarrierCollider = barrierCollider;
-		RunScene.AddPrefab(ResourcesCollection.Fight, barrier, barrier.name);
 		MoveableBomb bomb = BoardItem<MoveableBomb>(ResourcesFight.MoveableBomb);
 		bomb.Visual = new GameObject("Visual");
 		bomb.Visual.transform.SetParent(bomb.transform, false);
@@ -465,9 +472,7 @@ internal static class FightScene
 		RunScene.Prefab<TextFeedback>(ResourcesCollection.Fight, ResourcesFight.TextFeedback);
 		Prefab(ResourcesFight.BoostMoney);
 		Prefab(ResourcesFight.TargetAnimation);
-		GameObject slash = Prefab(ResourcesFight.SlashSource.ToString());
-		slash.AddComponent<SpriteRenderer>();
-		RunScene.AddPrefab(ResourcesCollection.Fight, slash, slash.name);
+		Prefab(ResourcesFight.SlashSource).AddComponent<SpriteRenderer>();
 		Prefab(ResourcesFight.CaseExplosion);
 
 		// MainGameplay comes alive as in the gameplay scene (units walk, enemies update, input is
@@ -493,6 +498,13 @@ internal static class FightScene
 		EngineLoop.RunSeconds(0.4f);
 		group.TeleportToCase(MainGameplay.Instance.Board.Cases[caseIndex]);
 		return group;
+	}
+
+	/// <summary>FightScene for one class, whose group of one hero stands on the case.</summary>
+	public static HeroGroupView StandWithGroup(HeroClass heroClass, int caseIndex)
+	{
+		Stand(heroClass);
+		return Group(heroClass, caseIndex);
 	}
 
 	/// <summary>
@@ -542,23 +554,17 @@ internal static class FightScene
 		EventScene.Start(GameEventFactory.GetGameEvent(LocationNode.NodeType.NormalFight, (int)TestEnemy));
 	}
 
-	private static GameObject Prefab(string name)
+	/// <summary>A new empty prefab of the Fight collection, found under the resource's name.</summary>
+	public static GameObject Prefab(ResourcesFight resource)
 	{
-		GameObject prefab = new GameObject(name);
-		prefab.transform.SetParent(s_prefabs, false);
+		GameObject prefab = RunScene.EmptyPrefab(resource.ToString());
+		RunScene.AddPrefab(ResourcesCollection.Fight, prefab, prefab.name);
 		return prefab;
 	}
 
 	private static T BoardItem<T>(ResourcesFight resource) where T : Component
 	{
-		GameObject prefab = Prefab(resource.ToString());
-		RunScene.AddPrefab(ResourcesCollection.Fight, prefab, prefab.name);
-		return prefab.AddComponent<T>();
-	}
-
-	private static void Prefab(ResourcesFight resource)
-	{
-		RunScene.AddPrefab(ResourcesCollection.Fight, Prefab(resource.ToString()), resource.ToString());
+		return Prefab(resource).AddComponent<T>();
 	}
 }
 

@@ -30,9 +30,7 @@ public class DailyRewardTests
 	/// </summary>
 	public DailyRewardTests()
 	{
-		RunScene.Fresh();
-		UIManager.Instance = null;
-		RunScene.Managers(HeroClass.Warrior);
+		MenuScenes.Managers();
 		new GameObject("TimeCheatingDetector").AddComponent<TimeCheatingDetector>();
 		RunScene.Build<AdManager>("AdManager");
 		RunScene.Build<DailyRewardManager>("DailyRewardManager", d => d.DailyCooldown = new Vector3(24, 0, 0));

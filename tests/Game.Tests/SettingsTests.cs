@@ -125,10 +125,7 @@ public class SettingsTests
 
 	public SettingsTests()
 	{
-		RunScene.Fresh();
-		UIManager.Instance = null;
-		EngineLoop.SetBuildScenes(UnityPlayer.BuildScenes);
-		RunScene.Managers(HeroClass.Warrior);
+		MenuScenes.Managers();
 		Words.Add("EN", "SETTINGS_TITLE", "Settings", "OPTIONS_TITLE", "Options");
 		Words.Add("FR", "SETTINGS_TITLE", "Réglages");
 		RunScene.Build<BackbtnManager>("BackbtnManager");

@@ -1,3 +1,4 @@
+using System;
 using System.Collections.Generic;
 using System.IO;
 using System.Reflection;
@@ -22,31 +23,13 @@ public class ShopTests
 	/// </summary>
 	public ShopTests()
 	{
-		RunScene.Fresh();
-		UIManager.Instance = null;
-		RunScene.Managers(HeroClass.Warrior);
+		MenuScenes.Managers();
 		LeaderScene.Store();
-
-		ShopCanvas shop = RunScene.Build<ShopCanvas>("ShopCanvas", s =>
-		{
-			s.PriceLootBoxes = new[] { 100 };
-			s.RaritiesPacks = new[] { new ShopCanvas.RarityPack { Rarities = new[] { 0f, 0f, 0f } } };
-			string[] packs = { PurchaseManager.ProductPackGems0, PurchaseManager.ProductPackGems1, PurchaseManager.ProductPackGems2 };
-			for (int i = 0; i < s.GemsButtons.Count; i++)
-			{
-				s.GemsButtons[i].GemsPack = packs[i];
-				s.GemsButtons[i].GemsToGive = 500 * (i + 1);
-				s.GemsButtons[i].GemIcon.Actions.Add(new ActorActionView { Name = "Shine", Animation = RunScene.Frames(), Duration = 0.3f, Sounds = new List<ActorSoundEvent>() });
-			}
-			s.StarterPackPriceText.ShopID = PurchaseManager.ProductStarterPack;
-			s.MercenaryPackPriceText.ShopID = PurchaseManager.ProductMercenaryPack;
-			Animate(s);
-		}, RunScene.Prefabs);
 
 		MenuScenes.IdleMainMenu(menu =>
 		{
 			menu.MainCanvas = new GameObject("MainCanvas");
-			menu.PrefabShopCanvas = shop.gameObject;
+			menu.PrefabShopCanvas = ShopPrefab();
 		});
 
 		// PurchaseManager starts the store.
@@ -314,6 +297,30 @@ internal static class LeaderScene
 			loot.RarityColors = new Color[4];
 			loot.RaritySpritesFlag = loot.RaritySpritesFrame = loot.RaritySpritesSocle = new[] { RunScene.Blank, RunScene.Blank, RunScene.Blank, RunScene.Blank };
 		});
+	}
+
+	/// <summary>
+	/// The gem shop prefab: one leader box at 100 gems (first rarity only), the gem packs of 500,
+	/// 1000 and 1500 gems and the starter and mercenary packs; setup runs before it is animated.
+	/// </summary>
+	public static GameObject ShopPrefab(Action<ShopCanvas> setup = null)
+	{
+		return RunScene.Build<ShopCanvas>("ShopCanvas", s =>
+		{
+			s.PriceLootBoxes = new[] { 100 };
+			s.RaritiesPacks = new[] { new ShopCanvas.RarityPack { Rarities = new[] { 0f, 0f, 0f } } };
+			string[] packs = { PurchaseManager.ProductPackGems0, PurchaseManager.ProductPackGems1, PurchaseManager.ProductPackGems2 };
+			for (int i = 0; i < s.GemsButtons.Count; i++)
+			{
+				s.GemsButtons[i].GemsPack = packs[i];
+				s.GemsButtons[i].GemsToGive = 500 * (i + 1);
+				s.GemsButtons[i].GemIcon.Actions.Add(new ActorActionView { Name = "Shine", Animation = RunScene.Frames(), Duration = 0.3f, Sounds = new List<ActorSoundEvent>() });
+			}
+			s.StarterPackPriceText.ShopID = PurchaseManager.ProductStarterPack;
+			s.MercenaryPackPriceText.ShopID = PurchaseManager.ProductMercenaryPack;
+			setup?.Invoke(s);
+			Animate(s);
+		}, RunScene.Prefabs).gameObject;
 	}
 
 	/// <summary>The animated images under the object get one blank frame per state, as drawn by an artist.</summary>

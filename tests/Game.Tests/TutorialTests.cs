@@ -1,6 +1,5 @@
 using System.Collections.Generic;
 using System.Linq;
-using System.Reflection;
 using com.pelnerix.dts;
 using UnityEngine;
 using UnityEngine.UI;
@@ -36,13 +35,7 @@ public class TutorialTests
 			save.Heroes.Add(new RunSave.Types.Hero { ClassType = (int)heroClass, Life = -1 });
 		}
 		MapScene.Stand(save);
-		foreach (HeroClass heroClass in classes.Except(MapScene.Classes))
-		{
-			ClassData data = ScriptableObject.CreateInstance<ClassData>();
-			data.HeroClass = heroClass;
-			data.LifeMax = 100;
-			HeroInformations.Instance.Heroes.Add(heroClass, data);
-		}
+		RunScene.AddClasses(classes.Except(MapScene.Classes));
 		AdventureInformation adventure = MenuScenes.Adventure(0, 1, 1);
 		adventure.Seed = Seed;
 		adventure.LocationCount = 15;
@@ -78,22 +71,14 @@ public class TutorialTests
 	/// </summary>
 	private static void TutorialPrefabs()
 	{
-		FightPrefab(ResourcesFight.Tutorial_Hand_click);
-		FightPrefab(ResourcesFight.Tutorial_Hand_move).AddComponent<SpriteRenderer>();
-		FightPrefab(ResourcesFight.CanvasTuto);
-		FightPrefab(ResourcesFight.TutoFrontlineCase).AddComponent<SpriteAnimation>().Sprites = new[] { RunScene.Blank };
-		GameObject arrow = FightPrefab(ResourcesFight.SpellArcher);
+		FightScene.Prefab(ResourcesFight.Tutorial_Hand_click);
+		FightScene.Prefab(ResourcesFight.Tutorial_Hand_move).AddComponent<SpriteRenderer>();
+		FightScene.Prefab(ResourcesFight.CanvasTuto);
+		FightScene.Prefab(ResourcesFight.TutoFrontlineCase).AddComponent<SpriteAnimation>().Sprites = new[] { RunScene.Blank };
+		GameObject arrow = FightScene.Prefab(ResourcesFight.SpellArcher);
 		arrow.AddComponent<BulletSpellArcher>().SpriteRenderer = arrow.AddComponent<SpriteRenderer>();
 		RunScene.Prefab<CanvasTutoMessage>(ResourcesCollection.UI, ResourcesUI.CanvasTutoMessage, message =>
 			message.GuardExpressions = Enumerable.Range(0, 4).Select(_ => Sprite.Create(new Texture2D(1, 1, TextureFormat.ARGB32, false), new Rect(0, 0, 1, 1), Vector2.zero)).ToArray());
-	}
-
-	private static GameObject FightPrefab(ResourcesFight resource)
-	{
-		GameObject prefab = new GameObject(resource.ToString());
-		prefab.transform.SetParent(RunScene.Prefabs, false);
-		RunScene.AddPrefab(ResourcesCollection.Fight, prefab, resource.ToString());
-		return prefab;
 	}
 
 	private static Vector3 OnScreen(BoardCase boardCase)
@@ -215,8 +200,8 @@ public class TutorialTests
 		// (which opens and closes) prefabs.
 		HeroClass[] team = { HeroClass.FireMagician, HeroClass.Archer, HeroClass.Warrior };
 		StandTutorialRun(TutorialManager.TutorialType.All, team, new ForcedLocation { Depth = 1, LocationIndex = 0, LocationType = LocationNode.NodeType.Tutorial0 });
-		FightPrefab(ResourcesFight.Button_ground).AddComponent<ButtonBoardItem>();
-		FightPrefab(ResourcesFight.ButtonGroundHighlight);
+		FightScene.Prefab(ResourcesFight.Button_ground).AddComponent<ButtonBoardItem>();
+		FightScene.Prefab(ResourcesFight.ButtonGroundHighlight);
 		ActorView doorPrefab = ActorPrefab(ResourcesFight.BombableDoor, new[] { "Close", "Open" }, new[] { "Open", "Close" });
 
 		// The run starts on the node: only the warriors stay, on case (1, 0); the guard greets.
@@ -265,10 +250,10 @@ public class TutorialTests
 		HeroInformations.Instance.Heroes[HeroClass.FireMagician].SpellCooldown = 2f;
 		MainGameplay.Instance.Datas.FireMagicianSpellInitialValue = 350;
 		MainGameplay.Instance.DropMul = 0;
-		GameObject fireball = FightPrefab(ResourcesFight.SpellFireMagician);
+		GameObject fireball = FightScene.Prefab(ResourcesFight.SpellFireMagician);
 		BulletTarget bullet = fireball.AddComponent<BulletTarget>();
 		bullet.SpriteRenderer = fireball.AddComponent<SpriteRenderer>();
-		bullet.ImpactPrefab = FightPrefab(ResourcesFight.ExplosionBullet);
+		bullet.ImpactPrefab = FightScene.Prefab(ResourcesFight.ExplosionBullet);
 		bullet.Speed = 30f;
 
 		// The run starts on the node: the target appears, the warriors alone on (2, 0) are told to
@@ -322,9 +307,8 @@ public class TutorialTests
 		// FightScene with warriors on the front row's middle case (5); the scene's world tags put
 		// the enemy above that case and the screen's bottom well below the board. The tutorial
 		// spearman's data: its spear (a BulletTutorial prefab, slow), thrown again and again.
-		FightScene.Stand(HeroClass.Warrior);
+		HeroGroupView warriors = FightScene.StandWithGroup(HeroClass.Warrior, 5);
 		TutorialPrefabs();
-		HeroGroupView warriors = FightScene.Group(HeroClass.Warrior, 5);
 		BoardCase front = MainGameplay.Instance.Board.Cases[5];
 		Transform tags = GameObject.Find("WorldTags").transform;
 		foreach ((string name, Vector3 position) in new[] { ("EnemyPosition", front.transform.position + new Vector3(0f, 1f)), ("ScreenMin", front.transform.position - new Vector3(0f, 3f)) })
@@ -336,7 +320,7 @@ public class TutorialTests
 		WorldTagsManager worldTags = new WorldTagsManager();
 		worldTags.Initialize();
 		RunScene.Set(MainGameplay.Instance, "m_worldTagsManager", worldTags);
-		GameObject spear = FightPrefab(ResourcesFight.LargeStick);
+		GameObject spear = FightScene.Prefab(ResourcesFight.LargeStick);
 		spear.AddComponent<BulletTutorial>().SpriteRenderer = spear.AddComponent<SpriteRenderer>();
 		EnemyData spearman = FightScene.Enemy("AIGobelinSpearmanTuto", FightScene.Sequence(1f, AISequenceAction.Attack1));
 		spearman.AIParams[0].AttackDefinition.BulletResource = ResourcesFight.LargeStick;
@@ -411,17 +395,7 @@ public class MenuTutorialTests
 	public MenuTutorialTests()
 	{
 		MenuScenes.Fresh(new List<AdventureInformation> { MenuScenes.Adventure(1, 1, 1) }, new CompositionInformation(new[] { HeroClass.Warrior }) { ID = 1 });
-		HeroClass[] classes =
-		{
-			HeroClass.FireMagician, HeroClass.Archer, HeroClass.Healer, HeroClass.Barbarian, HeroClass.Merchant, HeroClass.Bard,
-			HeroClass.Ninja, HeroClass.Peasant, HeroClass.ManaHealer, HeroClass.Necromancer, HeroClass.Vampyr,
-		};
-		foreach (HeroClass heroClass in classes)
-		{
-			ClassData data = ScriptableObject.CreateInstance<ClassData>();
-			data.HeroClass = heroClass;
-			HeroInformations.Instance.Heroes.Add(heroClass, data);
-		}
+		RunScene.AddClasses(MenuScenes.Classes.Where(heroClass => heroClass != HeroClass.Warrior));
 		LeaderScene.Store();
 		RunScene.Build<CanvasLoading>("CanvasLoading");
 		RunScene.Build<DailyRewardManager>("DailyRewardManager");
@@ -433,41 +407,19 @@ public class MenuTutorialTests
 
 		MenuScenes.TutorialPrefabs();
 
-		m_menu = RunScene.Build<MainMenuScene>("MainMenuScene", menu =>
+		m_menu = MenuScenes.LiveMainMenu(menu =>
 		{
 			menu.Datas = ScriptableObject.CreateInstance<GameplayDatas>();
-			menu.ButtonDaily.image = menu.ButtonDaily.gameObject.AddComponent<Image>();
-			menu.OptionMenu.gameObject.SetActive(false);
-			menu.OptionMenu.ConnectGpgButton.AddComponent<Button>();
-			menu.CanvasOptions = menu.OptionMenu.gameObject;
-			menu.CrossPromoSplashScreen.SetActive(false);
-			new GameObject("Root").transform.SetParent(menu.MainCanvas.transform, false);
-			new GameObject("ButtonGooglePlay").transform.SetParent(menu.OptionMenu.transform.parent, false);
-			menu.PrefabShopCanvas = Shop();
+			// The gem shop prefab, its summon screen and help hidden; the buy button's label, where
+			// the tutorial's hand goes.
+			menu.PrefabShopCanvas = LeaderScene.ShopPrefab(s =>
+			{
+				new GameObject("Label").transform.SetParent(s.ButtonBuyLeader.transform, false);
+				s.SummonCanvas.SetActive(false);
+				s.SummonHelp.SetActive(false);
+			});
 			menu.PrefabLeaderInventoryCanvas = LeaderCollection();
 		});
-	}
-
-	/// <summary>The gem shop prefab: one leader box at 100 gems, the summon screen and its help hidden.</summary>
-	private static GameObject Shop()
-	{
-		return RunScene.Build<ShopCanvas>("ShopCanvas", s =>
-		{
-			s.PriceLootBoxes = new[] { 100 };
-			s.RaritiesPacks = new[] { new ShopCanvas.RarityPack { Rarities = new[] { 0f, 0f, 0f } } };
-			foreach (GemButton gems in s.GemsButtons)
-			{
-				gems.GemsPack = PurchaseManager.ProductPackGems0;
-				gems.GemIcon.Actions.Add(new ActorActionView { Name = "Shine", Animation = RunScene.Frames(), Duration = 0.3f, Sounds = new List<ActorSoundEvent>() });
-			}
-			s.StarterPackPriceText.ShopID = PurchaseManager.ProductStarterPack;
-			s.MercenaryPackPriceText.ShopID = PurchaseManager.ProductMercenaryPack;
-			// The buy button's label, where the tutorial's hand goes.
-			new GameObject("Label").transform.SetParent(s.ButtonBuyLeader.transform, false);
-			s.SummonCanvas.SetActive(false);
-			s.SummonHelp.SetActive(false);
-			LeaderScene.Animate(s);
-		}, RunScene.Prefabs).gameObject;
 	}
 
 	/// <summary>The leader collection prefab: a tile per class, in the collection's order.</summary>
@@ -475,7 +427,7 @@ public class MenuTutorialTests
 	{
 		return RunScene.Build<ClassInventoryCanvas>("LeaderInventory", c =>
 		{
-			c.ClassDisplayList = new ClassDisplayUI[12];
+			c.ClassDisplayList = new ClassDisplayUI[MenuScenes.Classes.Length];
 			for (int i = 0; i < c.ClassDisplayList.Length; i++)
 			{
 				c.ClassDisplayList[i] = RunScene.Build<ClassDisplayUI>("Tile" + i, t => t.PastillePrefab.Visual.AddComponent<Image>(), c.transform);
