@@ -27,10 +27,11 @@ class BombRainGameEvent : BaseGameEvent
             yield return new WaitForEndOfFrame();
         }
 
-        // Only the first consequence is checked; picking the gold option skips the bomb shower
-        // entirely.
+        // Only the first consequence is checked; picking the gold option pays that gold and skips
+        // the bomb shower entirely.
         if (chest.Choice.Consequences[0].ConsequenceType == GameEventConsequenceType.AddGold)
         {
+            PlayerGameplay.Instance.AddGold((int)(chest.Choice.Consequences[0].ConsequenceAmount * MainGameplay.Instance.GoldMultiplier), true);
             manager.ShowNextLocation();
             yield break;
         }

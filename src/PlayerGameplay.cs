@@ -1,5 +1,6 @@
 using System;
 using System.Collections.Generic;
+using System.Globalization;
 using System.Linq;
 using CodeStage.AntiCheat.ObscuredTypes;
 using com.pelnerix.dts;
@@ -624,7 +625,7 @@ public class PlayerGameplay
         m_dailyHeroType = globalSave.DailyHeroType;
 
         // A missing date falls back to now, so IsNewDay is true right after loading.
-        m_nextDailyChallengeDate = !string.IsNullOrEmpty(globalSave.NextDailyChallengeDate) ? DateTime.Parse(globalSave.NextDailyChallengeDate) : GetUTC7Date();
+        m_nextDailyChallengeDate = !string.IsNullOrEmpty(globalSave.NextDailyChallengeDate) ? DateTime.Parse(globalSave.NextDailyChallengeDate, CultureInfo.InvariantCulture, DateTimeStyles.AdjustToUniversal) : GetUTC7Date();
         // A stored starter pack end equal to DateTime.MinValue restarts the three-day window and
         // saves it at once.
         if (m_timeStarterPackEnd == DateTime.MinValue)

@@ -1,6 +1,7 @@
 // Stand-in for the Unity engine (UnityEngine.Application, RuntimePlatform, SystemLanguage): facts about the
-// running app (an Android phone in English), its data folder, the log event, and Quit.
+// running app (an Android phone in this machine's language), its data folder, the log event, and Quit.
 using System;
+using System.Globalization;
 using System.IO;
 
 namespace UnityEngine
@@ -29,7 +30,29 @@ namespace UnityEngine
 		/// <summary>The app's version string.</summary>
 		public static string version => "1.0.4";
 
-		public static SystemLanguage systemLanguage => SystemLanguage.English;
+		/// <summary>The device's language: this machine's UI culture (which follows LANG), English where no member
+		/// matches.</summary>
+		public static SystemLanguage systemLanguage
+		{
+			get
+			{
+				CultureInfo culture = CultureInfo.CurrentUICulture;
+				switch (culture.TwoLetterISOLanguageName)
+				{
+					case "fr": return SystemLanguage.French;
+					case "de": return SystemLanguage.German;
+					case "it": return SystemLanguage.Italian;
+					case "ja": return SystemLanguage.Japanese;
+					case "ko": return SystemLanguage.Korean;
+					case "pt": return SystemLanguage.Portuguese;
+					case "es": return SystemLanguage.Spanish;
+					case "zh":
+						return culture.Name.Contains("Hant") || culture.Name is "zh-TW" or "zh-HK" or "zh-MO"
+							? SystemLanguage.ChineseTraditional : SystemLanguage.ChineseSimplified;
+					default: return SystemLanguage.English;
+				}
+			}
+		}
 
 		public static RuntimePlatform platform => RuntimePlatform.Android;
 

@@ -9,6 +9,7 @@ using CodeStage.AntiCheat.Detectors;
 using Com.Pelnerix.Stores;
 using UnityEngine;
 using UnityEngine.SceneManagement;
+using UnityEngine.UI;
 
 public static class UnityPlayer
 {
@@ -65,7 +66,9 @@ public static class UnityPlayer
 		save.AddComponent<SaveManager>();
 		startScene.ManagersToLoad.Add(save.AddComponent<ManagerChecker>());
 		new GameObject("ResourcesManager").AddComponent<ResourcesManager>();
-		Fill(new GameObject("TranslationBase") { tag = "LocalisationPrefab" }.AddComponent<TranslationBase>());
+		TranslationBase translation = new GameObject("TranslationBase") { tag = "LocalisationPrefab" }.AddComponent<TranslationBase>();
+		Fill(translation);
+		translation.TextConverterPrefab = ConverterTemplate(translation.transform);
 		new GameObject("BackbtnManager").AddComponent<BackbtnManager>();
 		new GameObject("SocialManager").AddComponent<SocialManager>();
 		new GameObject("ApplicationHandler").AddComponent<ApplicationHandler>();
@@ -85,6 +88,20 @@ public static class UnityPlayer
 		Add<AchievementsManager>(managers);
 		Add<RunEffectManager>(managers);
 		Add(managers, "CapacitiesManager");
+	}
+
+	/// <summary>TranslationBase's converter prefab, as the prefab holds it: a blank converter with its plain Text,
+	/// kept under an inactive holder that goes along with TranslationBase from scene to scene.</summary>
+	private static TextMeshConverter ConverterTemplate(Transform translation)
+	{
+		GameObject holder = new GameObject("Prefabs");
+		holder.SetActive(false);
+		holder.transform.SetParent(translation);
+		TextMeshConverter converter = new GameObject("TextConverter").AddComponent<TextMeshConverter>();
+		converter.transform.SetParent(holder.transform);
+		converter.TextUnity = new GameObject("Text").AddComponent<Text>();
+		converter.TextUnity.transform.SetParent(converter.transform);
+		return converter;
 	}
 
 	private static T Add<T>(Transform parent) where T : Component => (T)Add(parent, typeof(T));

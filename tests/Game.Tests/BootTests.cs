@@ -1,8 +1,10 @@
 using System;
 using System.Collections.Generic;
+using System.Globalization;
 using System.IO;
 using System.Reflection;
 using Com.Pelnerix.Stores;
+using TMPro;
 using com.pelnerix.dts;
 using UnityEngine;
 using UnityEngine.SceneManagement;
@@ -54,8 +56,9 @@ public class BootTests
         Assert.True(BootLoadsItsNextScene());
         PlayerGameplay.Instance.AddGems(250);
         PlayerGameplay.Instance.SetTutorialStep(3);
-        // As the settings screen saves a language: the language, then the global save.
-        TranslationBase.Instance.ChangeLangage("FR");
+        // As the settings screen saves a language: the language (one shown through the plain-Text converter),
+        // then the global save.
+        TranslationBase.Instance.ChangeLangage("JP");
         SaveManager.Instance.SaveGlobal();
 
         // Second start, with one more manager (a checker stood up by the test) still loading.
@@ -70,8 +73,31 @@ public class BootTests
         Assert.Equal("FirstStart", SceneManager.GetActiveScene().name);
         Assert.Equal(250, (int)PlayerGameplay.Instance.Gems);
         Assert.Equal(3, PlayerGameplay.Instance.TutorialStep);
-        Assert.Equal("FR", TranslationBase.Instance.current.Langage);
+        Assert.Equal("JP", TranslationBase.Instance.current.Langage);
+        // A label of the next scene shows through a plain Text made from the boot scene's converter prefab.
+        TextMeshProUGUI label = new GameObject("Title").AddComponent<TextMeshProUGUI>();
+        label.transform.SetParent(new GameObject("Canvas").transform);
+        TextMeshConverter converter = TranslationBase.SetText(label, "SETTINGS_TITLE");
+        Assert.Equal("SETTINGS_TITLE", converter.TextUnity.text);
+        Assert.True(converter.TextUnity.gameObject.activeInHierarchy);
         Assert.Empty(m_exceptions);
+    }
+
+    [Fact]
+    public void FirstStartTakesTheDeviceLanguage()
+    {
+        CultureInfo device = CultureInfo.CurrentUICulture;
+        CultureInfo.CurrentUICulture = new CultureInfo("fr-FR");
+        try
+        {
+            NewProcess();
+            Assert.True(BootLoadsItsNextScene());
+            Assert.Equal("FR", TranslationBase.Instance.current.Langage);
+        }
+        finally
+        {
+            CultureInfo.CurrentUICulture = device;
+        }
     }
 
     [Fact]
@@ -94,7 +120,23 @@ public class BootTests
     [Fact]
     public void GlobalSaveRoundTripsThroughSaveManager()
     {
-        // The boot scene's objects, awake, not yet started.
+        // On a machine away from UTC; the boot scene's objects, awake, not yet started.
+        string timeZone = Environment.GetEnvironmentVariable("TZ");
+        Environment.SetEnvironmentVariable("TZ", "America/New_York");
+        TimeZoneInfo.ClearCachedData();
+        try
+        {
+            RoundTrip();
+        }
+        finally
+        {
+            Environment.SetEnvironmentVariable("TZ", timeZone);
+            TimeZoneInfo.ClearCachedData();
+        }
+    }
+
+    private void RoundTrip()
+    {
         EngineLoop.Step();
         var global = new GlobalSave
         {
@@ -102,6 +144,8 @@ public class BootTests
             Daily = new GlobalSave.Types.DailyDate(),
             StarterPackEnd = new GlobalSave.Types.DailyDate { Year = 2030, Month = 1, Day = 2 },
             DailyHeroEnd = new GlobalSave.Types.DailyDate { Year = 2030, Month = 1, Day = 1 },
+            // The next daily challenge day as ToGlobalSave writes it, on the UTC-7 clock.
+            NextDailyChallengeDate = "2030-01-02T00:00:00.0000000+00:00",
         };
         global.Adventures.Add(new GlobalSave.Types.AdventureState { LevelIndex = 2 });
 
@@ -112,6 +156,7 @@ public class BootTests
         Assert.Equal(7, PlayerGameplay.Instance.Crowns);
         Assert.Equal(3, PlayerGameplay.Instance.TutorialStep);
         Assert.Equal(2, PlayerGameplay.Instance.AdventuresStates[0].LevelIndex);
+        Assert.Equal(new DateTime(2030, 1, 2), PlayerGameplay.Instance.NextDailyChallengeDate);
         Assert.Equal("FR", TranslationBase.Instance.current.Langage);
         Assert.Empty(m_exceptions);
     }

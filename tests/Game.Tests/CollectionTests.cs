@@ -84,6 +84,8 @@ public class CollectionTests
 				{
 					t.HeroPastilleType = MenuScenes.Classes[i] == HeroClass.Warrior ? PastilleType.HERO_WARRIOR : PastilleType.HERO_RANGER;
 					t.PastillePrefab.Visual.AddComponent<Image>();
+					// The badge is a prefab, not a child of the tile: the tile's badge is the one it makes.
+					t.PastillePrefab.transform.SetParent(RunScene.Prefabs, false);
 				}, c.transform);
 			}
 		}, RunScene.Prefabs).gameObject;
@@ -106,6 +108,7 @@ public class CollectionTests
 		Assert.Equal("1 /6", warriors.CountText.text);
 		Assert.True(warriors.GetComponentInChildren<PastilleBtnIndicator>().Visual.activeSelf);
 		Assert.Equal("0 /6", inventory.ClassDisplayList[1].CountText.text);
+		Assert.False(inventory.ClassDisplayList[1].GetComponentInChildren<PastilleBtnIndicator>().Visual.activeSelf);
 		Assert.Empty(PlayerGameplay.Instance.NewLeader);
 
 		// Back to the menu, whose badges are refreshed.

@@ -1,5 +1,6 @@
 using System.Linq;
 using UnityEngine;
+using UnityEngine.UI;
 using Xunit;
 
 /// <summary>
@@ -18,13 +19,16 @@ public class NarrativeEventTests
 	public void NormalEventGoldChoiceGivesTheGoldAndTheMapGoesOn()
 	{
 		// Stands up RunScene's run (managers, MainGameplay, MainGameplayUI) with the CanvasEvent
-		// prefab and an authored event: take 30 gold, or pay 5.
+		// prefab and an authored event: take 30 gold, pay 5, or pay 50, more than the player has.
 		RunScene.Run(HeroClass.Warrior, gold: 10);
 		EventScene.Events(EventScene.Event(5, GameEventType.None,
 			EventScene.Choice(false, EventScene.Consequence(GameEventConsequenceType.AddGold, 30)),
-			EventScene.Choice(false, EventScene.Consequence(GameEventConsequenceType.RemoveGold, 5))));
+			EventScene.Choice(false, EventScene.Consequence(GameEventConsequenceType.RemoveGold, 5)),
+			EventScene.Choice(false, EventScene.Consequence(GameEventConsequenceType.RemoveGold, 50))));
 
 		CanvasEvent canvas = EventScene.StartNode(LocationNode.NodeType.NormalEvent, 24, 5);
+		Assert.False(canvas.Buttons[2].GetComponent<Button>().enabled);
+		Assert.True(canvas.Buttons[0].GetComponent<Button>().enabled);
 		canvas.ClickChoice(0);
 		EngineLoop.RunSeconds(1f);
 
@@ -192,17 +196,23 @@ public class NarrativeEventTests
 		Assert.Empty(RunScene.Exceptions);
 	}
 
-	[Fact]
-	public void BombRainBombsBlowUpIntoCoinsThenTheMapGoesOn()
+	/// <summary>
+	/// FightScene (board, camera, the TargetAnimation, MoveableBomb, CaseExplosion and Coin
+	/// prefabs) with a warrior group, and an authored bomb rain: take 10 gold, or face the rain.
+	/// </summary>
+	private static CanvasEvent BombRain()
 	{
-		// FightScene (board, camera, the TargetAnimation, MoveableBomb, CaseExplosion and Coin
-		// prefabs) with a warrior group, and an authored bomb rain: take 10 gold, or face the rain.
 		FightScene.StandWithGroup(HeroClass.Warrior, 4);
 		EventScene.Events(EventScene.Event(7, GameEventType.BombRain,
 			EventScene.Choice(false, EventScene.Consequence(GameEventConsequenceType.AddGold, 10)),
 			EventScene.Choice(false, EventScene.Consequence(GameEventConsequenceType.Continue))));
+		return EventScene.StartNode(LocationNode.NodeType.NormalEvent, 24, 7);
+	}
 
-		EventScene.StartNode(LocationNode.NodeType.NormalEvent, 24, 7).ClickChoice(1);
+	[Fact]
+	public void BombRainBombsBlowUpIntoCoinsThenTheMapGoesOn()
+	{
+		BombRain().ClickChoice(1);
 
 		Assert.True(EngineLoop.RunUntil(() => Object.FindObjectsOfType<CoinBoardItem>().Any(coin => coin.Gold == 3), 1000));
 		Assert.False(MainGameplayUI.Instance.ButtonGo.activeSelf);
@@ -212,9 +222,21 @@ public class NarrativeEventTests
 	}
 
 	[Fact]
+	public void BombRainGoldChoicePaysItsGoldAndSkipsTheRain()
+	{
+		BombRain().ClickChoice(0);
+		EngineLoop.RunSeconds(1f);
+
+		Assert.Equal(10, PlayerGameplay.Instance.Gold);
+		Assert.True(MainGameplayUI.Instance.ButtonGo.activeSelf);
+		Assert.Null(Object.FindObjectOfType<MoveableBomb>());
+		Assert.Empty(RunScene.Exceptions);
+	}
+
+	[Fact]
 	public void CoinRainPaysTheCoinAGroupStepsOnThenTheMapGoesOn()
 	{
-		// The scene of the bomb rain test, and an authored coin rain: heal, or the coin shower.
+		// The scene of BombRain, and an authored coin rain: heal, or the coin shower.
 		// When a coin lands next to the warriors, the player swipes them onto it.
 		HeroGroupView warriors = FightScene.StandWithGroup(HeroClass.Warrior, 4);
 		EventScene.Events(EventScene.Event(8, GameEventType.CoinRain,
@@ -238,7 +260,7 @@ public class NarrativeEventTests
 	[Fact]
 	public void EasyBombRainCannonballsHitTheGroupsAndLeaveCoinsElsewhere()
 	{
-		// The scene of the bomb rain test with the CannonBullet prefab, and an authored easy bomb
+		// The scene of BombRain with the CannonBullet prefab, and an authored easy bomb
 		// rain: turn it down, or face it.
 		HeroGroupView warriors = FightScene.StandWithGroup(HeroClass.Warrior, 4);
 		GameObject cannon = FightScene.Prefab(ResourcesFight.CannonBullet);

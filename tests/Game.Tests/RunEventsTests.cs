@@ -1,6 +1,7 @@
 using System.Collections.Generic;
 using System.Linq;
 using UnityEngine;
+using UnityEngine.UI;
 using Xunit;
 
 /// <summary>
@@ -34,6 +35,26 @@ public class RunEventsTests
 		Assert.Equal(40, PlayerGameplay.Instance.Gold);
 		Assert.True(MainGameplayUI.Instance.ButtonGo.activeSelf);
 		Assert.Equal(40, SaveManager.Instance.CurrentRunSave.Gold);
+		Assert.Empty(RunScene.Exceptions);
+	}
+
+	[Fact]
+	public void SanctuaryStealGivesTheRelicUnderACurseWhenTheGoldIsShort()
+	{
+		// The run of the test above, with too little gold to buy: that choice is greyed.
+		RunScene.Run(HeroClass.Warrior, gold: 10);
+		CanvasEvent canvas = EventScene.StartNode(LocationNode.NodeType.Sanctuary);
+		Assert.False(canvas.Buttons[1].GetComponent<Button>().enabled);
+
+		canvas.ClickChoice(0);
+		Assert.True(EngineLoop.RunUntil(() => MainGameplayUI.Instance.CanvasItemFoundVisible(), 300));
+		RunScene.PlaceFoundItemInFirstClass();
+
+		// The curse's panel is up until it hides itself, then the map goes on.
+		Assert.True(EngineLoop.RunUntil(() => MainGameplayUI.Instance.ButtonGo.activeSelf, 1200));
+		Assert.True(PlayerGameplay.Instance.GroupInstances[HeroClass.Warrior].GetItems().Single().IsRelic);
+		Assert.NotNull(MainGameplay.Instance.GetEventSpecialEffect());
+		Assert.Equal(10, PlayerGameplay.Instance.Gold);
 		Assert.Empty(RunScene.Exceptions);
 	}
 

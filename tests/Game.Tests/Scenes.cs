@@ -176,6 +176,11 @@ internal static class RunScene
 		{
 			component.gameObject.AddComponent<Image>();
 		}
+		// A choice's Button is on the choice itself, where CanvasEvent greys it.
+		if (component is EventChoiceButton choice)
+		{
+			choice.ButtonComponent = choice.gameObject.AddComponent<Button>();
+		}
 		if (component is EnemyLifebar)
 		{
 			component.gameObject.AddComponent<CanvasGroup>();
@@ -237,6 +242,7 @@ internal static class RunScene
 		Prefab<FeedbackCollectible>(ResourcesCollection.UI, ResourcesUI.FlyingCoin);
 
 		new GameObject("WorldTags");
+		Build<InputsManager>("InputsManager");
 		GameplayDatas datas = ScriptableObject.CreateInstance<GameplayDatas>();
 		Fill(datas, null, MaxDepth);
 		datas.HeroPerClassMax = 9;
@@ -477,7 +483,6 @@ internal static class FightScene
 
 		// MainGameplay comes alive as in the gameplay scene (units walk, enemies update, input is
 		// read), for a saved run whose map is already set up; no potions drop in these fights.
-		RunScene.Build<InputsManager>("InputsManager");
 		RunScene.Build<CanvasLoading>("CanvasLoading");
 		SaveManager.Instance.CurrentRunSave.Groups.Add(new com.pelnerix.dts.RunSave.Types.Group { HeroClass = (int)classes[0] });
 		RunScene.Set(MainGameplay.Instance, "m_initialized", true);
