@@ -380,7 +380,7 @@ public class AIBossCemetery : BaseAI
     private BulletHeadColor CreateHead(AIBossCemetery.QueenView queen, BoardCase boardCase)
     {
       BulletHeadColor component = ResourcesManager.Instance.Instantiate(ResourcesCollection.Fight, (Enum) ResourcesFight.BulletHeadColor).GetComponent<BulletHeadColor>();
-      component.SetDamage(this.GetDamage(this.Attack.AttackValue, false));
+      component.SetDamage(this.GetDamage(this.HeadDamage, false));
       component.Speed = this.HeadSpeed;
       component.Damager.DamageInterval = this.DelayHeadDamage;
       component.SetCase(boardCase);
