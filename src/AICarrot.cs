@@ -175,7 +175,7 @@ public class AICarrot : BaseAI
 
         foreach(var dir in m_directions)
         {
-            if (m_dirAvailable[i])
+            if (i >= m_dirAvailable.Count || m_dirAvailable[i])
             {
                 if (i == 0)
                 {
