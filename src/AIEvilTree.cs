@@ -52,7 +52,7 @@ public class AIEvilTree : BaseAI
             newSpeed = Mathf.Min(Mathf.Abs(bullets[0].transform.position.x - bullets[3].transform.position.x), 2.35f);
             foreach (Bullet bullet in bullets)
             {
-                bullet.Speed -= (oldSpeed - newSpeed) * 1.2f;
+                bullet.Speed -= (newSpeed - oldSpeed) * 1.2f;
                 bullet.Speed = Mathf.Clamp(bullet.Speed, 0, 100);
             }
         }
