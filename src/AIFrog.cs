@@ -2,7 +2,7 @@ using System.Collections.Generic;
 using UnityEngine;
 
 /// <summary>
-/// Enemy that fires four bullets at one board row, then sends each on to the farthest cell from
+/// Enemy that fires three bullets at one board row, then sends each on to the farthest cell from
 /// where it landed.
 /// </summary>
 public class AIFrog : BaseAI
@@ -20,12 +20,12 @@ public class AIFrog : BaseAI
 	protected override System.Collections.IEnumerator Attack1()
 	{
 		List<Bullet> bullets = new List<Bullet>();
-		for (int i = 0; i < 4; ++i)
+		for (int i = 0; i < 3; ++i)
 		{
 			GameObject target1 = ResourcesManager.Instance.Instantiate(ResourcesCollection.Fight, ResourcesFight.TargetQuadTimed);
-			// Cells are taken in blocks of four per value of CurrentCell: cell 1 aims at Cases 4
-			// to 7.
-			target1.transform.position = MainGameplay.Instance.Board.Cases[i + m_enemy.CurrentCell * 4].transform.position;
+			// Cells are taken in blocks of three per value of CurrentCell: cell 1 aims at Cases 3
+			// to 5.
+			target1.transform.position = MainGameplay.Instance.Board.Cases[i + m_enemy.CurrentCell * 3].transform.position;
 			AddGameplayGameObject(target1);
 
 			float delay = (target1.transform.position - m_enemy.transform.position).magnitude / Attack.BulletSpeed + Attack.BulletTime;

@@ -20,11 +20,11 @@ public class AIFrogSnow : BaseAI
 	protected override System.Collections.IEnumerator Attack1()
 	{
 		List<Bullet> bullets = new List<Bullet>();
-		for (int i = 0; i < 4; ++i)
+		for (int i = 0; i < 3; ++i)
 		{
 			GameObject target1 = ResourcesManager.Instance.Instantiate(ResourcesCollection.Fight, ResourcesFight.TargetQuadTimed);
-			// The same row layout as the frog: four cases per CurrentCell value.
-			target1.transform.position = MainGameplay.Instance.Board.Cases[i + m_enemy.CurrentCell * 4].transform.position;
+			// The same row layout as the frog: three cases per CurrentCell value.
+			target1.transform.position = MainGameplay.Instance.Board.Cases[i + m_enemy.CurrentCell * 3].transform.position;
 			AddGameplayGameObject(target1);
 
 			float delay = (target1.transform.position - m_enemy.transform.position).magnitude / Attack.BulletSpeed + Attack.BulletTime;
@@ -44,7 +44,7 @@ public class AIFrogSnow : BaseAI
 		// bullet landed are moved.
 		for (int i = 0; i < bullets.Count; ++i)
 		{
-			HeroGroupView group = MainGameplay.Instance.Board.Cases[i + m_enemy.CurrentCell * 4].CurrentGroup;
+			HeroGroupView group = MainGameplay.Instance.Board.Cases[i + m_enemy.CurrentCell * 3].CurrentGroup;
 			if (group != null)
 			{
 				BoardCase destCase = MainGameplay.Instance.Board.GetFreeCase();
