@@ -55,9 +55,18 @@ public class AIFroggy : BaseAI
 		m_isStun = false;
 		if (m_currentTongue != null && !m_hasHero)
 		{
-			// On resume the tongue plays backwards, pulling back empty.
+			// On resume the tongue plays backwards, pulling back empty, then is put away.
 			m_currentTongue.ReverseAnim();
+			m_enemy.StartCoroutine(HideTongueWhenDone(m_currentTongue));
+			m_currentTongue = null;
 		}
+	}
+
+	private System.Collections.IEnumerator HideTongueWhenDone(SpriteAnimation tongue)
+	{
+		while (tongue.IsPlaying)
+			yield return null;
+		tongue.gameObject.SetActive(false);
 	}
 
 	protected override System.Collections.IEnumerator AttackSpecial1()
