@@ -182,7 +182,7 @@ public class AILavaSquid : BaseAI
 		yield return new WaitForSeconds(1f);
 		// Clears the steam from row 2 down to the struck row, one case every 0.1 s, following the
 		// tentacle's reach.
-		for (int i = 2; i >= y; i--)
+		for (int i = 2; i >= Mathf.Max(y, 0); i--)
 		{
 			int index = MainGameplay.Instance.Board.GetCaseIndex(rnd, i);
 			// Steam that is already hidden is skipped so the Hide action does not replay.
