@@ -88,7 +88,7 @@ public class AILizardManMassager : BaseAI
 
                 if (superolipCase != null && superolipCase.CurrentGroup == null)
                 {
-                    group.SetCase(superolipCase);
+                    targetCase1 = superolipCase;
                 }
                 else if (targetCase2 != null && targetCase2.CurrentGroup == null)
                 {
