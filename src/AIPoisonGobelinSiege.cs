@@ -59,12 +59,15 @@ public class AIPoisonGobelinSiege : BaseAI
 
             SoundsManager.PlaySound(Atoms.SFX_BOMB_FIRE);
             // Rows go 1 then 0 then -1 as bombIndex rises; the third lookup asks for row -1, which
-            // the board must tolerate.
+            // is off the board, so no bomb is spawned for it.
             BoardCase boardCase = MainGameplay.Instance.Board.GetCaseAt(index + bombIndex + m_enemy.CurrentCell, 1 - bombIndex);
 
-            MoveableBombPoison bomb = ResourcesManager.Instance.Instantiate<MoveableBombPoison>(ResourcesCollection.Fight, ResourcesFight.MoveableBombPoison);
-            bomb.BoardCase = boardCase;
-            bomb.Spawn(go.transform.position, boardCase.transform.position + new Vector3(0, 0.2f, 0));
+            if (boardCase != null)
+            {
+                MoveableBombPoison bomb = ResourcesManager.Instance.Instantiate<MoveableBombPoison>(ResourcesCollection.Fight, ResourcesFight.MoveableBombPoison);
+                bomb.BoardCase = boardCase;
+                bomb.Spawn(go.transform.position, boardCase.transform.position + new Vector3(0, 0.2f, 0));
+            }
 
             // The thrown bombs get no Damage set here, unlike those in BombRoutine.
             yield return new WaitForSeconds(MoveableBombPoison.OFFSET_TIME);
@@ -72,7 +75,7 @@ public class AIPoisonGobelinSiege : BaseAI
 
         UnityEngine.Object.Destroy(go);
         // Every tile in rows 1 and 0 across three columns from the enemy's cell gets its own bomb,
-        // six in all, started together.
+        // up to six in all, started together.
         for (int bombY = 1; bombY >= 0; bombY--)
         {
             for (int bombX = 0; bombX < 3; bombX++)
@@ -92,6 +95,9 @@ public class AIPoisonGobelinSiege : BaseAI
     /// </summary>
     private IEnumerator BombRoutine(BoardCase boardCase)
     {
+        // A column past the board's edge gets no bomb.
+        if (boardCase == null)
+            yield break;
         CreateTarget(boardCase.transform.position, ResourcesFight.TargetAnimation, 2);
 
         yield return new WaitForSeconds(2);
