@@ -25,10 +25,11 @@ public class AITreant : BaseAI
     {
         Vector2 direction = new Vector2();
         BoardCase boardCase = null;
-        // Indexes 0-2 go down, 3-5 go left, 6-8 go right; any other index keeps a zero direction.
+        // Indexes 0-2 (the bottom row) go up, 3-5 go left, 6-8 go right; any other index keeps a
+        // zero direction.
         if (index == 0 || index == 1 || index == 2)
         {
-            direction = new Vector2(0f,-1f);
+            direction = new Vector2(0f,1f);
 
         }
         else if (index == 3 || index == 4 || index == 5)
@@ -56,8 +57,8 @@ public class AITreant : BaseAI
             // Only the middle three of the five bullets deal damage; the first and last are
             // visual.
             center = i > 0 && i < 4;
-            // Only x is stepped, so a downward wave stacks all five bullets on one spot.
-            MainGameplay.Instance.StartCoroutine(CreateBullet(position + new Vector3(i * 0.25f * direction.x, 0f, 0f), center));
+            // Each bullet is a quarter unit further along the direction.
+            MainGameplay.Instance.StartCoroutine(CreateBullet(position + new Vector3(i * 0.25f * direction.x, i * 0.25f * direction.y, 0f), center));
             // Waits are 0.4, 0.3, 0.2, 0.1, 0.0 seconds, so the wave speeds up.
             yield return new WaitForSeconds(delay);
 
@@ -74,8 +75,9 @@ public class AITreant : BaseAI
         for (int i = 0; i < 3; i++)
         {
             int newX = startX + i * (int)direction.x;
+            int newY = startY + i * (int)direction.y;
 
-            boardCase = MainGameplay.Instance.Board.GetCaseAt(newX, startY);
+            boardCase = MainGameplay.Instance.Board.GetCaseAt(newX, newY);
 
             // Stops marking at the board edge, so fewer than three targets can show.
             if (boardCase == null)
