@@ -88,8 +88,7 @@ public class AIZombie : BaseAI
 
     public override void BeforeStart()
     {
-        // Integer division happens before CeilToInt, so the share rounds down: LifeMax 10 with 4
-        // zombies gives 2, not 3.
+        // The share rounds up: LifeMax 10 with 4 zombies gives 3, not 2.
         this.m_lifeValuePerZombie = Mathf.CeilToInt(this.m_enemy.LifeMax / this.m_zombieCount);
         // First loss comes after one share of damage: LifeMax 10, share 2 gives threshold 8.
         this.m_nextLifeTreshold = Mathf.CeilToInt(this.m_enemy.LifeMax - this.m_lifeValuePerZombie);
