@@ -133,7 +133,7 @@ public class ActorView : MonoBehaviour , IActorView{
 
     protected void UpdateAnimation() {
         if (m_currentAction != null) {
-            if (m_pauseAction) {
+            if (m_pauseAction || this.m_currentAction.Animation.Sprites.Count == 0) {
                 return;
             }
             // Frame index from elapsed time: duration 0.5 s over 5 sprites is 0.1 s per frame, so
