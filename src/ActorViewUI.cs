@@ -139,7 +139,9 @@ public class ActorViewUI : MonoBehaviour, IActorView, IEntityView {
 
             if (currentFrame != m_currentFrame) {
                 m_currentFrame = currentFrame;
-                ImageComponent.sprite = m_currentAction.Animation.Sprites[m_currentFrame];
+                if (m_currentAction.Animation.Sprites.Count > 0) {
+                    ImageComponent.sprite = m_currentAction.Animation.Sprites[m_currentFrame];
+                }
             }
         } else if (m_currentState != null) {
             // State animations loop: StateTimer times AnimationSpeed gives frames elapsed, wrapped
