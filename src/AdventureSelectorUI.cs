@@ -51,6 +51,8 @@ public class AdventureSelectorUI : MonoBehaviour {
         Class1.color = Color.white;
         Class2.color = Color.white;
         Class3.color = Color.white;
+        Class2.enabled = true;
+        Class3.enabled = true;
 
         BossIndicator.SetActive(false);
 
@@ -74,8 +76,8 @@ public class AdventureSelectorUI : MonoBehaviour {
         }
         else
         {
-            // A hidden slot is never re-enabled here, so a reused card keeps it hidden for a later
-            // adventure with more classes.
+            // A hidden slot is re-enabled at the start of Initialize, so a reused card shows it
+            // again for a later adventure with more classes.
             Class2.enabled = false;
         }
 
