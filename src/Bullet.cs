@@ -62,7 +62,7 @@ public class Bullet : BulletBase, IPooledObject
 
         if (hero.GetGroup() != null && hero.GetGroup().CanAvoidAttack) { return; }
 
-        GameObject explosion = Instantiate(ResourcesManager.Instance.Instantiate(ResourcesCollection.Fight, ResourcesFight.ExplosionBullet));
+        GameObject explosion = ResourcesManager.Instance.Instantiate(ResourcesCollection.Fight, ResourcesFight.ExplosionBullet);
         var randomCircle = Random.insideUnitCircle * 0.05f;
         explosion.transform.position = collider.transform.position + new Vector3(randomCircle.x, randomCircle.y);
 

@@ -183,7 +183,7 @@ public class BulletTutorial : BulletBase, IPooledObject
         if (unit.GetGroup() != null && unit.GetGroup().CanAvoidAttack)
             return;
 
-        GameObject fightText = Instantiate(ResourcesManager.Instance.Instantiate(ResourcesCollection.Fight, ResourcesFight.ExplosionBullet));
+        GameObject fightText = ResourcesManager.Instance.Instantiate(ResourcesCollection.Fight, ResourcesFight.ExplosionBullet);
 
         Vector2 randomPosition = Random.insideUnitCircle * 0.05f;
 
