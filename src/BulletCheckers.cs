@@ -91,7 +91,7 @@ public class BulletCheckers : BulletBase, IPooledObject
 
             CheckDamage(bc);
 
-            m_currentCase = bc;
+            m_currentCase = m_currentCase == bc ? bc : null;
 
             yield return new WaitForSeconds(DelayJump);
 
