@@ -77,6 +77,7 @@ public class CanvasEvent : MonoBehaviour
 				// skipped, leaving the slot free for the next choice that can be afforded.
 				if (num == 2 && availableChoiceCount == 4)
 				{
+					num2++;
 					continue;
 				}
 				// An unaffordable choice stays visible but greyed out and can't be clicked.
