@@ -761,7 +761,6 @@ public class CanvasGameOver : MonoBehaviour
     private void VideoSuccessXP()
     {
         StartCoroutine(ShowXPWon());
-        StartCoroutine(ShowXPWon());
     }
 
     private void UpdateXP()
