@@ -147,7 +147,7 @@ public class CanvasShop : MonoBehaviour
         if (random > threshold - MainGameplay.Instance.Datas.CommonEpicRelic)
         {
             shopItems.Add(ItemsManager.Instance.GetItem(ItemsManager.ItemRarity.Common));
-            shopItems.Add(ItemsManager.Instance.GetItem(ItemsManager.ItemRarity.Rare));
+            shopItems.Add(ItemsManager.Instance.GetItem(ItemsManager.ItemRarity.Epic));
             shopItems.Add(ItemsManager.Instance.GetRelic());
             return shopItems;
         }
