@@ -111,9 +111,8 @@ public class CanvasTavern : MonoBehaviour
     public void CheckHealAvailable()
     {
         // Rest is disabled when gold is under the fixed 15 cost, the team has already healed here,
-        // or every group is at full life. A NoHeal run skips these checks and leaves Rest
-        // interactable.
-        if (!MainGameplay.Instance.NoHeal && (PlayerGameplay.Instance.Gold < 15 || m_hasHealed || FullHealth()))
+        // or every group is at full life. A NoHeal run always leaves Rest disabled.
+        if (MainGameplay.Instance.NoHeal || PlayerGameplay.Instance.Gold < 15 || m_hasHealed || FullHealth())
         {
             ButtonRest.interactable = false;
             GraphicsTool.DarkenUITextBlack(ButtonRest.gameObject);
