@@ -46,6 +46,7 @@ public class CanvasTutoMessage : MonoBehaviour
         SoundsManager.PlaySound("event:/SFX/UI/SFX_UI_Tuto_DialogBox_apparition_01");
 
         m_clickToDestroy = clickToDestroy;
+        m_clicked = false;
         LittleArrow.SetActive(m_clickToDestroy);
         m_textToDisplay = text;
         // Starts at 1 because the loop reads the character at index minus one and substrings up to
