@@ -10,6 +10,7 @@ public class ColorSwapImage : MonoBehaviour {
 	public Color[] ColorsToReplace;
 	public Image Image;
 	private Texture2D m_colorSwapTexture;
+	private Material m_swapMaterial;
 
 	// Use this for initialization
 	void Start () {		
@@ -44,11 +45,19 @@ public class ColorSwapImage : MonoBehaviour {
 			Image = GetComponent<Image> ();
 		}
 
-		Image.material.SetTexture ("_SwapTex", m_colorSwapTexture);
+		if (m_swapMaterial == null) {
+			m_swapMaterial = new Material (Image.material);
+			Image.material = m_swapMaterial;
+		}
+
+		m_swapMaterial.SetTexture ("_SwapTex", m_colorSwapTexture);
 	}
 
 	void OnDestroy() {
 		// The texture is created here, so it is freed with this component.
 		Object.Destroy(m_colorSwapTexture);
+		if (m_swapMaterial != null) {
+			Object.Destroy(m_swapMaterial);
+		}
 	}
 }
