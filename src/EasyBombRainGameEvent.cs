@@ -93,7 +93,7 @@ class EasyBombRainGameEvent : BaseGameEvent
 		yield return new WaitForSeconds(0.8f);
 
 		if (boardItem != null)
-			GameObject.Destroy(boardItem);
+			GameObject.Destroy(boardItem.gameObject);
 
 		//Instanciate coin
 		CoinBoardItem gold = ResourcesManager.Instance.Instantiate<CoinBoardItem>(ResourcesCollection.Fight, ResourcesFight.Coin);
