@@ -1,3 +1,4 @@
+using System.Collections.Generic;
 using UnityEngine;
 using UnityEngine.UI;
 using TMPro;
@@ -85,6 +86,7 @@ public class EventChoiceElement : MonoBehaviour
 
 	ChoiceElementDescription m_elementDescription = null;
 	float m_yOffset = 0.0f;
+	Dictionary<Image, Vector2> m_baseAnchoredPos = new Dictionary<Image, Vector2>();
 
 	float m_scaleSprite0 = 1.0f;
 	float m_scaleSprite1 = 1.0f;
@@ -236,12 +238,17 @@ public class EventChoiceElement : MonoBehaviour
 
 	/// <summary>
 	/// Moves the rect pivot onto the sprite's own pivot, as a fraction of its size. Example: pivot
-	/// (32,16) on a 64x32 image gives (0.5,0.5). The offset adds to the anchored position on each
-	/// call, so it builds up over repeated sets.
+	/// (32,16) on a 64x32 image gives (0.5,0.5). The offset is applied to the image's first
+	/// anchored position, so repeated sets give the same result.
 	/// </summary>
 	void SetPivotBySprite(Image image)
 	{
-		Vector2 myAnchoredPos = image.rectTransform.anchoredPosition;
+		Vector2 myAnchoredPos;
+		if (!m_baseAnchoredPos.TryGetValue(image, out myAnchoredPos))
+		{
+			myAnchoredPos = image.rectTransform.anchoredPosition;
+			m_baseAnchoredPos[image] = myAnchoredPos;
+		}
 		myAnchoredPos.y += m_yOffset;
 		Vector2 actualSizeNoUnity = image.rectTransform.sizeDelta;
 		actualSizeNoUnity = actualSizeNoUnity * image.pixelsPerUnit;
