@@ -96,8 +96,6 @@ public class GameEndAchievements : MonoBehaviour
 				Achievements[index--].gameObject.SetActive(false);
 			}
 		}
-
-		StartCoroutine(AchievementHideAnim(null));
 	}
 
 	public IEnumerator AchievementHideAnim(System.Action OnEnd)
