@@ -140,10 +140,13 @@ public class GameplayTools
 			{
 				MainGameplayUI.Instance.AddTextFeedback(@case.transform.position, "+" + amount, Color.yellow, Vector3.one, true, 0.15f);
 			}
-			// The coin effect is spawned whenever group is non-null, even if it has no case, and
-			// then GetCase() is dereferenced without the null check used above.
+			// The coin effect is spawned only when the group is on a board case.
+			if (@case == null)
+			{
+				return null;
+			}
 			GameObject result = ResourcesManager.Instance.Instantiate(ResourcesCollection.Fight, ResourcesFight.BoostMoney);
-			result.transform.position = group.GetCase().transform.position;
+			result.transform.position = @case.transform.position;
 			return result;
 		}
 		return null;
