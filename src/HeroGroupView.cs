@@ -1383,6 +1383,11 @@ public class HeroGroupView : MonoBehaviour
                     canMove = false;
                 }
 
+                if (canMove && nextCase.Blocked)
+                {
+                    canMove = false;
+                }
+
                 if (canMove)
                 {
                     boardItem.SetCase(nextCase);
