@@ -114,7 +114,7 @@ public class LaserBeam : MonoBehaviour {
         tris[0] = 0; tris[1] = 2; tris[2] = 1;
         tris[3] = 0; tris[4] = 3; tris[5] = 2;
         tris[6] = 5; tris[7] = 3; tris[8] = 0;
-        tris[9] = 5; tris[10] = 3; tris[11] = 6;
+        tris[9] = 5; tris[10] = 6; tris[11] = 3;
         tris[12] = 4; tris[13] = 6; tris[14] = 5;
         tris[15] = 4; tris[16] = 7; tris[17] = 6;
 
