@@ -480,6 +480,7 @@ public class MainGameplay : MonoBehaviour
                 // before any reset.
                 if (CanRemoveMalediction && m_maledictionCountToRemove > 0)
                 {
+                    m_eventSpecialEffect.StopEffect();
                     m_eventSpecialEffect = null;
                     m_maledictionCountToRemove--;
                 }
