@@ -73,6 +73,7 @@ public class PlayerGameplay
     int m_gemsSinceInstall;
     int m_crowns;
     int m_timePlayed;
+    float m_timePlayedCounted;
     int m_leaderSlots = 5;
     bool m_noAds;
 
@@ -989,7 +990,9 @@ public class PlayerGameplay
 
     internal void AddTimePlayed()
     {
-        m_timePlayed = m_timePlayed + (int)Time.realtimeSinceStartup;
+        int elapsed = (int)(Time.realtimeSinceStartup - m_timePlayedCounted);
+        m_timePlayed = m_timePlayed + elapsed;
+        m_timePlayedCounted += elapsed;
         ToGlobalSave();
     }
 
