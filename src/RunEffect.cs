@@ -398,11 +398,10 @@ public class RunEffectOneShot : BaseRunEffect
 public class RunEffectTripleGold : BaseRunEffect
 {
     /// <summary>
-    /// This adds 3 to the multiplier rather than setting it, so a base of 1 becomes 4. There is no
-    /// Remove override, so it is never undone.
+    /// This sets the multiplier to 3; each run's MainGameplay starts again at 1.
     /// </summary>
     internal override void ApplyRunEffect()
     {
-        MainGameplay.Instance.GoldMultiplier += 3;
+        MainGameplay.Instance.GoldMultiplier = 3;
     }
 }
