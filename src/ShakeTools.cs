@@ -95,6 +95,10 @@ public class ShakeTools {
 		
 		m_shakeFrequency = frequency;
 		
+		if (m_shakeDuration <= 0) {
+			m_timeLastUpdate = Time.realtimeSinceStartup;
+		}
+		
 		if (duration > m_shakeDuration) {
 			m_shakeDuration = duration;			
 		}
