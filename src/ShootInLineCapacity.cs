@@ -16,13 +16,13 @@ class ShootInLineCapacity : BaseCapacity
     }
 
     /// <summary>
-    /// The modifier is set to Value outright, replacing any prior modifier, while removal subtracts
-    /// Value instead.
+    /// The modifier is increased by Value, keeping any prior modifier, while removal subtracts
+    /// Value.
     /// </summary>
     public override void Apply(HeroGroupView group)
     {
         group.EnableShootInLine(true);
-        group.SetAttackSpeedModifier(Value);
+        group.SetAttackSpeedModifier(group.GetAttackSpeedModifier() + Value);
     }
 
     internal override void UnApply(HeroGroupView group)
