@@ -50,6 +50,7 @@ public static class SoundsManager
                 t_fmodEvent.setParameterValue(parameterName,parameterValue.Value);
             }
             t_fmodEvent.start();
+            t_fmodEvent.release();
 		}
 		catch (FMODUnity.EventNotFoundException p_exception)
 		{
@@ -83,7 +84,7 @@ public static class SoundsManager
 
         // Clear any pending restore callback on the outgoing track before it is stopped, since
         // stopping it would otherwise fire CallBackRestartPreviousMusic.
-        if(s_callbackMusicEventName != null && s_music.isValid())
+        if(s_callbackMusicEventName != null && s_music.isValid() && eventName != s_currentMusicEventName)
             s_music.setCallback(null, EVENT_CALLBACK_TYPE.ALL);
         
 

@@ -13,6 +13,7 @@ namespace FMOD.Studio
 		{
 			public bool Playing;
 			public int TimelinePosition;
+			public bool Released;
 			public EVENT_CALLBACK Callback;
 			public EVENT_CALLBACK_TYPE CallbackMask;
 			public int Generation = s_generation;
@@ -70,6 +71,27 @@ namespace FMOD.Studio
 			if (m_state.Callback != null && (m_state.CallbackMask & EVENT_CALLBACK_TYPE.STOPPED) != 0)
 			{
 				m_state.Callback(EVENT_CALLBACK_TYPE.STOPPED, this, IntPtr.Zero);
+			}
+			if (m_state.Released)
+			{
+				m_state.Generation = -1;
+			}
+			return RESULT.OK;
+		}
+
+		/// <summary>
+		/// Marks the instance to be destroyed once it stops; a stopped one is destroyed at once.
+		/// </summary>
+		public RESULT release()
+		{
+			if (!isValid())
+			{
+				return RESULT.ERR_INVALID_HANDLE;
+			}
+			m_state.Released = true;
+			if (!m_state.Playing)
+			{
+				m_state.Generation = -1;
 			}
 			return RESULT.OK;
 		}
