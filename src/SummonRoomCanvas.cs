@@ -220,7 +220,10 @@ public class SummonRoomCanvas : MonoBehaviour
             LightningView.gameObject.SetActive(false);
         // Jumps straight to the real balance instead of the partly counted-down value.
         SetGemCounter((int)PlayerGameplay.Instance.Gems);
-        StartCoroutine(LeaderRoutine(m_leaders));
+        if (m_leaders[0] != null)
+            StartCoroutine(LeaderRoutine(m_leaders));
+        else
+            Destroy(gameObject);
         m_canSkip = false;
     }
 }
