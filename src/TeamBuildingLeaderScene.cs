@@ -133,6 +133,8 @@ public class TeamBuildingLeaderScene : MonoBehaviour
     public void SetBackGround()
     {
         GameObject env = null;
+        if (AdventureManager.Instance == null)
+            return;
         if (AdventureManager.Instance.CurrentAdventure != null)
         {
             // Uses the same background rule as the adventure screen: world n uses entry 2n-2.
