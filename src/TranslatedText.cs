@@ -10,13 +10,13 @@ public class TranslatedText : Text
 
     /// <summary>
     /// Content set in the editor is looked up again on Start. If the serialized value is already a
-    /// translation, it is looked up as a key a second time.
+    /// translation, it is still looked up as a key once.
     /// </summary>
     protected override void Start()
     {
         if (TranslationBase.Instance != null)
         {
-            text = TranslationBase.Instance.GetTranslationFor(text);
+            base.text = TranslationBase.Instance.GetTranslationFor(text);
         }    
     }
 
