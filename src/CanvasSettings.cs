@@ -59,7 +59,7 @@ public class CanvasSettings : MonoBehaviour {
         m_languages.Add( "SP" );
         m_languages.Add( "PT" );
         m_languages.Add( "GE" );
-        m_languages.Add( "ZH-CN" );
+        m_languages.Add( "CH" );
         m_languages.Add( "TW" );
         m_languages.Add( "JP" );
         m_languages.Add( "RU" );

@@ -166,7 +166,7 @@ public class LeaderLootCanvas : MonoBehaviour
 		// triggers Skip.
 		m_canSkip = false;
 		if (m_isDuplicate)
-			MainMenuScene.ShowConfirmationPanel (string.Format (TranslationBase.Instance.GetTranslationFor ("LEADER_DELETE"), GetLeaderDuplicateXP (m_leader)));
+			MainMenuScene.ShowConfirmationPanel (string.Format (TranslationBase.Instance.GetTranslationFor ("LEADER_DELETE", (string[])null), GetLeaderDuplicateXP (m_leader)));
 	}
 
 	private IEnumerator SparkleAnim()
@@ -246,7 +246,7 @@ public class LeaderLootCanvas : MonoBehaviour
 		StartCoroutine (SparkleAnim ());
 
 		if (m_isDuplicate)
-			MainMenuScene.ShowConfirmationPanel (string.Format (TranslationBase.Instance.GetTranslationFor ("LEADER_DELETE"), GetLeaderDuplicateXP (m_leader)));
+			MainMenuScene.ShowConfirmationPanel (string.Format (TranslationBase.Instance.GetTranslationFor ("LEADER_DELETE", (string[])null), GetLeaderDuplicateXP (m_leader)));
 		m_canSkip = false;
 	}
 

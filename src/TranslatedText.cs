@@ -47,7 +47,7 @@ public class TranslatedText : Text
     {
         if (TranslationBase.Instance != null)
         {
-            base.text = string.Format(TranslationBase.Instance.GetTranslationFor(key), parameters);
+            base.text = string.Format(TranslationBase.Instance.GetTranslationFor(key, (string[])null), parameters);
         }
         else
         {

@@ -43,7 +43,7 @@ public class TranslationBase : MonoBehaviour
         // otherwise
         m_instance = this;
         // Codes are upper-cased here, and GetEncyclopedia compares them case-insensitively anyway.
-        // A code with no encyclopedia, such as "ZH-CN", ends up on FR or EN through the
+        // A code with no encyclopedia, such as "KO", ends up on FR or EN through the
         // GetEncyclopedia fallback.
         ChangeLangage(LanguageCode().ToUpper());
 
@@ -64,9 +64,9 @@ public class TranslationBase : MonoBehaviour
             case SystemLanguage.German:
                 return "GE";
             case SystemLanguage.ChineseSimplified:
-                return "ZH-CN";
+                return "CH";
             case SystemLanguage.ChineseTraditional:
-                return "ZH-TW";
+                return "CH";
 
             case SystemLanguage.Italian:
                 return "it";
@@ -108,18 +108,20 @@ public class TranslationBase : MonoBehaviour
 
 		// The parameters are formatted here. A key whose translation contains braces that do not
 		// match throws a FormatException, which is not caught here.
-		textMeshComponent.text = string.Format(Instance.GetTranslationFor(key), parameters) + additionalText;
+		textMeshComponent.text = string.Format(Instance.GetTranslationFor(key, (string[])null), parameters) + additionalText;
 
 	    Debug.Log("TXT++" + textMeshComponent.text);
 
-	    // These exact-match replacements run on the whole final string, whatever the current
-	    // language. Only a label that is exactly one of these names is changed, and the first
+	    // These exact-match replacements run on the whole final string; from "Manatol" on, only when
+	    // the current language is CH. Only a label that is exactly one of these names is changed, and the first
 	    // match decides the value it is compared against next.
 	    if (textMeshComponent.text == "是")
 	    {
 		    textMeshComponent.text = "  ";
 	    }
 
+	    if (string.Compare(Instance.current.Langage, "CH", true) == 0)
+	    {
 	    if (textMeshComponent.text == "Manatol")
 	    {
 		    textMeshComponent.text = "玛尼托";
@@ -486,6 +488,7 @@ public class TranslationBase : MonoBehaviour
         {
             textMeshComponent.text = textMeshComponent.text.Replace(" Gems", " 宝石");
         }
+	    }
 		
 		return Instance.ConvertTextIfNeeded(textMeshComponent);
     }
