@@ -87,14 +87,14 @@ class VampyrBehavior : BaseClassBehavior
         if (m_lifeStealOnSpell)
         {
             float heal = ((spellComponent.Damage * MainGameplay.Instance.Datas.VampyrSelfHealPercent[m_lifeStealOnSpellDataIndex] / 100f) - allyDamage);
-            // After Abs the value is never negative, so the else branch always heals.
-            heal = Mathf.Floor(Mathf.Abs(heal));
+            // Rounds the magnitude down and keeps the sign, so a negative value damages the group.
+            heal = Mathf.Sign(heal) * Mathf.Floor(Mathf.Abs(heal));
             if (heal < 0)
             {
                 foreach (var u in groupVampyr.Units)
                 {
                     if (u.Life > MainGameplay.Instance.Datas.VampyrSpellAllyDamage)
-                        u.Hit(heal, HitType.FightNormal, true);
+                        u.Hit(-heal, HitType.FightNormal, true);
                 }
             }
             else
