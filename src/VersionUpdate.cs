@@ -90,6 +90,10 @@ public class VersionUpdate
 				// steps until then.
 				MainMenuScene.ShowConfirmationPanel( "LEADER_REROLL", false, RerollLeaderList, null );
 			}
+			else
+			{
+				NextCheck();
+			}
 		}
 		else
 		{
@@ -109,6 +113,10 @@ public class VersionUpdate
 			if( PlayerGameplay.Instance.LeadersUnlocked.Count > 0 )
 			{
 				RerollLeaderUnique();
+			}
+			else
+			{
+				NextCheck();
 			}
 		}
 		else
@@ -141,6 +149,10 @@ public class VersionUpdate
 		if( m_oldVersion < 104 )
 		{
 			ValidateCrownIntegrity();
+		}
+		else
+		{
+			NextCheck();
 		}
 		while( !m_next )
 		{
