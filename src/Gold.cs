@@ -29,12 +29,11 @@ public class Gold : MonoBehaviour {
         float moveNeeded = Speed * Time.deltaTime;
 
         Vector3 newPos = transform.position;
-        // Snaps onto the destination when this frame's step would overshoot it. The step is scaled
-        // by the remaining offset, so it slows down as it gets closer.
+        // Snaps onto the destination when this frame's step would overshoot it.
         if (moveNeeded >= distance) {
             newPos = Destination;
         } else {
-            newPos += dir * moveNeeded;
+            newPos += (dir / distance) * moveNeeded;
         }
         transform.position = newPos;
 

@@ -29,7 +29,7 @@ public class XP : MonoBehaviour {
         if (moveNeeded >= distance) {
             newPos = Destination;
         } else {
-            newPos += dir * moveNeeded;
+            newPos += (dir / distance) * moveNeeded;
         }
         transform.position = newPos;
 
