@@ -1,3 +1,5 @@
+using System.Collections.Generic;
+using System.Linq;
 using UnityEngine;
 using Xunit;
 
@@ -62,5 +64,42 @@ public class EnemyAITests
 		Assert.Equal(crossing.GroupLifeMax - FightScene.WeakDamage, crossing.GroupLife);
 		Assert.Equal(staying.GroupLifeMax, staying.GroupLife);
 		Assert.Empty(RunScene.Exceptions);
+	}
+
+	[Fact]
+	public void FrogOnTheLastColumnAimsAtItsOwnColumn()
+	{
+		// The frog jumps to the last column and fires at it: one target on each of its three cases.
+		FightScene.StandWithGroup(HeroClass.Warrior, 0);
+		FightScene.Prefab(ResourcesFight.TargetQuadTimed);
+		Bullet bullet = FightScene.Prefab(ResourcesFight.CannonBullet).AddComponent<Bullet>();
+		bullet.SpriteRenderer = bullet.gameObject.AddComponent<SpriteRenderer>();
+		EnemyData data = FightScene.Enemy("AIFrog", FightScene.Sequence(1f, AISequenceAction.JumpTo2, AISequenceAction.Attack1));
+		data.AIParams[0].AttackDefinition.BulletResource = ResourcesFight.CannonBullet;
+		FightScene.StartFight();
+		EngineLoop.RunSeconds(8f);
+
+		RunScene.AssertNoExceptions();
+		List<BoardCase> cases = MainGameplay.Instance.Board.Cases;
+		Vector3[] targets = Object.FindObjectsOfType<Transform>().Where(t => t.name.StartsWith("TargetQuadTimed")).Select(t => t.position).ToArray();
+		Assert.Contains(cases[6].transform.position, targets);
+		Assert.Contains(cases[8].transform.position, targets);
+		Assert.DoesNotContain(cases[5].transform.position, targets);
+	}
+
+	[Fact]
+	public void PoisonGobelinSiegeVolleyEndsInItsBombRain()
+	{
+		// The thrown volley's third bomb and the rain's third column fall past the board's edge;
+		// the rain still comes down on the cases that are there.
+		HeroGroupView group = FightScene.StandWithGroup(HeroClass.Warrior, 4);
+		FightScene.Prefab(ResourcesFight.BombPoisonDrop);
+		EnemyData data = FightScene.Enemy("AIPoisonGobelinSiege", FightScene.Sequence(1f, AISequenceAction.AttackAround0));
+		data.AIParams[0].AttackTypeValue = AttackType.Weak;
+		FightScene.StartFight();
+		EngineLoop.RunSeconds(14f);
+
+		RunScene.AssertNoExceptions();
+		Assert.True(group.GroupLife < group.GroupLifeMax);
 	}
 }
