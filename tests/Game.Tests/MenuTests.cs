@@ -105,6 +105,22 @@ public class MenuTests
 	}
 
 	[Fact]
+	public void SaveFromBeforeVersion20WithoutLeadersIsMigratedThroughTheCrownRecount()
+	{
+		// A player updating from version 0.1.0 (10), with no leaders and 3 crowns but no goal done.
+		VersionUpdate.Instance = new VersionUpdate();
+		VersionUpdate.Instance.Initialize(10);
+		PlayerGameplay.Instance.SetCrowns(3);
+
+		MainMenu();
+		EngineLoop.RunFrames(2);
+
+		Assert.Equal(0, PlayerGameplay.Instance.Crowns);
+		Assert.Equal(0, SaveManager.Instance.LoadGlobal().Crowns);
+		RunScene.AssertNoExceptions();
+	}
+
+	[Fact]
 	public void ClassicModeIsUnlockedFor1000GemsAndSaved()
 	{
 		PlayerGameplay.Instance.AddGems(1500);

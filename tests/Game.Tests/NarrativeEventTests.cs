@@ -40,6 +40,24 @@ public class NarrativeEventTests
 	}
 
 	[Fact]
+	public void UnaffordableThirdOfFourChoicesGivesItsButtonToTheFourthWithItsOwnText()
+	{
+		// The run of the first test; of four choices the third (pay 50) is out of reach, so the
+		// fourth (take 100) is shown on the third button, under its own translation key.
+		RunScene.Run(HeroClass.Warrior, gold: 10);
+		EventScene.Events(EventScene.Event(5, GameEventType.None,
+			EventScene.Choice(false, EventScene.Consequence(GameEventConsequenceType.AddGold, 30)),
+			EventScene.Choice(false, EventScene.Consequence(GameEventConsequenceType.RemoveGold, 5)),
+			EventScene.Choice(false, EventScene.Consequence(GameEventConsequenceType.RemoveGold, 50)),
+			EventScene.Choice(false, EventScene.Consequence(GameEventConsequenceType.AddGold, 100))));
+
+		CanvasEvent canvas = EventScene.StartNode(LocationNode.NodeType.NormalEvent, 24, 5);
+
+		Assert.Equal("~ EVENT_5_CHOICE_4 ~", canvas.Buttons[2].ChoiceTitleElement.TextOnly.text);
+		Assert.Empty(RunScene.Exceptions);
+	}
+
+	[Fact]
 	public void PercentChoiceAppliesOnlyTheConsequenceTheDiceGive()
 	{
 		// The run of the test above; the second choice is a roll with no chance for its first
@@ -78,6 +96,23 @@ public class NarrativeEventTests
 		Assert.Equal(warriors.GroupLifeMax - 10, warriors.GroupLife);
 		Assert.False(tavern.ButtonRest.interactable);
 		Assert.True(MainGameplay.Instance.BackgroundTavern.activeSelf);
+		Assert.Empty(RunScene.Exceptions);
+	}
+
+	[Fact]
+	public void TavernRestIsDisabledInANoHealRun()
+	{
+		// The scene of the test above, with gold to spare, in a run with the NoHeal run effect.
+		HeroGroupView warriors = FightScene.StandWithGroup(HeroClass.Warrior, 4);
+		PlayerGameplay.Instance.SetGold(100);
+		warriors.Units.First().DoDamage(50, HitType.Event);
+		MainGameplay.Instance.StartRunEffect(RunEffectType.NoHeal);
+		RunScene.Prefab<CanvasTavern>(ResourcesCollection.UI, ResourcesUI.CanvasTavern);
+
+		EventScene.Start(GameEventFactory.GetGameEvent(LocationNode.NodeType.Tavern));
+		EngineLoop.Step();
+
+		Assert.False(Object.FindObjectOfType<CanvasTavern>().ButtonRest.interactable);
 		Assert.Empty(RunScene.Exceptions);
 	}
 

@@ -150,6 +150,22 @@ public class RunTests
 	}
 
 	[Fact]
+	public void SavedTripleGoldRunEffectTriplesTheGoldTaken()
+	{
+		// MapScene (see above) for a run saved with the triple-gold run effect; the run starts
+		// with no gold.
+		RunSave save = MapScene.Save(Seed);
+		save.RunEffectIndexes.Add((int)RunEffectType.TripleGold);
+		MapScene.Stand(save);
+		EngineLoop.Step();
+
+		GameplayTools.AddGold(null, 10);
+
+		Assert.Equal(30, PlayerGameplay.Instance.Gold);
+		Assert.Empty(RunScene.Exceptions);
+	}
+
+	[Fact]
 	public void SavedBlessingComesBackWithItsFightsLeftWhichAlreadyHoldTheRelicsBonus()
 	{
 		// MapScene (see above) for a run saved under the more-gold blessing with two fights left,
@@ -251,9 +267,10 @@ public class RunEndTests
 	public void GameOverDeletesTheRunPaysGemsPerFightWithTheRunEffectModifierGivesLeaderXpAndGoesToTheMenu()
 	{
 		// A run saved with a normal and a hard fight won, a run effect worth 1.5 times the gems,
-		// and a warrior leader at level 1 (2 XP to level 2).
+		// a warrior leader at level 1 (2 XP to level 2, 20 to level 3) and the ad manager.
 		CanvasGameOver canvas = RunEnd.Build();
 		LeaderInstance leader = RunEnd.Leader();
+		RunScene.Build<AdManager>("AdManager");
 		RunScene.Build<RunEffectManager>("RunEffectManager", m =>
 			m.RunEffects = new List<RunEffectDescription> { new RunEffectDescription(RunEffectType.TripleGold) { GemModifier = 1.5f } });
 		MainGameplay.Instance.CurrentRunEffectType.Add((int)RunEffectType.TripleGold);
@@ -273,6 +290,13 @@ public class RunEndTests
 		canvas.ClickNextGems();
 		EngineLoop.RunSeconds(3f);
 		Assert.Equal(7, leader.XP);
+		Assert.Equal(2, leader.Level);
+
+		// The player watches the video for double XP (the ad stand-in finishes it at once): the
+		// encounters' XP is given once more.
+		canvas.ClickDoubleXP();
+		EngineLoop.RunSeconds(3f);
+		Assert.Equal(14, leader.XP);
 		Assert.Equal(2, leader.Level);
 
 		canvas.ClickNextLeader();

@@ -84,6 +84,19 @@ public class TranslationTests
 	}
 
 	[Fact]
+	public void EnglishLabelKeepsAHeroNameAndShowsEscapedBracesOnce()
+	{
+		// A label on a canvas; a hero's name, which only Chinese renames, and a text showing braces.
+		Words.Add("EN", "LEADER_MANATOL", "Manatol", "TAP_NEXT", "Tap {{Next}}");
+		TextMeshProUGUI label = RunScene.Build<TextMeshProUGUI>("Label", null, new GameObject("Canvas").transform);
+
+		TranslationBase.SetText(label, "LEADER_MANATOL");
+		Assert.Equal("Manatol", label.text);
+		TranslationBase.SetText(label, "TAP_NEXT");
+		Assert.Equal("Tap {Next}", label.text);
+	}
+
+	[Fact]
 	public void NonLatinLanguageShowsTheLabelThroughAPlainTextUntilALatinOneIsBack()
 	{
 		// TranslationBase's converter prefab (a TextMeshConverter holding its plain Text) and a
