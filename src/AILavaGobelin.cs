@@ -38,8 +38,8 @@ public class AILavaGobelin : BaseAI
         {
             // Assumes every case in this column carries a LavaCaseEffect, which
             // InitializeLavaBoard is expected to provide.
-            LavaCaseEffect lwb = MainGameplay.Instance.Board.GetCaseAt(m_enemy.CurrentCell, i).CurrentEffectOnTile as LavaCaseEffect;
-            lwb.SetState(LavaCaseState.Fractured);
+            LavaCaseEffect lavaEffect = MainGameplay.Instance.Board.GetCaseAt(m_enemy.CurrentCell, i).CurrentEffectOnTile as LavaCaseEffect;
+            lavaEffect.SetState(LavaCaseState.Fractured);
             yield return new WaitForSeconds(IntervalCaseBreak);
         }
     }

@@ -84,11 +84,11 @@ public class AILizardManMassager : BaseAI
             bool allowToSwitchCase = true;
             if (targetCase1.CurrentGroup != null)
             {
-                BoardCase superolipCase = MainGameplay.Instance.Board.GetCaseAt(targetCase1.X + (m_repulseToRight ? 1 : -1), targetCase1.Y);
+                BoardCase caseBeyond = MainGameplay.Instance.Board.GetCaseAt(targetCase1.X + (m_repulseToRight ? 1 : -1), targetCase1.Y);
 
-                if (superolipCase != null && superolipCase.CurrentGroup == null)
+                if (caseBeyond != null && caseBeyond.CurrentGroup == null)
                 {
-                    targetCase1 = superolipCase;
+                    targetCase1 = caseBeyond;
                 }
                 else if (targetCase2 != null && targetCase2.CurrentGroup == null)
                 {

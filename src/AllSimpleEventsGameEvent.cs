@@ -23,12 +23,12 @@ class AllSimpleEventsGameEvent : BaseGameEvent
         // event plays takes effect at the next pass; setting it to Count or beyond ends the loop.
         while (m_localEventID < MainGameplay.Instance.EventDatas.GameEvent.Count)
         {
-            SimpleGameEventInformation eventaa = MainGameplay.Instance.EventDatas.GameEvent[m_localEventID];
+            SimpleGameEventInformation eventInformation = MainGameplay.Instance.EventDatas.GameEvent[m_localEventID];
             // Incremented before the event plays, so a jump chosen during that event is not
             // overwritten when it finishes.
             m_localEventID++;
 
-            yield return gameEvent.DebugTradStart(eventaa);
+            yield return gameEvent.DebugTradStart(eventInformation);
         }
     }
 

@@ -52,20 +52,20 @@ public class BulletSplitCursed : BulletBase, IPooledObject
                 for (int i = 0; i < 2; i++)
 					{
 						Bullet bullet = ResourcesManager.Instance.Instantiate<Bullet>(ResourcesCollection.Fight, ResourcesFight.BulletCerberusSmall);
-						Vector3 zero = Vector3.zero;
+						Vector3 offset = Vector3.zero;
 						if (i == 0)
 						{
-							zero = new Vector3(-0.055f, 0f, 0f);
+							offset = new Vector3(-0.055f, 0f, 0f);
 							bullet.Direction = new Vector2(-1f, 0f);
 							bullet.transform.rotation = Quaternion.Euler(0f, 0f, 90f);
 						}
 						else if (i == 1)
 						{
-							zero = new Vector3(0.055f, 0f, 0f);
+							offset = new Vector3(0.055f, 0f, 0f);
 							bullet.Direction = new Vector2(1f, 0f);
 							bullet.transform.rotation = Quaternion.Euler(0f, 0f, -90f);
 						}
-						bullet.transform.position = base.transform.transform.position + zero;
+						bullet.transform.position = transform.position + offset;
 						bullet.Speed = SplitSpeed;
 						bullet.Damage = SplitDamage;
 					}

@@ -283,7 +283,7 @@ public class DailyRewardManager : MonoBehaviour
         PlayerGameplay.Instance.UpdateGemsVisual(gemCount);
         // Holds the chest's original position, despite the name, so it can be moved back
         // afterwards.
-        Vector3 baseScale = m_chestView.transform.position;
+        Vector3 basePosition = m_chestView.transform.position;
         MainMenuScene.Instance.TextTimerDaily.gameObject.SetActive(false);
         LeanTween.move(m_chestView.gameObject, MainMenuScene.Instance.ChestPlaceHolder.position, 0.5f).setEaseInOutQuad();
         LeanTween.scale(m_chestView.gameObject, Vector3.one*2f, 0.5f);
@@ -312,7 +312,7 @@ public class DailyRewardManager : MonoBehaviour
 
         yield return new WaitForSeconds(0.3f);
         
-        LeanTween.move(m_chestView.gameObject, baseScale, 0.3f).setEaseInOutQuad();
+        LeanTween.move(m_chestView.gameObject, basePosition, 0.3f).setEaseInOutQuad();
         LeanTween.scale(m_chestView.gameObject, Vector3.one, 0.3f);
         yield return new WaitForSeconds(0.3f);
         MainMenuScene.Instance.TextTimerDaily.gameObject.SetActive(true);

@@ -61,17 +61,17 @@ public class LeaderInventoryCanvas : MonoBehaviour {
         // Walks slots from last to first while leaderIndex counts up, so slot i gets data index
         // Count-1-i, matching LeaderIndex when there are six slots.
         for ( int i = LeadersUI.Count - 1; i >= 0; i-- ) {
-            bool locked = false;
+            bool owned = false;
             LeaderData leader = LeaderInformations.Instance.GetLeaderFromClass( heroClass, leaderIndex );
             foreach ( LeaderInstance leaderData in m_orderedLeaders ) {
                 // Ownership is matched by LeaderCapacity; if several owned leaders match, the last
-                // one wins. The flag named locked actually means found.
+                // one wins.
                 if ( leader.LeaderCapacity == leaderData.LeaderCapacity ) {
                     LeadersUI[i].InitializeUnlocked( leaderData, this );
-                    locked = true;
+                    owned = true;
                 }
             }
-            if ( !locked )
+            if ( !owned )
                 LeadersUI[i].InitializeLocked( heroClass, this );
 
             leaderIndex++;

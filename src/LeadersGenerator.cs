@@ -19,10 +19,10 @@ public class LeadersGenerator
 
         // Half of Variation goes to life, the rest to attack, each divided by its cost. Example:
         // Variation 10, LifeCost 2, DamageCost 3 gives life 5/2 = 2.5 and attack 5/3 = 1.67.
-        float var_10 = variation * 0.5f;
-        float vie_final = var_10 / life_cost;
-        float vie_variation = (variation - var_10);
-        float att_final = vie_variation / dmg_cost;
+        float life_variation = variation * 0.5f;
+        float vie_final = life_variation / life_cost;
+        float att_variation = (variation - life_variation);
+        float att_final = att_variation / dmg_cost;
 
         // Whichever stat costs more is rounded down and the other rounded up. With the costs
         // above, life becomes 3 and attack 1. Equal costs take the else branch, so life rounds up
@@ -67,9 +67,9 @@ public class LeadersGenerator
         float cost_life = data.LifeCost;
         float cost_damage = data.DamageCost;
 
-        float stat_damage = variation * 0.5f;
-        float stat_variation = (variation - stat_damage);
-        float att_final = stat_variation / cost_damage;
+        float life_variation = variation * 0.5f;
+        float att_variation = (variation - life_variation);
+        float att_final = att_variation / cost_damage;
 
         if (cost_life > cost_damage)
         {
@@ -95,8 +95,8 @@ public class LeadersGenerator
         float cost_life = data.LifeCost;
         float cost_damage = data.DamageCost;
 
-        float var_10 = variation * 0.5f;
-        float vie_final = var_10 / cost_life;
+        float life_variation = variation * 0.5f;
+        float vie_final = life_variation / cost_life;
 
         if (cost_life > cost_damage)
         {
@@ -125,10 +125,10 @@ public class LeadersGenerator
         float cost_life = data.LifeCost;
         float cost_damage = data.DamageCost;
 
-        float var_10 = variation * 0.5f;
-        float vie_final = var_10 / cost_life;
-        float vie_variation = (variation - var_10);
-        float att_final = vie_variation / cost_damage;
+        float life_variation = variation * 0.5f;
+        float vie_final = life_variation / cost_life;
+        float att_variation = (variation - life_variation);
+        float att_final = att_variation / cost_damage;
 
         if (cost_life > cost_damage)
         {

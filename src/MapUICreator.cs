@@ -165,21 +165,21 @@ public class MapUICreator : MonoBehaviour
                             // rows of two and three give gaps of 0, 15 or 30.
                             float ecart = nodeView.transform.localPosition.x - nextNodeView.transform.localPosition.x;
 
-                            GameObject oh = null;
+                            GameObject linkPrefab = null;
                             if (Mathf.Abs(ecart) < 5)
                             {
-                                oh = PrefabLinkStraight;
+                                linkPrefab = PrefabLinkStraight;
                             }
                             else if (Mathf.Abs(ecart) <= 15)
                             {
-                                oh = PrefabLinkClose;
+                                linkPrefab = PrefabLinkClose;
                             }
                             else
                             {
-                                oh = PrefabLinkNormal;
+                                linkPrefab = PrefabLinkNormal;
                             }
 
-                            GameObject link = Instantiate(oh);
+                            GameObject link = Instantiate(linkPrefab);
 
                             link.transform.SetParent(ParentLink.transform, false);
                             link.transform.localPosition = nodeView.transform.localPosition;

@@ -13,9 +13,7 @@ public class PastilleBtnIndicator : MonoBehaviour
     public void Refresh(bool nativeSize = false)
     {
         bool l_notifHeroes = PlayerGameplay.Instance.NewLeader != null && PlayerGameplay.Instance.NewLeader.Count > 0;
-        // Despite its name, this flag comes from newly unlocked items, and it drives the ITEMS
-        // badge.
-        bool l_notifLeaders = PlayerGameplay.Instance.NewItemsUNlocked != null && PlayerGameplay.Instance.NewItemsUNlocked.Count > 0;
+        bool l_notifItems = PlayerGameplay.Instance.NewItemsUNlocked != null && PlayerGameplay.Instance.NewItemsUNlocked.Count > 0;
         bool l_notifEnemies = PlayerGameplay.Instance.NewEnemyEncounter != null && PlayerGameplay.Instance.NewEnemyEncounter.Count > 0;
         // The general HEROES badge stays hidden until TutorialStep reaches 2; the per-class badges
         // below ignore this.
@@ -26,7 +24,7 @@ public class PastilleBtnIndicator : MonoBehaviour
                 Visual.SetActive(l_notifHeroes && !l_showHeroFirstTuto);
                 break;
             case PastilleType.ITEMS:
-                Visual.SetActive(l_notifLeaders);
+                Visual.SetActive(l_notifItems);
                 break;
             case PastilleType.BESTIAIRE:
                 Visual.SetActive(l_notifEnemies);
@@ -71,7 +69,7 @@ public class PastilleBtnIndicator : MonoBehaviour
                 break;
             case PastilleType.COLLECTION:
                 // The collection badge is the union of the bestiary and item notifications.
-                Visual.SetActive(l_notifEnemies || l_notifLeaders);
+                Visual.SetActive(l_notifEnemies || l_notifItems);
                 break;
             case PastilleType.DAILY_CHALLENGE:
                 Visual.SetActive(PlayerGameplay.Instance.ClassicModeUnlocked && PlayerGameplay.Instance.IsNewDay);

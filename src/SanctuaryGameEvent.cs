@@ -53,11 +53,11 @@ class SanctuaryGameEvent : BaseGameEvent
         information.Text = message;
         information.EventIcon = GameEventIcon.Sanctuary;
 
-        HeroItem rar = ItemsManager.Instance.GetRelic(MainGameplay.Instance.GameHistory.ItemsPowerPool);
+        HeroItem relic = ItemsManager.Instance.GetRelic(MainGameplay.Instance.GameHistory.ItemsPowerPool);
         // The relic is set on the event before its information is initialized, and the same relic
         // is later shown on the canvas.
         m_gameEvent = new Assets.Scripts.GameEvent.SimpleGameEvent(-1);
-        m_gameEvent.SetItem(rar);
+        m_gameEvent.SetItem(relic);
         m_gameEvent.InitializeInformation(information);
 
         //01
@@ -114,7 +114,7 @@ class SanctuaryGameEvent : BaseGameEvent
         CanvasEvent canvasEvent = eventCanvasObject.GetComponentInChildren<CanvasEvent>();
 
         canvasEvent.Initialize(information, m_gameEvent);
-        canvasEvent.InitializeItem(rar);
+        canvasEvent.InitializeItem(relic);
 
         return canvasEvent;
     }

@@ -31,22 +31,22 @@ class Tutorial0GameEvent : BaseGameEvent
         TutorialManager.GameOver = false;
 
         MainGameplayUI.Instance.PanelNormal.SetActive(false);
-        HeroGroupView frenchie = MainGameplay.Instance.GetGroup(HeroClass.FireMagician);
-        HeroGroupView corgi = MainGameplay.Instance.GetGroup(HeroClass.Archer);
-        HeroGroupView pug = MainGameplay.Instance.GetGroup(HeroClass.Warrior);
+        HeroGroupView fireMagicians = MainGameplay.Instance.GetGroup(HeroClass.FireMagician);
+        HeroGroupView archers = MainGameplay.Instance.GetGroup(HeroClass.Archer);
+        HeroGroupView warriors = MainGameplay.Instance.GetGroup(HeroClass.Warrior);
         // Clearing the case and hiding the renderer take these heroes off the board for this
         // encounter; only the warrior is left movable.
-        frenchie.SetCase(null);
-        frenchie.HideRenderer();
-        frenchie.HideBars();
-        corgi.SetCase(null);
-        corgi.HideRenderer();
-        corgi.HideBars();
-        pug.HideBars();
+        fireMagicians.SetCase(null);
+        fireMagicians.HideRenderer();
+        fireMagicians.HideBars();
+        archers.SetCase(null);
+        archers.HideRenderer();
+        archers.HideBars();
+        warriors.HideBars();
         // Stops any running tween on the warrior's first unit so it cannot fight the teleport that
         // follows.
-        LeanTween.cancel(pug.Units.ToArray()[0].gameObject);
-        pug.Teleport(MainGameplay.Instance.Board.GetCaseAt(1, 0));
+        LeanTween.cancel(warriors.Units.ToArray()[0].gameObject);
+        warriors.Teleport(MainGameplay.Instance.Board.GetCaseAt(1, 0));
 
         m_gameplayButtons = new List<BaseBoardItem>();
         // The button goes on board case index 7; registering it below ties its lifetime to the

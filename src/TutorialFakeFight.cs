@@ -34,21 +34,21 @@ class TutorialFakeFight : BaseFightGameEvent
 
         int i = 0;
 
-        HeroGroupView frenchie = MainGameplay.Instance.GetGroup(HeroClass.FireMagician);
-        HeroGroupView corgi = MainGameplay.Instance.GetGroup(HeroClass.Archer);
-        HeroGroupView pug = MainGameplay.Instance.GetGroup(HeroClass.Warrior);
+        HeroGroupView fireMagicians = MainGameplay.Instance.GetGroup(HeroClass.FireMagician);
+        HeroGroupView archers = MainGameplay.Instance.GetGroup(HeroClass.Archer);
+        HeroGroupView warriors = MainGameplay.Instance.GetGroup(HeroClass.Warrior);
 
 
-        frenchie.SetCase(null);
-        frenchie.HideRenderer();
-        frenchie.HideBars();
+        fireMagicians.SetCase(null);
+        fireMagicians.HideRenderer();
+        fireMagicians.HideBars();
 
-        corgi.SetCase(null);
-        corgi.HideRenderer();
-        corgi.HideBars();
-        corgi.HideBars();
-        LeanTween.cancel(pug.Units.ToArray()[0].gameObject);
-        pug.TeleportToCase(MainGameplay.Instance.Board.GetCaseAt(2, 0));
+        archers.SetCase(null);
+        archers.HideRenderer();
+        archers.HideBars();
+        archers.HideBars();
+        LeanTween.cancel(warriors.Units.ToArray()[0].gameObject);
+        warriors.TeleportToCase(MainGameplay.Instance.Board.GetCaseAt(2, 0));
 
         //Apparition du tuto monster
         m_enemy = CreateEnemy(1, EnemyType);
@@ -85,8 +85,8 @@ class TutorialFakeFight : BaseFightGameEvent
 
         MainGameplay.Instance.InGameBonus.ForceDisable();
 
-        pug.HideBars();
-        pug.HideManaBar();
+        warriors.HideBars();
+        warriors.HideManaBar();
 
         m_caseGroups = new BoardCase[3];
         // Slot 0 holds case 6 and the other heroes' slots are null, since those heroes have no
@@ -108,17 +108,17 @@ class TutorialFakeFight : BaseFightGameEvent
                 if (i >= 15)
                     break;
             }
-            if (pug.GetCase().Y == 2)
+            if (warriors.GetCase().Y == 2)
                 break;
 
             if (i < 15)
                 continue;
 
-            if (pug.GetCase().Y != 2)
+            if (warriors.GetCase().Y != 2)
             {
                 // Guides the warrior one step toward (2,2), closing the row gap first.
-                BoardCase boardCase = GetCaseFromGroupToCase(pug, MainGameplay.Instance.Board.GetCaseAt(2, 2));
-                GameObject hand = TutorialFakeFight.TutorialHandMove(pug.GetCase(), boardCase);
+                BoardCase boardCase = GetCaseFromGroupToCase(warriors, MainGameplay.Instance.Board.GetCaseAt(2, 2));
+                GameObject hand = TutorialFakeFight.TutorialHandMove(warriors.GetCase(), boardCase);
                 while (!GroupMoved())
                 {
                     yield return new WaitForSeconds(0.1f);
@@ -147,16 +147,16 @@ class TutorialFakeFight : BaseFightGameEvent
 
 
         yield return new WaitForSeconds(1.5f);
-        frenchie.TeleportToCase(MainGameplay.Instance.Board.GetCaseAt(2, 1));
-        frenchie.ShowRenderer();
-        frenchie.SpawnAnimation();
-        corgi.TeleportToCase(MainGameplay.Instance.Board.GetCaseAt(0, 1));
-        corgi.ShowRenderer();
-        corgi.SpawnAnimation();
-        frenchie.ShowBars();
-        frenchie.ResetMana();
-        corgi.HideManaBar();
-        pug.HideManaBar();
+        fireMagicians.TeleportToCase(MainGameplay.Instance.Board.GetCaseAt(2, 1));
+        fireMagicians.ShowRenderer();
+        fireMagicians.SpawnAnimation();
+        archers.TeleportToCase(MainGameplay.Instance.Board.GetCaseAt(0, 1));
+        archers.ShowRenderer();
+        archers.SpawnAnimation();
+        fireMagicians.ShowBars();
+        fireMagicians.ResetMana();
+        archers.HideManaBar();
+        warriors.HideManaBar();
 
         SoundsManager.PlaySound("event:/SFX/UI/SFX_Player_Teamates_apparition_01");
 
@@ -171,11 +171,11 @@ class TutorialFakeFight : BaseFightGameEvent
         MainGameplay.Instance.Board.GetCaseAt(0, 0).Blocked = false;
         // The game is unpaused so mana fills during play; the extra 100 added after makes sure the
         // spell is ready.
-        while (frenchie.Mana < 100)
+        while (fireMagicians.Mana < 100)
             yield return new WaitForEndOfFrame();
 
-        frenchie.AddMana(100);
-        frenchie.UpdateMana();
+        fireMagicians.AddMana(100);
+        fireMagicians.UpdateMana();
 
         TutorialManager.Instance.PauseGame();
         // Case (0,0) is blocked again, and any hero standing on it is flown to a free case before
@@ -193,7 +193,7 @@ class TutorialFakeFight : BaseFightGameEvent
         m_enemy.ForceLifeUpdate();
 
         // A mana drop below 100 is taken to mean the spell has been cast.
-        while (frenchie.Mana >= 100)
+        while (fireMagicians.Mana >= 100)
         {
             yield return new WaitForEndOfFrame();
         }
