@@ -67,71 +67,71 @@ public class CanvasEvent : MonoBehaviour
 		TranslationBase.SetText(TextDescription, text);
 		int availableChoiceCount = GetAvailableChoiceCount(eventInformation);
 		StartCoroutine(InitializeAnimation(eventInformation));
-		int num = 0;
-		int num2 = 0;
+		int buttonIndex = 0;
+		int choiceIndex = 0;
 		foreach (SimpleQuestChoice choice in eventInformation.Choices)
 		{
 			if (!CheckConsequenceAvailable(choice))
 			{
 				// With four choices available, an unaffordable one landing in the third slot is
 				// skipped, leaving the slot free for the next choice that can be afforded.
-				if (num == 2 && availableChoiceCount == 4)
+				if (buttonIndex == 2 && availableChoiceCount == 4)
 				{
-					num2++;
+					choiceIndex++;
 					continue;
 				}
 				// An unaffordable choice stays visible but greyed out and can't be clicked.
-				Buttons[num].GetComponent<Button>().enabled = false;
-				GraphicsTool.DarkenUIAllChildTextBlack(Buttons[num].transform);
+				Buttons[buttonIndex].GetComponent<Button>().enabled = false;
+				GraphicsTool.DarkenUIAllChildTextBlack(Buttons[buttonIndex].transform);
 			}
 			// A class-limited choice is shown only when the party has that class, and it gets the
 			// blue styling and class icon.
-			bool flag = choice.Condition == GameEventChoiceCondition.ClassCondition && GameplayTools.HasClass(choice.ClassCondition);
-			if (choice.Condition == GameEventChoiceCondition.NoCondition || flag)
+			bool classChoiceAvailable = choice.Condition == GameEventChoiceCondition.ClassCondition && GameplayTools.HasClass(choice.ClassCondition);
+			if (choice.Condition == GameEventChoiceCondition.NoCondition || classChoiceAvailable)
 			{
-				Buttons[num].gameObject.SetActive(true);
+				Buttons[buttonIndex].gameObject.SetActive(true);
 				// Events with a non-negative ID take their text from translation keys; negative
 				// IDs use the raw text stored on the event data.
 				if (eventInformation.ID >= 0)
 				{
-					// num2 counts every choice examined, including hidden class choices, so key
-					// numbering follows the position in the event data and not the button slot.
-					text = $"EVENT_{eventInformation.ID}_CHOICE_{num2 + 1}";
+					// choiceIndex counts every choice examined, including hidden class choices, so
+					// key numbering follows the position in the event data and not the button slot.
+					text = $"EVENT_{eventInformation.ID}_CHOICE_{choiceIndex + 1}";
 				}
 				else
 				{
 					text = choice.Text;
 				}
 				text = $"~ {TranslationBase.Instance.GetTranslationFor(text)} ~";
-				if (flag)
+				if (classChoiceAvailable)
 				{
-					Buttons[num].SetElementsColor(Buttons[num].ColorClassCondition);
-					Buttons[num].ChoiceTitleElement.SetElement(text, HeroInformations.Instance.GetDefaultSprite(choice.ClassCondition));
-					SpriteState spriteState = Buttons[num].ButtonComponent.spriteState;
-					spriteState.pressedSprite = Buttons[num].SpriteClassConditionPressed;
-					Buttons[num].ButtonComponent.spriteState = spriteState;
-					Buttons[num].ImageBackground.sprite = Buttons[num].SpriteClassCondition;
-					Buttons[num].SpriteAnimationComponent.Sprites = ButtonFlipBlue;
+					Buttons[buttonIndex].SetElementsColor(Buttons[buttonIndex].ColorClassCondition);
+					Buttons[buttonIndex].ChoiceTitleElement.SetElement(text, HeroInformations.Instance.GetDefaultSprite(choice.ClassCondition));
+					SpriteState spriteState = Buttons[buttonIndex].ButtonComponent.spriteState;
+					spriteState.pressedSprite = Buttons[buttonIndex].SpriteClassConditionPressed;
+					Buttons[buttonIndex].ButtonComponent.spriteState = spriteState;
+					Buttons[buttonIndex].ImageBackground.sprite = Buttons[buttonIndex].SpriteClassCondition;
+					Buttons[buttonIndex].SpriteAnimationComponent.Sprites = ButtonFlipBlue;
 				}
 				else
 				{
-					Buttons[num].ChoiceTitleElement.SetElement(text);
-					Buttons[num].SpriteAnimationComponent.Sprites = ButtonFlipGrey;
+					Buttons[buttonIndex].ChoiceTitleElement.SetElement(text);
+					Buttons[buttonIndex].SpriteAnimationComponent.Sprites = ButtonFlipGrey;
 				}
 				if (!choice.IsPercentChoice)
 				{
 					if (choice.Consequences.Count > 1)
 					{
-						Buttons[num].ParentAndConsequence.SetActive(true);
-						Buttons[num].ChoiceElementAndLeft.SetElement(ElementFromConsequence(choice.Consequences[0]));
-						Buttons[num].ChoiceElementAndRight.SetElement(ElementFromConsequence(choice.Consequences[1]));
+						Buttons[buttonIndex].ParentAndConsequence.SetActive(true);
+						Buttons[buttonIndex].ChoiceElementAndLeft.SetElement(ElementFromConsequence(choice.Consequences[0]));
+						Buttons[buttonIndex].ChoiceElementAndRight.SetElement(ElementFromConsequence(choice.Consequences[1]));
 						// With two fixed consequences the single-consequence element is hidden,
 						// and both are shown joined together.
-						Buttons[num].HideOnly();
+						Buttons[buttonIndex].HideOnly();
 					}
 					else
 					{
-						Buttons[num].ChoiceElementOnly.SetElement(ElementFromConsequence(choice.Consequences[0]));
+						Buttons[buttonIndex].ChoiceElementOnly.SetElement(ElementFromConsequence(choice.Consequences[0]));
 					}
 				}
 				else if (choice.Consequences.Count < 2)
@@ -140,31 +140,31 @@ public class CanvasEvent : MonoBehaviour
 				}
 				else
 				{
-					Buttons[num].ChoiceElementOnly.gameObject.SetActive(false);
-					Buttons[num].ParentPercentConsequence.SetActive(true);
-					Buttons[num].ChoiceElementPercentLeft.SetElement(ElementFromConsequence(choice.Consequences[0]));
-					Buttons[num].ChoiceElementPercentRight.SetElement(ElementFromConsequence(choice.Consequences[1]));
+					Buttons[buttonIndex].ChoiceElementOnly.gameObject.SetActive(false);
+					Buttons[buttonIndex].ParentPercentConsequence.SetActive(true);
+					Buttons[buttonIndex].ChoiceElementPercentLeft.SetElement(ElementFromConsequence(choice.Consequences[0]));
+					Buttons[buttonIndex].ChoiceElementPercentRight.SetElement(ElementFromConsequence(choice.Consequences[1]));
 					// Chance of the left (first) outcome, after luck bonus and modifier, clamped
 					// to 0..100. Example: 40% base, +10 bonus, x1.2 modifier gives 60, so left
 					// odds are 0.6 and right odds are 0.4.
-					float num3 = Mathf.Clamp((choice.Consequences[0].ConsequencePercent + MainGameplay.Instance.LuckBonus) * MainGameplay.Instance.LuckModifier, 0f, 100f);
-					float num4 = num3 / 100f;
-					float num5 = 1f - num4;
-					float num6 = 1f / (float)SpritesLuckLeft.Count;
+					float leftPercent = Mathf.Clamp((choice.Consequences[0].ConsequencePercent + MainGameplay.Instance.LuckBonus) * MainGameplay.Instance.LuckModifier, 0f, 100f);
+					float leftOdds = leftPercent / 100f;
+					float rightOdds = 1f - leftOdds;
+					float bucketWidth = 1f / (float)SpritesLuckLeft.Count;
 					// Buckets the odds into one of the luck sprites, capped so 100% still maps to
 					// the last sprite. Example: with 5 sprites each bucket is 0.2 wide, so 0.6
 					// gives index 3 and 0.4 gives index 2. The bucket width comes from the left
 					// list, so the right list is read correctly only when both lists have the same
 					// length.
-					int index = Mathf.Min((int)(num4 / num6), SpritesLuckLeft.Count - 1);
-					int index2 = Mathf.Min((int)(num5 / num6), SpritesLuckRight.Count - 1);
-					Buttons[num].ImagePercentConsequence0.sprite = SpritesLuckLeft[index];
-					Buttons[num].ImagePercentConsequence1.sprite = SpritesLuckRight[index2];
+					int leftSpriteIndex = Mathf.Min((int)(leftOdds / bucketWidth), SpritesLuckLeft.Count - 1);
+					int rightSpriteIndex = Mathf.Min((int)(rightOdds / bucketWidth), SpritesLuckRight.Count - 1);
+					Buttons[buttonIndex].ImagePercentConsequence0.sprite = SpritesLuckLeft[leftSpriteIndex];
+					Buttons[buttonIndex].ImagePercentConsequence1.sprite = SpritesLuckRight[rightSpriteIndex];
 				}
-				Buttons[num].Choice = choice;
-				num++;
+				Buttons[buttonIndex].Choice = choice;
+				buttonIndex++;
 				// At most three buttons exist, so any further choices are ignored.
-				if (num == 3)
+				if (buttonIndex == 3)
 				{
 					break;
 				}
@@ -173,9 +173,9 @@ public class CanvasEvent : MonoBehaviour
 			{
 				// Hides the current slot for a class choice the party can't take. The slot index
 				// does not advance, so the next choice reuses it.
-				Buttons[num].gameObject.SetActive(false);
+				Buttons[buttonIndex].gameObject.SetActive(false);
 			}
-			num2++;
+			choiceIndex++;
 		}
 		// The event tutorial runs only during tutorial step 2 of the current adventure, and only
 		// for event 6002.

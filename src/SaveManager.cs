@@ -153,15 +153,15 @@ public class SaveManager : MonoBehaviour
         {
             Debug.Log("save steam: " + streamReader.ReadToEnd());
         }
-        GlobalSave globalSave = this.LoadMemorySave(memory);
-        Debug.Log("Cloud save: " + globalSave.Crowns);
-        GlobalSave globalSave2 = null;
-        // Any failure reading the local save is swallowed, leaving globalSave2 null so the cloud
+        GlobalSave cloudSave = this.LoadMemorySave(memory);
+        Debug.Log("Cloud save: " + cloudSave.Crowns);
+        GlobalSave localSave = null;
+        // Any failure reading the local save is swallowed, leaving localSave null so the cloud
         // copy is taken.
         try
         {
-            globalSave2 = this.LoadGlobal(0);
-            Debug.Log("localSave save: " + globalSave2.Crowns);
+            localSave = this.LoadGlobal(0);
+            Debug.Log("localSave save: " + localSave.Crowns);
         }
         catch
         {
@@ -169,12 +169,12 @@ public class SaveManager : MonoBehaviour
         // The cloud copy wins when there is no readable local save, when it has more crowns, or
         // when its SaveDate parses as later. With fewer crowns a later date still wins, so a newer
         // cloud save with 3 crowns replaces a local one with 5.
-        if (globalSave2 == null || globalSave.Crowns > globalSave2.Crowns || (globalSave.Crowns <= globalSave2.Crowns && DateTime.Parse(globalSave.SaveDate) > DateTime.Parse(globalSave2.SaveDate)))
+        if (localSave == null || cloudSave.Crowns > localSave.Crowns || (cloudSave.Crowns <= localSave.Crowns && DateTime.Parse(cloudSave.SaveDate) > DateTime.Parse(localSave.SaveDate)))
         {
             Debug.Log("override Save");
             // Slot 0 means the current slot here, and reloading afterwards pushes the merged save
             // into PlayerGameplay.
-            this.SaveGlobal(globalSave, 0);
+            this.SaveGlobal(cloudSave, 0);
             this.LoadGlobal();
         }
     }
