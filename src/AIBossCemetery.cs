@@ -49,11 +49,11 @@ public class AIBossCemetery : BaseAI
 
     protected override void InitializeSceneInternal()
     {
-      SpriteRenderer renderer = (SpriteRenderer) null;
+      SpriteRenderer renderer = null;
       this.m_isBoardBlue = true;
       // The tints are fully opaque. Blue is the starting board colour.
-      this.m_blueColor = (Color) new Color32((byte) 46, (byte) 221, byte.MaxValue, byte.MaxValue);
-      this.m_purpleColor = (Color) new Color32(byte.MaxValue, (byte) 46, (byte) 248, byte.MaxValue);
+      this.m_blueColor = new Color32(46, 221, byte.MaxValue, byte.MaxValue);
+      this.m_purpleColor = new Color32(byte.MaxValue, 46, 248, byte.MaxValue);
       int index1 = 0;
       // The board is 3 by 3. The centre case (index 4) gets the colour switch, and the other eight
       // get coloured overlays. index1 counts overlays only, so it lags index2 by one after the
@@ -62,13 +62,13 @@ public class AIBossCemetery : BaseAI
       {
         if (index2 == 4)
         {
-          this.m_switchColorButton = ResourcesManager.Instance.Instantiate(ResourcesCollection.Fight, (Enum) ResourcesFight.SwitchColorButton).GetComponent<SwitchColorButtonBoardItem>();
+          this.m_switchColorButton = ResourcesManager.Instance.Instantiate(ResourcesCollection.Fight, ResourcesFight.SwitchColorButton).GetComponent<SwitchColorButtonBoardItem>();
           this.m_switchColorButton.Initialize(MainGameplay.Instance.Board.Cases[index2], false);
           this.m_switchColorButton.OnSwitch = new Action(this.OnSwitch);
         }
         else
         {
-          renderer = ResourcesManager.Instance.Instantiate(ResourcesCollection.Fight, (Enum) ResourcesFight.TwisterColor).GetComponent<SpriteRenderer>();
+          renderer = ResourcesManager.Instance.Instantiate(ResourcesCollection.Fight, ResourcesFight.TwisterColor).GetComponent<SpriteRenderer>();
           this.m_coloredCases.Add(new TwisterCase(MainGameplay.Instance.Board.Cases[index2], renderer));
           this.m_coloredCases[index1].Initialize();
           // Cases with index2 % 3 == 0 (the first column) have their overlay moved down to -0.51
@@ -84,8 +84,8 @@ public class AIBossCemetery : BaseAI
       this.m_queens[1] = new AIBossCemetery.QueenView(this.m_enemy.SpriteRenderer.transform.Find("VisualQueenTwo").GetComponent<ActorViewStandAlone>(), false);
       // Queen 0 starts in the middle column, matching m_enemyPlacement and m_enemyPos below.
       this.m_queens[0].CurrentCell = 1;
-      this.m_queens[0].SetupLaser(ResourcesManager.Instance.Instantiate<LaserBeam>(ResourcesCollection.Fight, (Enum) ResourcesFight.BossCemeteryQueenLaserBlue), this.GetDamage(this.LaserDamage, false));
-      this.m_queens[1].SetupLaser(ResourcesManager.Instance.Instantiate<LaserBeam>(ResourcesCollection.Fight, (Enum) ResourcesFight.BossCemeteryQueenLaserPink), this.GetDamage(this.LaserDamage, false));
+      this.m_queens[0].SetupLaser(ResourcesManager.Instance.Instantiate<LaserBeam>(ResourcesCollection.Fight, ResourcesFight.BossCemeteryQueenLaserBlue), this.GetDamage(this.LaserDamage, false));
+      this.m_queens[1].SetupLaser(ResourcesManager.Instance.Instantiate<LaserBeam>(ResourcesCollection.Fight, ResourcesFight.BossCemeteryQueenLaserPink), this.GetDamage(this.LaserDamage, false));
       this.m_laserBlue = this.m_queens[0].Laser.GetMaterial();
       this.m_laserPink = this.m_queens[1].Laser.GetMaterial();
       // Queen 1 stays hidden until phase two.
@@ -118,44 +118,40 @@ public class AIBossCemetery : BaseAI
 
     protected override IEnumerator Start()
     {
-      AIBossCemetery aiBossCemetery = this;
-      aiBossCemetery.m_cancelEarly = true;
-      yield return (object) aiBossCemetery.PhaseAIBehavior(aiBossCemetery.ListActions, 50, true);
+      this.m_cancelEarly = true;
+      yield return this.PhaseAIBehavior(this.ListActions, 50, true);
     }
 
     protected override IEnumerator AnimationAttack1()
     {
-      AIBossCemetery aiBossCemetery = this;
-      if (!aiBossCemetery.m_phaseTwo)
+      if (!this.m_phaseTwo)
       {
-        yield return (object) aiBossCemetery.SwitchQueenColor(aiBossCemetery.m_queens[0], true);
+        yield return this.SwitchQueenColor(this.m_queens[0], true);
       }
     }
 
     protected override IEnumerator AnimationAttack3()
     {
-      AIBossCemetery aiBossCemetery = this;
-      if (!aiBossCemetery.m_phaseTwo)
+      if (!this.m_phaseTwo)
       {
         // Random.Range(1, 101) yields 1 to 100, so ChangeColorChances acts as a percentage. A roll
         // only happens while queen 0 matches the board and cannot hurt; 30 means a 30% chance to
         // flip.
-        if (aiBossCemetery.m_queens[0].IsBlue == aiBossCemetery.m_isBoardBlue && UnityEngine.Random.Range(1, 101) <= aiBossCemetery.ChangeColorChances)
-          yield return (object) aiBossCemetery.SwitchQueenColor(aiBossCemetery.m_queens[0], true);
+        if (this.m_queens[0].IsBlue == this.m_isBoardBlue && UnityEngine.Random.Range(1, 101) <= this.ChangeColorChances)
+          yield return this.SwitchQueenColor(this.m_queens[0], true);
       }
     }
 
     protected IEnumerator SwitchQueenColor(AIBossCemetery.QueenView queen, bool anim = true)
     {
-      AIBossCemetery aiBossCemetery = this;
       SoundsManager.PlaySound("event:/SFX/Enemy/bossShadowQueen/SFX_BossShadowQueen_turn_01");
       queen.SwitchColor(anim);
       // The laser material follows the queen's new colour, so the beam shows the colour that
       // decides whether it harms.
-      queen.Laser.SetMaterial(!queen.IsBlue ? aiBossCemetery.m_laserPink : aiBossCemetery.m_laserBlue);
+      queen.Laser.SetMaterial(!queen.IsBlue ? this.m_laserPink : this.m_laserBlue);
       // Without animation the switch is instant and takes no frame.
       if (anim)
-        yield return (object) new WaitForSeconds(1f);
+        yield return new WaitForSeconds(1f);
     }
 
     protected void OnSwitch()
@@ -172,73 +168,69 @@ public class AIBossCemetery : BaseAI
 
     protected override IEnumerator Attack1()
     {
-      AIBossCemetery aiBossCemetery = this;
-      if (!aiBossCemetery.m_phaseTwo)
+      if (!this.m_phaseTwo)
       {
-        yield return (object) aiBossCemetery.CreateColorBullet(aiBossCemetery.m_queens[0]);
+        yield return this.CreateColorBullet(this.m_queens[0]);
       }
       else
       {
-        yield return (object) aiBossCemetery.CreateColorBullet(aiBossCemetery.m_queens[aiBossCemetery.m_queenDancingIndex]);
+        yield return this.CreateColorBullet(this.m_queens[this.m_queenDancingIndex]);
       }
     }
 
     private IEnumerator CreateColorBullet(AIBossCemetery.QueenView queen)
     {
-      AIBossCemetery aiBossCemetery = this;
       queen.PlayAction("Attack");
       SoundsManager.PlaySound("event:/SFX/Enemy/bossShadowQueen/SFX_BossShadowQueen_attack_01");
-      yield return (object) new WaitForSeconds(0.88f);
+      yield return new WaitForSeconds(0.88f);
       // The bullet's colour is fixed from the queen's at the moment of firing, after the 0.88 s
       // wind-up.
-      BulletColor bulletColor = ResourcesManager.Instance.Instantiate(ResourcesCollection.Fight, (Enum) aiBossCemetery.Attack.BulletResource).GetComponent<BulletColor>();
+      BulletColor bulletColor = ResourcesManager.Instance.Instantiate(ResourcesCollection.Fight, this.Attack.BulletResource).GetComponent<BulletColor>();
       bulletColor.transform.position = queen.View.transform.position;
-      bulletColor.Speed = aiBossCemetery.Attack.BulletSpeed;
-      bulletColor.Damager.Damage = aiBossCemetery.GetDamage(aiBossCemetery.Attack.AttackValue, false);
+      bulletColor.Speed = this.Attack.BulletSpeed;
+      bulletColor.Damager.Damage = this.GetDamage(this.Attack.AttackValue, false);
       bulletColor.IsBlue = queen.IsBlue;
-      bulletColor.Initialize(aiBossCemetery, aiBossCemetery.m_isBoardBlue);
+      bulletColor.Initialize(this, this.m_isBoardBlue);
     }
 
     protected override IEnumerator Attack2()
     {
-      AIBossCemetery aiBossCemetery = this;
-      if (!aiBossCemetery.m_phaseTwo)
+      if (!this.m_phaseTwo)
       {
-        yield return (object) aiBossCemetery.LaserAttack(aiBossCemetery.m_queens[0]);
+        yield return this.LaserAttack(this.m_queens[0]);
       }
       else
       {
         // In phase two both lasers fire together. The wait covers queen 1's beam; queen 0's runs
         // on its own.
-        MainGameplay.Instance.StartCoroutine(aiBossCemetery.LaserAttack(aiBossCemetery.m_queens[0]));
-        yield return (object) aiBossCemetery.LaserAttack(aiBossCemetery.m_queens[1]);
+        MainGameplay.Instance.StartCoroutine(this.LaserAttack(this.m_queens[0]));
+        yield return this.LaserAttack(this.m_queens[1]);
       }
     }
 
     private IEnumerator LaserAttack(AIBossCemetery.QueenView queen)
     {
-      AIBossCemetery aiBossCemetery = this;
       queen.Laser.StartLaser();
       queen.SetState("LaserCycle");
       queen.PlayAction("Laser");
-      yield return (object) new WaitForSeconds(0.48f);
+      yield return new WaitForSeconds(0.48f);
       // After 2 s StopLaser ends IsShooting and the loop above, and disables the collider.
-      MainGameplay.Instance.StartCoroutine(aiBossCemetery.StopLaser(queen, 2f));
+      MainGameplay.Instance.StartCoroutine(this.StopLaser(queen, 2f));
       BaseGameEvent.ShakeCameraLittle(0.2f);
       while (queen.Laser.IsShooting())
       {
         // Re-checked every frame, so pressing the switch while the beam is firing turns the
         // laser's harm on or off at once. The beam only hurts when the board's colour differs from
         // this queen's.
-        queen.LaserCollider.enabled = aiBossCemetery.m_isBoardBlue != queen.IsBlue;
+        queen.LaserCollider.enabled = this.m_isBoardBlue != queen.IsBlue;
         queen.Laser.DrawLaser(queen.Laser.transform.position, queen.Laser.transform.position + new Vector3(0.0f, -1f, 0.0f));
-        yield return (object) new WaitForEndOfFrame();
+        yield return new WaitForEndOfFrame();
       }
     }
 
     protected IEnumerator StopLaser(AIBossCemetery.QueenView queen, float delay)
     {
-      yield return (object) new WaitForSeconds(delay);
+      yield return new WaitForSeconds(delay);
       queen.LaserCollider.enabled = false;
       queen.Laser.StopLaser();
       queen.SetIdle();
@@ -246,27 +238,25 @@ public class AIBossCemetery : BaseAI
 
     protected override IEnumerator AttackSpecial1()
     {
-      AIBossCemetery aiBossCemetery = this;
-      if (!aiBossCemetery.m_phaseTwo)
+      if (!this.m_phaseTwo)
       {
-        yield return (object) aiBossCemetery.Wave(aiBossCemetery.m_queens[0]);
+        yield return this.Wave(this.m_queens[0]);
       }
       else
       {
         // In phase two the queens always have opposite colours (queen 1 is matched against queen 0
         // when she appears, and only phase one switches colours). So exactly one queen differs
         // from the board, and that queen casts the wave so it can do harm.
-        int index = aiBossCemetery.m_queens[0].IsBlue != aiBossCemetery.m_isBoardBlue ? 0 : 1;
-        yield return (object) aiBossCemetery.Wave(aiBossCemetery.m_queens[index]);
+        int index = this.m_queens[0].IsBlue != this.m_isBoardBlue ? 0 : 1;
+        yield return this.Wave(this.m_queens[index]);
       }
     }
 
     private IEnumerator Wave(AIBossCemetery.QueenView queen)
     {
-      AIBossCemetery aiBossCemetery = this;
       queen.SetState("WaveCycle");
-      yield return (object) new WaitForSeconds(aiBossCemetery.DelayAnimWave);
-      GameObject gameObject = ResourcesManager.Instance.Instantiate(ResourcesCollection.Fight, (Enum) ResourcesFight.BossWaveCemetery);
+      yield return new WaitForSeconds(this.DelayAnimWave);
+      GameObject gameObject = ResourcesManager.Instance.Instantiate(ResourcesCollection.Fight, ResourcesFight.BossWaveCemetery);
       gameObject.transform.position = new Vector3(0.0f, 2f, 0.0f);
       ActorViewStandAlone[] componentsInChildren = gameObject.GetComponentsInChildren<ActorViewStandAlone>();
       int index1 = 0;
@@ -278,44 +268,43 @@ public class AIBossCemetery : BaseAI
       LeanTween.move(gameObject, new Vector3(0.0f, -2f, 0.0f), 1.5f);
       Collider2D bulletColider = gameObject.GetComponent<Collider2D>();
       BaseGameEvent.ShakeCameraBig(0.2f);
-      yield return (object) new WaitForSeconds(0.5f);
+      yield return new WaitForSeconds(0.5f);
       List<HeroGroupView> groupViewList = new List<HeroGroupView>();
       for (int index2 = 0; index2 < 25; ++index2)
       {
         // Colour is re-checked on each tick, so a switch mid-wave stops or starts damage. The 25
         // ticks of 0.05 s plus the 0.5 s wait above take about 1.75 s, longer than the 1.5 s
         // tween.
-        if (aiBossCemetery.m_isBoardBlue != queen.IsBlue)
+        if (this.m_isBoardBlue != queen.IsBlue)
         {
           foreach (BoardCase boardCase in MainGameplay.Instance.Board.Cases)
           {
-            if (boardCase.Collider.bounds.Intersects(bulletColider.bounds) && (UnityEngine.Object) boardCase.CurrentGroup != (UnityEngine.Object) null && !groupViewList.Contains(boardCase.CurrentGroup))
+            if (boardCase.Collider.bounds.Intersects(bulletColider.bounds) && boardCase.CurrentGroup != null && !groupViewList.Contains(boardCase.CurrentGroup))
             {
               groupViewList.Add(boardCase.CurrentGroup);
-              boardCase.DoDamage(aiBossCemetery.GetDamage(aiBossCemetery.WaveDamage, false));
+              boardCase.DoDamage(this.GetDamage(this.WaveDamage, false));
             }
           }
         }
-        yield return (object) new WaitForSeconds(0.05f);
+        yield return new WaitForSeconds(0.05f);
       }
-      UnityEngine.Object.Destroy((UnityEngine.Object) gameObject);
+      UnityEngine.Object.Destroy(gameObject);
       queen.SetState("Idle");
     }
 
     protected override IEnumerator AnimationAttack2()
     {
-      AIBossCemetery aiBossCemetery = this;
       // A new set is only spawned when no shield is up. There is one shield per column, using that
       // column's x at a fixed height.
-      if (!aiBossCemetery.m_enemy.HasShield)
+      if (!this.m_enemy.HasShield)
       {
-        aiBossCemetery.m_enemy.HasShield = true;
+        this.m_enemy.HasShield = true;
         for (int index = 0; index < 3; ++index)
         {
-          Vector3 enemyPo = aiBossCemetery.m_enemyPos[index];
+          Vector3 enemyPo = this.m_enemyPos[index];
           Vector3 vector3 = new Vector3(enemyPo.x, 0.15f, 0.0f);
-          ColorShield component = ResourcesManager.Instance.Instantiate(ResourcesCollection.Fight, (Enum) ResourcesFight.ColorShield).GetComponent<ColorShield>();
-          component.Initialize(aiBossCemetery, aiBossCemetery.m_isBoardBlue);
+          ColorShield component = ResourcesManager.Instance.Instantiate(ResourcesCollection.Fight, ResourcesFight.ColorShield).GetComponent<ColorShield>();
+          component.Initialize(this, this.m_isBoardBlue);
           component.transform.position = vector3;
           component.View.SetFrame(index);
           // The middle shield is drawn 20 layers above the others.
@@ -328,19 +317,18 @@ public class AIBossCemetery : BaseAI
 
     protected override IEnumerator Attack3()
     {
-      AIBossCemetery aiBossCemetery = this;
       List<BulletHeadColor> bullets = new List<BulletHeadColor>();
       for (int index = 0; index < 2; ++index)
       {
         // Both queens throw even in phase one, while queen 1 is hidden.
-        aiBossCemetery.m_queens[index].SetState("IdleHeadless");
-        aiBossCemetery.m_queens[index].PlayAction("Throw");
+        this.m_queens[index].SetState("IdleHeadless");
+        this.m_queens[index].PlayAction("Throw");
       }
-      yield return (object) new WaitForSeconds(0.8f);
+      yield return new WaitForSeconds(0.8f);
       for (int index = 0; index < 2; ++index)
       {
         BoardCase freeCase = MainGameplay.Instance.Board.GetFreeCase();
-        bullets.Add(aiBossCemetery.CreateHead(aiBossCemetery.m_queens[index], freeCase));
+        bullets.Add(this.CreateHead(this.m_queens[index], freeCase));
         // Damage is held off while the head falls into place.
         bullets[index].Damager.CanUpdate = false;
         Vector3 position = freeCase.transform.position;
@@ -353,33 +341,33 @@ public class AIBossCemetery : BaseAI
       }
       foreach (BoardCase boardCase in MainGameplay.Instance.Board.Cases)
         boardCase.Reserved = false;
-      yield return (object) new WaitForSeconds(0.2f);
+      yield return new WaitForSeconds(0.2f);
       foreach (BulletHeadColor bulletHeadColor in bullets)
       {
         bulletHeadColor.SetColorVisual();
         // Only heads whose colour differs from the board move and deal damage. The other head sits
         // inactive until it is destroyed.
-        if (bulletHeadColor.IsBlue != aiBossCemetery.m_isBoardBlue)
+        if (bulletHeadColor.IsBlue != this.m_isBoardBlue)
           bulletHeadColor.StartMoving();
-        bulletHeadColor.SetActive(bulletHeadColor.IsBlue != aiBossCemetery.m_isBoardBlue);
+        bulletHeadColor.SetActive(bulletHeadColor.IsBlue != this.m_isBoardBlue);
       }
-      yield return (object) new WaitForSeconds(aiBossCemetery.TimeHeadless);
+      yield return new WaitForSeconds(this.TimeHeadless);
       // Walks backwards so RemoveAt does not shift the items still to visit.
       for (int index = bullets.Count - 1; index >= 0; --index)
       {
-        UnityEngine.Object.Destroy((UnityEngine.Object) bullets[index].gameObject);
+        UnityEngine.Object.Destroy(bullets[index].gameObject);
         bullets.RemoveAt(index);
       }
       for (int index = 0; index < 2; ++index)
       {
-        aiBossCemetery.m_queens[index].SetState("Idle");
-        aiBossCemetery.m_queens[index].PlayAction("ThrowReverse");
+        this.m_queens[index].SetState("Idle");
+        this.m_queens[index].PlayAction("ThrowReverse");
       }
     }
 
     private BulletHeadColor CreateHead(AIBossCemetery.QueenView queen, BoardCase boardCase)
     {
-      BulletHeadColor component = ResourcesManager.Instance.Instantiate(ResourcesCollection.Fight, (Enum) ResourcesFight.BulletHeadColor).GetComponent<BulletHeadColor>();
+      BulletHeadColor component = ResourcesManager.Instance.Instantiate(ResourcesCollection.Fight, ResourcesFight.BulletHeadColor).GetComponent<BulletHeadColor>();
       component.SetDamage(this.GetDamage(this.HeadDamage, false));
       component.Speed = this.HeadSpeed;
       component.Damager.DamageInterval = this.DelayHeadDamage;
@@ -391,69 +379,64 @@ public class AIBossCemetery : BaseAI
 
     protected override IEnumerator AttackSpecial3()
     {
-      AIBossCemetery aiBossCemetery = this;
       // Set first so that AnimationAttack1 and AnimationAttack3 stop flipping queen 0's colour
       // from here on.
-      aiBossCemetery.m_phaseTwo = true;
+      this.m_phaseTwo = true;
       // Queen 1 starts pink. If queen 0 is pink, she is flipped to blue without animation, so the
       // two queens never share a colour.
-      if (!aiBossCemetery.m_queens[0].IsBlue)
-        yield return (object) aiBossCemetery.SwitchQueenColor(aiBossCemetery.m_queens[1], false);
-      aiBossCemetery.m_queens[1].SetIdle();
-      aiBossCemetery.m_queens[1].Show();
+      if (!this.m_queens[0].IsBlue)
+        yield return this.SwitchQueenColor(this.m_queens[1], false);
+      this.m_queens[1].SetIdle();
+      this.m_queens[1].Show();
       int newCell = 0;
       // Queen 1 lands on the side opposite queen 0. From the middle, Random.Range(0, 2) yields 0
       // or 1, giving a 50/50 choice between columns 0 and 2.
-      if (aiBossCemetery.m_queens[0].CurrentCell == 0)
+      if (this.m_queens[0].CurrentCell == 0)
         newCell = 2;
-      else if (aiBossCemetery.m_queens[0].CurrentCell == 2)
+      else if (this.m_queens[0].CurrentCell == 2)
         newCell = 0;
       else if (UnityEngine.Random.Range(0, 2) > 0)
         newCell = 2;
-      yield return (object) aiBossCemetery.JumpTo(aiBossCemetery.m_queens[1], newCell);
+      yield return this.JumpTo(this.m_queens[1], newCell);
     }
 
     protected override IEnumerator AttackSpecial2()
     {
-      AIBossCemetery aiBossCemetery = this;
       // Picks the queen whose colour matches the board. JumpToX flips the index before jumping, so
       // the harmful queen moves and Attack1 fires from her.
-      aiBossCemetery.m_queenDancingIndex = aiBossCemetery.m_queens[0].IsBlue == aiBossCemetery.m_isBoardBlue ? 0 : 1;
+      this.m_queenDancingIndex = this.m_queens[0].IsBlue == this.m_isBoardBlue ? 0 : 1;
       yield break;
     }
 
     protected override IEnumerator JumpToX(int x, float jumpDuration = 0.25f)
     {
-      AIBossCemetery aiBossCemetery = this;
       // Toggles between 0 and 1 only. The x argument is ignored; the target is the first column
       // held by neither queen.
-      aiBossCemetery.m_queenDancingIndex = aiBossCemetery.m_queenDancingIndex != 0 ? 0 : 1;
-      yield return (object) aiBossCemetery.JumpTo(aiBossCemetery.m_queens[aiBossCemetery.m_queenDancingIndex], aiBossCemetery.GetFreeCase());
+      this.m_queenDancingIndex = this.m_queenDancingIndex != 0 ? 0 : 1;
+      yield return this.JumpTo(this.m_queens[this.m_queenDancingIndex], this.GetFreeCase());
     }
 
     protected override IEnumerator JumpToXRandom()
     {
-      AIBossCemetery aiBossCemetery = this;
-      int freeCase = aiBossCemetery.GetFreeCase();
+      int freeCase = this.GetFreeCase();
       // The old cell is read before the jump changes it, so in phase two queen 1 takes queen 0's
       // former column and the queens swap places. Queen 0's jump runs as its own coroutine, in
       // parallel.
-      int currentCell = aiBossCemetery.m_queens[0].CurrentCell;
-      MainGameplay.Instance.StartCoroutine(aiBossCemetery.JumpTo(aiBossCemetery.m_queens[0], freeCase));
-      if (aiBossCemetery.m_phaseTwo)
-        yield return (object) aiBossCemetery.JumpTo(aiBossCemetery.m_queens[1], currentCell);
+      int currentCell = this.m_queens[0].CurrentCell;
+      MainGameplay.Instance.StartCoroutine(this.JumpTo(this.m_queens[0], freeCase));
+      if (this.m_phaseTwo)
+        yield return this.JumpTo(this.m_queens[1], currentCell);
     }
 
     protected override IEnumerator JumpToHero(float jumpDuration = 0.25f, bool target = false)
     {
-      AIBossCemetery aiBossCemetery = this;
       List<int> intList = new List<int>();
       foreach (HeroGroupView playerGroup in MainGameplay.Instance.PlayerGroups)
         intList.Add(playerGroup.GetCase().X);
       if (intList.Count != 0)
-        yield return (object) aiBossCemetery.JumpTo(aiBossCemetery.m_queens[0], intList[UnityEngine.Random.Range(0, intList.Count)]);
+        yield return this.JumpTo(this.m_queens[0], intList[UnityEngine.Random.Range(0, intList.Count)]);
       else
-        yield return (object) aiBossCemetery.JumpTo(aiBossCemetery.m_queens[0], 1);
+        yield return this.JumpTo(this.m_queens[0], 1);
     }
 
     /// <summary>

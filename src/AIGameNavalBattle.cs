@@ -1,4 +1,3 @@
-using System;
 using System.Collections.Generic;
 using System.Collections;
 using UnityEngine;
@@ -42,7 +41,7 @@ public class AIGameNavalBattle : BaseAI
 
     protected override void InitializeSceneInternal()
     {
-        var go = ResourcesManager.Instance.Instantiate(ResourcesCollection.Fight, (Enum)ResourcesFight.BoardNaval);
+        var go = ResourcesManager.Instance.Instantiate(ResourcesCollection.Fight, ResourcesFight.BoardNaval);
         // Case 4 is the centre of the 3x3 board, so the naval overlay is centred on it.
         go.transform.position = MainGameplay.Instance.Board.Cases[4].transform.position;
         AddGameplayGameObject(go);
@@ -329,7 +328,7 @@ public class AIGameNavalBattle : BaseAI
 
     private void CreateBullet(BoardCase boardCase)
     {
-        BulletAreaCase bullet = ResourcesManager.Instance.Instantiate<BulletAreaCase>(ResourcesCollection.Fight, (Enum)Attack.BulletResource);
+        BulletAreaCase bullet = ResourcesManager.Instance.Instantiate<BulletAreaCase>(ResourcesCollection.Fight, Attack.BulletResource);
         bullet.Damage = GetDamage(Attack.AttackValue, false);
         bullet.SetDestination(boardCase);
         // The bullet spawns 5 units above its square and travels down to it.

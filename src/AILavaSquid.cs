@@ -38,9 +38,9 @@ public class AILavaSquid : BaseAI
 		InitializeLavaBoardGroup();
 		// These children must exist under the sprite renderer, or the Find result is null and the
 		// call throws.
-		m_tentacleSmall = ((Component)((Component)m_enemy.SpriteRenderer).transform.Find("TentacleSmall")).GetComponentInChildren<SpriteAnimation>();
-		m_tentacleMedium = ((Component)((Component)m_enemy.SpriteRenderer).transform.Find("TentacleMedium")).GetComponentInChildren<SpriteAnimation>();
-		m_tentacleBig = ((Component)((Component)m_enemy.SpriteRenderer).transform.Find("TentacleBig")).GetComponentInChildren<SpriteAnimation>();
+		m_tentacleSmall = m_enemy.SpriteRenderer.transform.Find("TentacleSmall").GetComponentInChildren<SpriteAnimation>();
+		m_tentacleMedium = m_enemy.SpriteRenderer.transform.Find("TentacleMedium").GetComponentInChildren<SpriteAnimation>();
+		m_tentacleBig = m_enemy.SpriteRenderer.transform.Find("TentacleBig").GetComponentInChildren<SpriteAnimation>();
 		for (int i = 0; i < 9; i++)
 		{
 			m_steamView[i] = ResourcesManager.Instance.Instantiate(ResourcesCollection.Fight, ResourcesFight.SteamFX).GetComponent<ActorViewStandAlone>();
@@ -92,8 +92,8 @@ public class AILavaSquid : BaseAI
 				yield break;
 			}
 			tentacle.IsPlaying = false;
-			((Component)tentacle).transform.parent.position = new Vector3(((Component)boardCase).transform.position.x, ((Component)m_enemy).transform.position.y, 0f);
-			((Component)((Component)tentacle).transform.parent).gameObject.SetActive(true);
+			tentacle.transform.parent.position = new Vector3(boardCase.transform.position.x, m_enemy.transform.position.y, 0f);
+			tentacle.transform.parent.gameObject.SetActive(true);
 			tentacle.PlayOnce();
 			// Started on MainGameplay so the steam clearing runs alongside this attack.
 			MainGameplay.Instance.StartCoroutine(PierceSteam(rnd, y));
@@ -104,7 +104,7 @@ public class AILavaSquid : BaseAI
 			if (y == -1)
 			{
 				boardCase = MainGameplay.Instance.Board.GetCaseAt(rnd, 0);
-				if ((Object)boardCase.CurrentGroup != (Object)null)
+				if (boardCase.CurrentGroup != null)
 				{
 					y = 0;
 				}
@@ -120,20 +120,20 @@ public class AILavaSquid : BaseAI
 					group = null;
 					boardCase.DestroyShield();
 				}
-				if ((Object)group != (Object)null && group.CanAvoidAttack)
+				if (group != null && group.CanAvoidAttack)
 				{
 					group = null;
 				}
 				// A group takes priority over an item on the same case. Only one of them is
 				// lifted.
-				if ((Object)group != (Object)null)
+				if (group != null)
 				{
 					group.StartStun();
-					group.MoveFly(((Component)tentacle).transform.parent.position + Vector3.up * 0.2f, 0.45f);
+					group.MoveFly(tentacle.transform.parent.position + Vector3.up * 0.2f, 0.45f);
 				}
-				else if ((Object)blockable != (Object)null)
+				else if (blockable != null)
 				{
-					blockable.Move(((Component)tentacle).transform.parent.position + Vector3.up * 0.2f, 0.45f);
+					blockable.Move(tentacle.transform.parent.position + Vector3.up * 0.2f, 0.45f);
 					// The item is disabled while it is carried, then destroyed after 0.15 s.
 					blockable.enabled = false;
 				}
@@ -141,19 +141,19 @@ public class AILavaSquid : BaseAI
 			yield return new WaitForSeconds(0.15f);
 			if (y != -1)
 			{
-				if ((Object)group != (Object)null)
+				if (group != null)
 				{
 					group.HideBars();
 				}
-				else if ((Object)blockable != (Object)null)
+				else if (blockable != null)
 				{
-					Object.Destroy(((Component)blockable).gameObject);
+					Object.Destroy(blockable.gameObject);
 				}
 			}
 			yield return new WaitForSeconds(0.03f);
 			// The grabbed group is thrown to a free case, shown again, and only damaged once its
 			// move has finished, so the hit lands where it lands.
-			if ((Object)group != (Object)null)
+			if (group != null)
 			{
 				yield return new WaitForSeconds(0.3f);
 				boardCase = MainGameplay.Instance.Board.GetFreeCase();
@@ -168,7 +168,7 @@ public class AILavaSquid : BaseAI
 				group.AreaDamage(GetDamage(Attack.AttackValue), false, true);
 			}
 			yield return new WaitForSeconds(0.5f);
-			((Component)((Component)tentacle).transform.parent).gameObject.SetActive(false);
+			tentacle.transform.parent.gameObject.SetActive(false);
 			if (m_enemy != null)
 			{
 				m_enemy.PlayAction("AttackToStatic");
@@ -210,28 +210,26 @@ public class AILavaSquid : BaseAI
 	{
 		int num = 0;
 		SoundsManager.PlaySound("event:/SFX/Enemy/lavaSquid/SFX_LavaSquid_attack_smokeBomb_01");
-		ActorViewStandAlone[] steamView = m_steamView;
-		foreach (ActorViewStandAlone obj in steamView)
+		foreach (ActorViewStandAlone obj in m_steamView)
 		{
 			obj.SetState("Idle");
 			obj.SetRandomFrame();
 			obj.PlayAction("Show");
-			((Component)obj).transform.position = ((Component)MainGameplay.Instance.Board.Cases[num]).transform.position;
+			obj.transform.position = MainGameplay.Instance.Board.Cases[num].transform.position;
 			num++;
 		}
 	}
 
 	private void HideSteam()
 	{
-		ActorViewStandAlone[] steamView = m_steamView;
-		foreach (ActorViewStandAlone actorViewStandAlone in steamView)
+		foreach (ActorViewStandAlone actorViewStandAlone in m_steamView)
 		{
 			if (actorViewStandAlone.CurrentState.Name != "Hided")
 			{
 				actorViewStandAlone.SetState("Hided");
 				actorViewStandAlone.PlayAction("Hide");
 				// Hidden steam also sinks 0.1 units over 0.4 s.
-				LeanTween.moveLocalY(((Component)actorViewStandAlone).gameObject, ((Component)actorViewStandAlone).transform.localPosition.y - 0.1f, 0.4f);
+				LeanTween.moveLocalY(actorViewStandAlone.gameObject, actorViewStandAlone.transform.localPosition.y - 0.1f, 0.4f);
 			}
 		}
 	}
@@ -243,14 +241,14 @@ public class AILavaSquid : BaseAI
 		for (int num = 2; num >= 0; num--)
 		{
 			BoardCase caseAt = MainGameplay.Instance.Board.GetCaseAt(caseX, num);
-			if ((Object)caseAt.CurrentGroup != (Object)null)
+			if (caseAt.CurrentGroup != null)
 			{
 				return num;
 			}
-			if ((Object)caseAt.CurrentItemOnTile != (Object)null)
+			if (caseAt.CurrentItemOnTile != null)
 			{
-				BlockableBoardItem component = ((Component)caseAt.CurrentItemOnTile).GetComponent<BlockableBoardItem>();
-				if ((Object)component == (Object)null)
+				BlockableBoardItem component = caseAt.CurrentItemOnTile.GetComponent<BlockableBoardItem>();
+				if (component == null)
 				{
 					return num;
 				}
@@ -261,12 +259,11 @@ public class AILavaSquid : BaseAI
 
 	public override void Clean()
 	{
-		ActorViewStandAlone[] steamView = m_steamView;
-		foreach (ActorViewStandAlone actorViewStandAlone in steamView)
+		foreach (ActorViewStandAlone actorViewStandAlone in m_steamView)
 		{
 			// The steam views created in BeforeStart are not parented to the enemy, so they are
 			// destroyed here.
-			Object.Destroy((Object)((Component)actorViewStandAlone).gameObject);
+			Object.Destroy(actorViewStandAlone.gameObject);
 		}
 	}
 }

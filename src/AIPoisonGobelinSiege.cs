@@ -40,7 +40,7 @@ public class AIPoisonGobelinSiege : BaseAI
 
         Vector3 start = MainGameplay.Instance.Board.Cases[index].transform.position - new Vector3(0.2f, 0, 0);
 
-        GameObject go = ResourcesManager.Instance.Instantiate(ResourcesCollection.Fight, ResourcesFight.BombPoisonDrop) as GameObject;
+        GameObject go = ResourcesManager.Instance.Instantiate(ResourcesCollection.Fight, ResourcesFight.BombPoisonDrop);
         go.transform.position = start;
         LeanTween.moveX(go, MainGameplay.Instance.Board.Cases[index + 1].transform.position.x - 2, 1);
         LeanTween.moveY(go, go.transform.position.y + 1, 0.5f).setLoopPingPong(1);

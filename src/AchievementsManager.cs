@@ -248,8 +248,8 @@ public class AchievementsManager : MonoBehaviour
         CheckValueThenValidate(AchievementType.GoldGain, ProgressTracker.GoldGainedRun);
         CheckValueThenValidate(AchievementType.GoldGainSeveralRun, ProgressTracker.GoldGainedTotal);
         // Seconds are floored, e.g. 59.9 counts as 59 against the limit.
-        CheckValueThenValidate(AchievementType.BeatAdventureTimer, (int)Mathf.FloorToInt(ProgressTracker.GetTimerValue(AchievementsProgressTracker.TimerType.Adventure)));
-        CheckValueThenValidate(AchievementType.BeatBossTimer, (int)Mathf.FloorToInt(ProgressTracker.GetTimerValue(AchievementsProgressTracker.TimerType.Boss)));
+        CheckValueThenValidate(AchievementType.BeatAdventureTimer, Mathf.FloorToInt(ProgressTracker.GetTimerValue(AchievementsProgressTracker.TimerType.Adventure)));
+        CheckValueThenValidate(AchievementType.BeatBossTimer, Mathf.FloorToInt(ProgressTracker.GetTimerValue(AchievementsProgressTracker.TimerType.Boss)));
         CheckValueThenValidate(AchievementType.DamageTakenRun, ProgressTracker.DamageTaken);
         CheckValueThenValidate(AchievementType.MoreThanXHeroInGroup, GameplayTools.GetHighestHeroCount());
         CheckValueThenValidate(AchievementType.MoreThanXHeroTotal, GameplayTools.GetAllGroupHeroesCount());

@@ -366,7 +366,7 @@ public class AchievementsProgressTracker
 
         // The adventure time is truncated to whole seconds, so a reload drops the fraction, e.g.
         // 42.7 s resumes at 42.
-        SetAchievementProgress(AchievementType.BeatAdventureTimer, (int)Mathf.FloorToInt(m_adventureTimer.GetValue()));
+        SetAchievementProgress(AchievementType.BeatAdventureTimer, Mathf.FloorToInt(m_adventureTimer.GetValue()));
         SetAchievementProgress(AchievementType.GoldGain, m_goldGainedRun);
         SetAchievementProgress(AchievementType.GoldGainSeveralRun, m_goldGainedTotal);
         SetAchievementProgress(AchievementType.DamageTakenRun, m_damageTaken);
@@ -449,11 +449,11 @@ public class AchievementsProgressTracker
             case AchievementType.BeatBossTimer:
                 if (m_bossTimer == null)
                     m_bossTimer = new GenericTimer(AchievementsProgressTracker.TimerType.Boss);
-                return (int)Mathf.FloorToInt(m_bossTimer.GetValue());
+                return Mathf.FloorToInt(m_bossTimer.GetValue());
             case AchievementType.BeatAdventureTimer:
                 if (m_adventureTimer == null)
                     m_adventureTimer = new GenericTimer(AchievementsProgressTracker.TimerType.Adventure);
-                return (int)Mathf.FloorToInt(m_adventureTimer.GetValue());
+                return Mathf.FloorToInt(m_adventureTimer.GetValue());
             case AchievementType.GoldGain:
                 return m_goldGainedRun;
             case AchievementType.GoldGainSeveralRun:

@@ -93,7 +93,6 @@ public class BaseCapacity
     {
         float value = this.Description.Value;
         // Fills the {0} placeholder from the Description's Value, not from m_value.
-        string empty = this.Description.Description.Replace("{0}", value.ToString());
-        return empty;
+        return this.Description.Description.Replace("{0}", value.ToString());
     }
 }

@@ -1,4 +1,3 @@
-using System;
 using UnityEngine;
 
 /// <summary>
@@ -94,7 +93,7 @@ public class BulletSplitCursed : BulletBase, IPooledObject
 		// Destroy is deferred to the end of the frame, so transform.position below still reads the
 		// ball's last position.
 		Destroy (gameObject);
-		GameObject impact = ResourcesManager.Instance.Instantiate (ResourcesCollection.Fight, (Enum)ResourcesFight.ExplosionBullet);
+		GameObject impact = ResourcesManager.Instance.Instantiate (ResourcesCollection.Fight, ResourcesFight.ExplosionBullet);
 		impact.transform.position = transform.position;
 	}
 	public void ResetPooledObject()

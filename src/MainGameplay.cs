@@ -693,7 +693,7 @@ public class MainGameplay : MonoBehaviour
         }
 
         // The remaining time is reported in whole seconds, or -1 when the fight ran out of time.
-        int fightTimerSec = (int)Mathf.FloorToInt(m_fightTimer);
+        int fightTimerSec = Mathf.FloorToInt(m_fightTimer);
         if (m_endOfTime)
         {
             fightTimerSec = -1;

@@ -24,7 +24,7 @@ public class OrbitingCompagnon : CompanionEntity
 
 		// Delay varies by ±0.25s so several companions do not fire on the same frame.
 		m_attackDelay = AttackDelay + Random.Range(-0.25f, 0.25f);
-        m_projectilePrefab = ResourcesManager.Instance.GetResource(ResourcesCollection.Fight, AttackResource) as GameObject;
+        m_projectilePrefab = ResourcesManager.Instance.GetResource(ResourcesCollection.Fight, AttackResource);
     }
 
     public override void Update()

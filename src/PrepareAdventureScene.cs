@@ -172,7 +172,6 @@ public class PrepareAdventureScene : MonoBehaviour
 
     public void ShowClassInformation(int index)
     {
-        bool flag = true;
         // Ignores clicks while a panel is still sliding, so two routines never move panels at the
         // same time.
         if (m_inAnim)
@@ -182,7 +181,7 @@ public class PrepareAdventureScene : MonoBehaviour
         // nothing.
         if(m_isTutorial)
         {
-            if (index != 2 || m_clickTutorial == flag)
+            if (index != 2 || m_clickTutorial == true)
                 return;
             m_clickTutorial = true;
         }
