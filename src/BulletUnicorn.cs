@@ -39,7 +39,7 @@ public class BulletUnicorn : BulletBase, IPooledObject
 	{
 		this.m_offset = new Vector3(0f, 0.05f, 0f);
 		// Range with ints excludes the upper bound, so this picks one of the four directions.
-		this.m_direction = (BulletUnicorn.Direction)UnityEngine.Random.Range(0, 4);
+		this.m_direction = (BulletUnicorn.Direction)UnityEngine.Random.Range(0, m_directionCount);
 		this.m_currentCase = boardCase;
 		this.m_noTargetAction = noTarget;
 		this.Damager.CanUpdate = false;

@@ -22,7 +22,7 @@ public class InputController
 		{
 			return;
 		}
-		if (InputsManager.Instance.InputScreen0.OnUp && InputsManager.Instance.InputScreen0.PressedTimer < 0.5f && this.DistanceTouch() < 0.2f)
+		if (InputsManager.Instance.InputScreen0.OnUp && InputsManager.Instance.InputScreen0.PressedTimer < 0.5f && this.DistanceTouch() < MinDistanceTouchToMove)
 		{
 			Vector3 vector = Camera.main.ScreenToWorldPoint((Vector3)InputsManager.Instance.InputScreen0.Position);
 			vector.z = 0f;
@@ -37,7 +37,7 @@ public class InputController
 		{
 			this.OnClick(true, false, (Vector3)InputsManager.Instance.InputScreen0.Position);
 		}
-		else if (InputsManager.Instance.InputScreen0.IsDown && InputsManager.Instance.InputScreen0.PressedTimer < 0.5f && this.DistanceTouch() < 0.2f)
+		else if (InputsManager.Instance.InputScreen0.IsDown && InputsManager.Instance.InputScreen0.PressedTimer < 0.5f && this.DistanceTouch() < MinDistanceTouchToMove)
 		{
 			if (this.m_selectedGroup == null)
 			{

@@ -216,19 +216,19 @@ public class PlayerGameplay
     {
         // Volumes are stored as thousandths: 0.75 is kept as 750. Reading clamps to 0..1, so
         // stored values above 1000 read as 1.
-        get => Mathf.Clamp01((float) m_musicVolume / 1000f);
+        get => Mathf.Clamp01((float) m_musicVolume / m_volumeMultiplicatorToIntFrom01);
         set
         {
             // The cast truncates, so 0.7559 is stored as 755.
-            m_musicVolume = ((int)(value * 1000f));
+            m_musicVolume = ((int)(value * m_volumeMultiplicatorToIntFrom01));
         }
     }
     public float SoundVolume
     {
-        get => Mathf.Clamp01((float) m_soundVolume / 1000f);
+        get => Mathf.Clamp01((float) m_soundVolume / m_volumeMultiplicatorToIntFrom01);
         set
         {
-            m_soundVolume = ((int)(value * 1000f));
+            m_soundVolume = ((int)(value * m_volumeMultiplicatorToIntFrom01));
         }
     }
 
@@ -742,8 +742,8 @@ public class PlayerGameplay
         {
             PlayerPrefs.SetInt("SoundSettingsSet", 1);
             PlayerPrefs.Save();
-            m_musicVolume = 1000;
-            m_soundVolume = 1000;
+            m_musicVolume = m_volumeMultiplicatorToIntFrom01;
+            m_soundVolume = m_volumeMultiplicatorToIntFrom01;
         }
 
         globalSave.MusicVolume = m_musicVolume;
