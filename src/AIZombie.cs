@@ -53,37 +53,37 @@ public class AIZombie : BaseAI
     public override void BackstageInitialisation()
     {
         this.m_enemy.SpriteRenderer.sprite = null;
-        Transform childIndex = this.m_enemy.transform.Find("VisualZombie(Clone)");
-        GameObject gameObject = childIndex.Find("ZombieTemplate").gameObject;
-        List<Transform> list = new List<Transform>();
+        Transform zombieVisual = this.m_enemy.transform.Find("VisualZombie(Clone)");
+        GameObject zombieTemplate = zombieVisual.Find("ZombieTemplate").gameObject;
+        List<Transform> slots = new List<Transform>();
         // The visual must have at least MaxZombiePositions children, the first of which are the
         // position slots.
         for (int i = 0; i < this.MaxZombiePositions; i++)
         {
-            list.Add(childIndex.GetChild(i));
+            slots.Add(zombieVisual.GetChild(i));
         }
-        this.Shuffle<Transform>(list);
+        this.Shuffle<Transform>(slots);
         // Upper bound is exclusive for ints, so +1 makes MaxZombieCount reachable.
         this.m_zombieCount = UnityEngine.Random.Range(this.MinZombieCount, this.MaxZombieCount + 1);
         for (int i = 0; i < this.m_zombieCount; i++)
         {
-            this.m_zombies.Add(GameObject.Instantiate<GameObject>(gameObject).GetComponent<ActorViewStandAlone>());
+            this.m_zombies.Add(GameObject.Instantiate<GameObject>(zombieTemplate).GetComponent<ActorViewStandAlone>());
             // Zombies beyond the shuffled slot count keep their spawn transform instead of taking
             // a slot.
-            if (i < list.Count)
+            if (i < slots.Count)
             {
-                this.m_zombies[i].transform.SetParent(list[i].transform, false);
+                this.m_zombies[i].transform.SetParent(slots[i].transform, false);
                 this.m_zombies[i].transform.localPosition = new Vector3(0f, 0.05f, 0f);
             }
         }
-        List<ColorModifier> list2 = new List<ColorModifier>();
-        foreach (ActorViewStandAlone current in this.m_zombies)
+        List<ColorModifier> bodies = new List<ColorModifier>();
+        foreach (ActorViewStandAlone zombie in this.m_zombies)
         {
-            list2.Add(current.GetComponent<ColorModifier>());
+            bodies.Add(zombie.GetComponent<ColorModifier>());
         }
-        this.m_enemy.AddBodies(list2);
+        this.m_enemy.AddBodies(bodies);
         // The template is hidden only after cloning, so the clones stay active.
-        gameObject.SetActive(false);
+        zombieTemplate.SetActive(false);
     }
 
     public override void BeforeStart()
