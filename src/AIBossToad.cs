@@ -200,10 +200,10 @@ public class AIBossToad : BaseAI
 					direction.Normalize();
 
 					float speed = bubble.GetComponent<BounceBullet>().Speed;
-					// Travel time for the bubble to go from the collision point to the camera's
-					// right edge along its normalized direction. The value is then scaled to pick
-					// the blink and hit delay.
-					float time = (end.x - collisionPoint.x) / (direction.x * speed);
+					// Travel time for the bubble to cover the distance from the collision point to
+					// the camera's right edge. The value is then scaled to pick the blink and hit
+					// delay.
+					float time = (end.x - collisionPoint.x) / speed;
 					Vector3 pos = direction * speed * time + collisionPoint;
 
 					float angle = Vector3.Angle(Vector3.right, end - start) + 5.0f;

@@ -91,8 +91,7 @@ public class AILavaElemental : BaseAI
         // The enemy cannot be hit while standing on the board; MoveTo(Vector3) restores this.
         m_enemy.Attackable = false;
 
-        // LockCase only takes an unblocked case; if it is already blocked, m_boardCase is left as
-        // it was.
+        // LockCase only takes an unblocked case; if it is already blocked, the enemy holds no case.
         LockCase(boardCase);
 
         m_enemy.transform.position = boardCase.transform.position + new Vector3(0f, -0.1f, 0f);
@@ -147,6 +146,7 @@ public class AILavaElemental : BaseAI
     {
         if (m_boardCase != null)
             m_boardCase.Blocked = false;
+        m_boardCase = null;
     }
 
     void LockCase(BoardCase boardCase)

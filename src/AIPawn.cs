@@ -130,6 +130,7 @@ public class AIPawn : BaseAI
         if (m_currentCase != null)
         {
             m_currentCase.Blocked = false;
+            m_currentCase = null;
         }
     }
 
@@ -140,8 +141,7 @@ public class AIPawn : BaseAI
             return;
         }
 
-        // A case already blocked is not taken, and m_currentCase keeps pointing at the earlier
-        // one.
+        // A case already blocked is not taken, and the enemy holds no case until its next lock.
         if(boardCase.Blocked == false)
         {
             boardCase.Blocked = true;

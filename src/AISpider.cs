@@ -103,6 +103,7 @@ public class AISpider : BaseAI
 
         bomb.transform.position = position;
         bomb.BoardCase = boardCase;
+        bomb.Damage = GetDamage(Attack.AttackValue);
 
         LeanTween.move(bomb.gameObject, boardCase.transform.position, 0.3f).setEaseInOutCubic();
         // Ping-pong lift of 0.4 over 0.15 seconds each way fills the 0.3 second flight, giving an

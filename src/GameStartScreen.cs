@@ -380,6 +380,9 @@ public class GameStartScreen : MonoBehaviour
 
     private IEnumerator SkipRoutine()
     {
+        // The main cinematic is stopped first so its loops cannot run the scripted phases again
+        // alongside this routine, nor end by deactivating this object during the fade.
+        StopCoroutine(m_cinematic);
         SoundsManager.CanChangeMusic = true;
         SoundsManager.PlayMusic(MusicListManager.Instance.MusicMenu, false, false, false);
         foreach (var instance in m_soundInstances)
@@ -399,9 +402,6 @@ public class GameStartScreen : MonoBehaviour
         Phases[0].gameObject.SetActive(false);
         Phases[1].gameObject.SetActive(false);
         TitlePanel.gameObject.SetActive(false);
-        // The main cinematic is stopped after the fade so its loops cannot run the scripted phases
-        // again alongside this routine.
-        StopCoroutine(m_cinematic);
         KingEnd();
         yield return StartCoroutine(RemoveBlackBands());
         Screen.sleepTimeout = SleepTimeout.SystemSetting;

@@ -102,4 +102,78 @@ public class EnemyAITests
 		RunScene.AssertNoExceptions();
 		Assert.True(group.GroupLife < group.GroupLifeMax);
 	}
+
+	[Fact]
+	public void PawnLeavesAloneTheCaseAnotherUnitTookAfterItsHops()
+	{
+		// The pawn hops down its column (cases 5, 4 and 3), off the board and back. Once it is
+		// back, another unit takes case 3, the last the pawn held; its next round of hops leaves
+		// that case blocked.
+		FightScene.StandWithGroup(HeroClass.Warrior, 2);
+		FightScene.Prefab(ResourcesFight.TargetNaval);
+		FightScene.Enemy("AIPawn", FightScene.Sequence(1f, AISequenceAction.Attack1)).AIParams.Add(new FieldData());
+		FightScene.StartFight();
+		EnemyView pawn = Object.FindObjectOfType<EnemyView>();
+		BoardCase lastHeld = MainGameplay.Instance.Board.Cases[3];
+		foreach (bool attackable in new[] { true, false, true })
+		{
+			Assert.True(EngineLoop.RunUntil(() => pawn.Attackable == attackable, 1200));
+		}
+
+		lastHeld.Blocked = true;
+		Assert.True(EngineLoop.RunUntil(() => !pawn.Attackable, 1200));
+		Assert.True(EngineLoop.RunUntil(() => pawn.Attackable, 1200));
+
+		Assert.True(lastHeld.Blocked);
+		RunScene.AssertNoExceptions();
+	}
+
+	[Fact]
+	public void SpiderPoisonBombsHurtWithTheSpidersAttack()
+	{
+		// A group at the foot of each column: the spider's bombs fall down one of them.
+		FightScene.Stand(HeroClass.Warrior, HeroClass.Peasant, HeroClass.Barbarian);
+		HeroGroupView[] groups = { FightScene.Group(HeroClass.Warrior, 0), FightScene.Group(HeroClass.Peasant, 3), FightScene.Group(HeroClass.Barbarian, 6) };
+		MoveableBombPoison bomb = ResourcesManager.Instance.GetResource(ResourcesCollection.Fight, ResourcesFight.MoveableBombPoison).GetComponent<MoveableBombPoison>();
+		bomb.Visual = new GameObject("Visual");
+		bomb.Visual.transform.SetParent(bomb.transform, false);
+		FightScene.Enemy("AISpider", FightScene.Sequence(1f, AISequenceAction.Attack1));
+		FightScene.StartFight();
+		EngineLoop.RunSeconds(10f);
+
+		RunScene.AssertNoExceptions();
+		Assert.True(groups.Sum(group => group.GroupLifeMax - group.GroupLife) >= FightScene.NormalDamage);
+	}
+
+	[Fact]
+	public void BossToadBubblesReachTheCasesOfItsOwnColumnAndLeftOfIt()
+	{
+		// The boss stands above the middle column; a rock lies on case 7. Each of the nine
+		// bubbles of its water attack hits the group closest to its case.
+		HeroGroupView group = FightScene.StandWithGroup(HeroClass.Warrior, 4);
+		group.gameObject.AddComponent<Animator>();
+		Camera.main.gameObject.AddComponent<CameraBehaviour>();
+		GameObject visual = ResourcesManager.Instance.GetResource(ResourcesCollection.FightVisual, default(ResourcesFightVisual));
+		foreach (string tongue in new[] { "TongueSmall", "TongueMedium", "TongueBig" })
+		{
+			new GameObject(tongue).transform.SetParent(visual.transform, false);
+		}
+		visual.AddComponent<BoxCollider2D>();
+		GameObject bubble = FightScene.Prefab(ResourcesFight.Bubble);
+		bubble.AddComponent<BounceBullet>().SpriteRenderer = bubble.AddComponent<SpriteRenderer>();
+		Transform tag = new GameObject("EnemyPosition").transform;
+		tag.SetParent(GameObject.Find("WorldTags").transform, false);
+		tag.position = MainGameplay.Instance.Board.Cases[5].transform.position + new Vector3(0f, 1f);
+		WorldTagsManager worldTags = new WorldTagsManager();
+		worldTags.Initialize();
+		RunScene.Set(MainGameplay.Instance, "m_worldTagsManager", worldTags);
+		EnemyData data = FightScene.Enemy("AIBossToad", FightScene.Sequence(1f, AISequenceAction.AttackSpecial3));
+		data.AIParams[1].AttackTypeValue = AttackType.Weak;
+		data.AIParams.Add(new FieldData());
+		MainGameplay.Instance.Board.Cases[7].SetItemOnCase(ResourcesFight.MoveableRock);
+		FightScene.StartFight();
+
+		Assert.True(EngineLoop.RunUntil(() => group.GroupLifeMax - group.GroupLife >= 9 * FightScene.WeakDamage, 1800));
+		RunScene.AssertNoExceptions();
+	}
 }

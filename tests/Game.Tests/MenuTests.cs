@@ -275,6 +275,28 @@ public class MenuTests
 	}
 
 	[Fact]
+	public void ReturningPlayerSkippingAsTheIntroEndsGetsTheScreenBackFromBlack()
+	{
+		// The title is tapped away; the skip comes in the last 0.2 s of the last scripted phase,
+		// while the menu fades in.
+		PlayerGameplay.Instance.SetTutorialStep(3);
+		MainMenu();
+		GameStartScreen intro = GameStartScreen.Instance;
+		EngineLoop.RunSeconds(2f);
+		intro.NextPhase();
+		Assert.True(EngineLoop.RunUntil(() => intro.MenuPanel.alpha >= 0.7f, 600));
+
+		intro.NextPhase();
+		intro.NextPhase();
+		EngineLoop.RunSeconds(1.5f);
+
+		Assert.False(intro.gameObject.activeSelf);
+		Assert.Equal(0f, CanvasLoading.Instance.CanvasGroup.alpha);
+		Assert.True(intro.MenuPanel.interactable);
+		RunScene.AssertNoExceptions();
+	}
+
+	[Fact]
 	public void TutorialStepZeroLeavesOnlyTheAdventuresButtonOpen()
 	{
 		PlayerGameplay.Instance.ShowIntro = false;
